@@ -1,0 +1,128 @@
+// The host: does the Unity player's part for the game. It builds the first scene, runs the loop and reads one command a
+// line from standard input: frames N, wait SECONDS, tap NAME, key KEY, hold KEY, release KEY, axis NAME VALUE,
+// tilt X Y Z, text STRING, scene NAME, show, quit.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Scenes.Register();
+			PlayerLoop.LoadScene(Scenes.First);
+			string line;
+			while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
+				Run(line);
+			return 0;
+		}
+
+		static float Number(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		static KeyCode Key(string name)
+		{
+			return Enum.TryParse(name, true, out KeyCode key) ? key : throw new FormatException();
+		}
+
+		// Runs one command line; unknown commands are reported and skipped.
+		public static void Run(string line)
+		{
+			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+				return;
+			string arg = words.Length > 1 ? words[1].Trim() : "";
+			string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			try
+			{
+				switch (words[0])
+				{
+					case "frames":
+						PlayerLoop.Frames(int.Parse(arg));
+						break;
+					case "wait":
+						PlayerLoop.Wait(Number(arg));
+						break;
+					case "tap":
+						Tap(arg);
+						break;
+					case "key":
+						Input.HostKeyDown(Key(arg));
+						PlayerLoop.Frame();
+						Input.HostKeyUp(Key(arg));
+						PlayerLoop.Frame();
+						break;
+					case "hold":
+						Input.HostKeyDown(Key(arg));
+						break;
+					case "release":
+						Input.HostKeyUp(Key(arg));
+						break;
+					case "axis":
+						Input.HostSetAxis(args[0], Number(args[1]));
+						break;
+					case "tilt":
+						Input.HostSetAcceleration(new Vector3(Number(args[0]), Number(args[1]), Number(args[2])));
+						break;
+					case "text":
+						TouchScreenKeyboard.HostType(arg);
+						break;
+					case "scene":
+						PlayerLoop.LoadScene(arg);
+						break;
+					case "show":
+						Show();
+						break;
+					case "quit":
+						Application.Quit();
+						break;
+					default:
+						Console.WriteLine("host: unknown command " + words[0]);
+						break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+			{
+				Console.WriteLine("host: bad arguments for " + words[0]);
+			}
+		}
+
+		static void Tap(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
+			if (control == null)
+				Console.WriteLine("host: no control " + name);
+			else if (!control.Tap())
+				Console.WriteLine("host: " + name + " did not take the tap");
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		// Prints the scene's visible texts and controls, one a line.
+		public static void Show()
+		{
+			Console.WriteLine("scene " + Application.loadedLevelName);
+			foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
+			{
+				string path = PathOf(c.transform);
+				if (c is SpriteText text && !text.IsHidden() && text.Text != "")
+					Console.WriteLine("  text " + path + ": " + text.Text);
+				else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text))
+					Console.WriteLine("  text " + path + ": " + mesh.text);
+				else if (c is UIStateToggleBtn toggle && !toggle.IsHidden())
+					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)"));
+				else if (c is AutoSpriteControlBase control && !control.IsHidden())
+					Console.WriteLine("  button " + path + (control.controlIsEnabled ? "" : " (disabled)"));
+			}
+		}
+	}
+}

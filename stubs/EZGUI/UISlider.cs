@@ -1,0 +1,4 @@
+// Stand-in for EZ GUI's UISlider (its knob is the child object "<name> - Knob").
+public class UISlider : AutoSpriteControlBase
+{
+}
