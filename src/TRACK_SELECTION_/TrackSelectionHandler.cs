@@ -168,7 +168,7 @@ namespace EldaDor.UI
             ShowTrackInfo();
             CheckAchievementUnlock();
             RRQualitySettings.ResetQualityBias();
-            if (SnowboardConst.APP_TYPE == AppType.Lite && !isTV && RRMediationController.IsVaild())
+            if (SnowboardConst.APP_TYPE == AppType.lite && !isTV && RRMediationController.IsVaild())
             {
                 if (RRMediationController.IsVaild())
                 {
@@ -324,7 +324,7 @@ namespace EldaDor.UI
             uIButton.scriptWithMethodToInvoke = this;
             uIButton.methodToInvoke = "OnMoreExp";
             GameObject gameObject2 = gameObject;
-            if (SnowboardConst.APP_TYPE != AppType.Lite)
+            if (SnowboardConst.APP_TYPE != AppType.lite)
             {
                 gameObject2.SetActive(false);
             }
@@ -607,7 +607,7 @@ namespace EldaDor.UI
             PlaySoundById(UISound.CONTINUE_SOUND);
             SoltaTroStartInfo soltaTroStartInfo = new SoltaTroStartInfo();
             soltaTroStartInfo.GameModePrefab = currentProfile.GetCurrentLevelDefinition().GameModePrefab;
-            if (SnowboardConst.APP_TYPE == AppType.Lite)
+            if (SnowboardConst.APP_TYPE == AppType.lite)
             {
                 soltaTroStartInfo.GameOverScene = "upgrade";
                 soltaTroStartInfo.GameQuitScene = "upgrade";
@@ -981,7 +981,7 @@ namespace EldaDor.UI
         {
             PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
             int num;
-            if (SnowboardConst.APP_TYPE == AppType.Lite)
+            if (SnowboardConst.APP_TYPE == AppType.lite)
             {
                 num = currentProfile.GetCurrentLevelDefinition().LiteOrder;
             }
@@ -1000,7 +1000,7 @@ namespace EldaDor.UI
         {
             PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
             int num;
-            if (SnowboardConst.APP_TYPE == AppType.Lite)
+            if (SnowboardConst.APP_TYPE == AppType.lite)
             {
                 num = currentProfile.GetCurrentLevelDefinition().LiteOrder;
             }

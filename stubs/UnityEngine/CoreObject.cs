@@ -17,7 +17,19 @@ namespace UnityEngine
 		internal bool m_destroyed;
 		readonly int m_id = ++s_nextId;
 
-		public string name { get; set; }
+		string m_name;
+
+		public string name
+		{
+			get { return this is Component c && c.m_gameObject != null ? c.m_gameObject.name : m_name; }
+			set
+			{
+				if (this is Component c && c.m_gameObject != null)
+					c.m_gameObject.name = value;
+				else
+					m_name = value;
+			}
+		}
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID()
@@ -281,7 +293,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
-			c.name = name;
 			m_components.Add(c);
 			return c;
 		}

@@ -1,10 +1,20 @@
-// Stand-in for UnityEngine's audio components: AudioSource, AudioClip, AudioReverbZone (state only, no sound).
+// Stand-in for UnityEngine's audio components: AudioSource, AudioClip, AudioReverbZone, FFTWindow (state only, no sound).
 namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
 		Logarithmic = 0,
 		Linear = 1
+	}
+
+	public enum FFTWindow
+	{
+		Rectangular = 0,
+		Triangle = 1,
+		Hamming = 2,
+		Hanning = 3,
+		Blackman = 4,
+		BlackmanHarris = 5
 	}
 
 	public class AudioClip : Object
@@ -14,6 +24,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool m_isPlaying;
+		bool m_isPaused;
 
 		public AudioClip clip;
 		public float volume = 1f;
@@ -37,11 +48,37 @@ namespace UnityEngine
 		public void Play()
 		{
 			m_isPlaying = true;
+			m_isPaused = false;
 		}
 
 		public void Stop()
 		{
 			m_isPlaying = false;
+			m_isPaused = false;
+		}
+
+		public void Pause()
+		{
+			if (m_isPlaying)
+			{
+				m_isPlaying = false;
+				m_isPaused = true;
+			}
+		}
+
+		public void UnPause()
+		{
+			if (m_isPaused)
+			{
+				m_isPlaying = true;
+				m_isPaused = false;
+			}
+		}
+
+		// No sound is played, so every band of the spectrum is silent.
+		public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
+		{
+			System.Array.Clear(samples, 0, samples.Length);
 		}
 	}
 

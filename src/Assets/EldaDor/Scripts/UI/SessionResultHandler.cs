@@ -245,7 +245,7 @@ namespace EldaDor.UI
 
             }
 
-            if ((int)SnowboardConst.APP_TYPE == (int)SnowboardConst.AppType.LITE_PLAYSTORE && !isTV && RRMediation.RRMediationController.IsVaild())
+            if ((int)SnowboardConst.APP_TYPE == (int)AppType.lite && !isTV && RRMediation.RRMediationController.IsVaild())
             {
                 prefabGO.transform.FindChild("BG_LAYER/BLACK_TOP").gameObject.SetActive(false);
                 prefabGO.transform.FindChild("BG_LAYER/TITLE_TEXT").gameObject.SetActive(false);
@@ -390,7 +390,7 @@ namespace EldaDor.UI
 
         void mailPostFailed(string error)
         {
-            PopUpController.GetInstance().ShowLargeInfoPopup(Language.Get(EN_LANG.EMAIL_WARNING), Language.Get(EN_LANG.WARNING_TEXT), this);
+            PopUpController.GetInstance().ShowLargeInfoPopup(Language.Get(EN_LANG.EMAIL_WARNING), Language.Get(EN_LANG.WARNING_TEXT), this, null);
         }
 
         void twitterLogin(string username)
@@ -424,7 +424,7 @@ namespace EldaDor.UI
                 UpdateCashGain(twitterReward);
 
                 string msg = string.Format(Language.Get("record_share_reward_earn"), twitterReward);
-                PopUpController.GetInstance().ShowLargeInfoPopup(msg, Language.Get("text_reward"));
+                PopUpController.GetInstance().ShowLargeInfoPopup(msg, Language.Get("text_reward"), null, null);
             }
             else
             {
@@ -469,7 +469,7 @@ namespace EldaDor.UI
             RRPlugin.SoltaTroNetwork.OnLoggedInEvent -= playerAuthenticated;
 
 
-            if ((int)SnowboardConst.APP_TYPE == (int)SnowboardConst.AppType.LITE_PLAYSTORE && RRMediation.RRMediationController.IsVaild())
+            if ((int)SnowboardConst.APP_TYPE == (int)AppType.lite && RRMediation.RRMediationController.IsVaild())
             {
                 RRMediation.RRMediationController.INSTANCE.CloseFullScreenAd();
                 RRMediation.RRMediationController.INSTANCE.ShowBannerAd();
@@ -688,7 +688,7 @@ namespace EldaDor.UI
             _kamcord = btnGO;
 
 
-            if (!RRPlugin.RRPlugins.GetInstance().Recorder.IsSupported() || !RRPlugin.RRPlugins.GetInstance().Recorder.Enabled || currentProfile.GetVideoRecording() == VideoRecordingToggle.OFF || SnowboardMenuHelper.Instance.TotalKamcordRecordingTime <= SnowboardConst.MinimumKamcordInGameRecordingTimeForButtonToAppearInSessionResult || SnowboardMenuHelper.Instance.SessionResultHandlerHelper.didUploadSessionVideo)
+            if (!RRPlugin.RRPlugins.GetInstance().Recorder.IsSupported() || !RRPlugin.RRPlugins.GetInstance().Recorder.Enabled || currentProfile.GetVideoRecording() == ToggleValue.OFF || SnowboardMenuHelper.Instance.TotalKamcordRecordingTime <= SnowboardConst.MinimumKamcordInGameRecordingTimeForButtonToAppearInSessionResult || SnowboardMenuHelper.Instance.SessionResultHandlerHelper.didUploadSessionVideo)
             {
                 uiButton.gameObject.SetActive(false);
             }
@@ -743,7 +743,7 @@ namespace EldaDor.UI
 
             if (RRApplication.internetReachability == NetworkReachability.NotReachable)
             {
-                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"));
+                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"), null, null);
                 return;
             }
 
@@ -770,7 +770,7 @@ namespace EldaDor.UI
 
         void ShowAd()
         {
-            if (SnowboardConst.APP_TYPE == SnowboardConst.AppType.LITE_PLAYSTORE)
+            if (SnowboardConst.APP_TYPE == AppType.lite)
             {
                 if (RRMediation.RRMediationController.IsVaild() && RRMediation.RRMediationController.INSTANCE.IsVideoAdLoaded() && !RREtcetera.IsAmazonTV() && !RREtcetera.IsGoogleTV())
                 {
@@ -912,7 +912,7 @@ namespace EldaDor.UI
 
             if (RRPlugin.RRApplication.internetReachability == NetworkReachability.NotReachable)
             {
-                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"));
+                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"), null, null);
                 return;
             }
 
@@ -936,7 +936,7 @@ namespace EldaDor.UI
 
             if (RRPlugin.RRApplication.internetReachability == NetworkReachability.NotReachable)
             {
-                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"));
+                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"), null, null);
                 return;
             }
 

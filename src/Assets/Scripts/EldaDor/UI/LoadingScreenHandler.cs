@@ -89,7 +89,7 @@ namespace EldaDor.UI
 
             gameObject.transform.localScale = new Vector3(Mathf.Max(minWidthRatio, SnowboardConst.DELTA_RATIO), 1f, 1f);
 
-            FrameworkEvent(RRFrameworkConst.EVENT_UI_RESIZE, gameObject.transform.localScale);
+            FrameworkEvent(RRFrameworkConst.EVENT_UI_RESIZE, new object[] { gameObject.transform.localScale });
         }
 
         protected virtual void Start()

@@ -242,7 +242,7 @@ namespace EldaDor.UI
 
         public void HandleOfferWallFailed()
         {
-            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_failed_title"));
+            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_failed_title"), null, null);
         }
         #endregion Video Reward
 
@@ -262,7 +262,7 @@ namespace EldaDor.UI
 
         private void ShowIAPErrorPopup()
         {
-            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"));
+            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"), null, null);
         }
 
         #endregion Cheats
@@ -449,7 +449,7 @@ namespace EldaDor.UI
                 if (RRMediationController.IsVaild())
                     RRMediationController.INSTANCE.ShowBannerAd();
 
-                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("reward_video_player_novideo"), Language.Get("reward_popup_sessionresults_title"));
+                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("reward_video_player_novideo"), Language.Get("reward_popup_sessionresults_title"), null, null);
             }
         }
 
@@ -621,7 +621,7 @@ namespace EldaDor.UI
                     offerBtn.SetActive(false);
                 }
 
-                if (SnowboardConst.APP_TYPE == AppType.DEMO && !isTV)
+                if (SnowboardConst.APP_TYPE == AppType.lite && !isTV)
                 {
                     if (RRMediationController.IsVaild())
                     {
@@ -820,7 +820,7 @@ namespace EldaDor.UI
                 RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Shop_ItemPurchased_NEW.ToString(), dictionary);
 
                 if (showPopup)
-                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_doubleexp_text"), Language.Get("popup_sucessful_title"));
+                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_doubleexp_text"), Language.Get("popup_sucessful_title"), null, null);
             }
             else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.ITEM_QUADEXPGEN).ProductKey)
             {
@@ -828,7 +828,7 @@ namespace EldaDor.UI
                 RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Shop_ItemPurchased_NEW.ToString(), dictionary);
 
                 if (showPopup)
-                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_quadexp_text"), Language.Get("popup_sucessful_title"));
+                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_quadexp_text"), Language.Get("popup_sucessful_title"), null, null);
             }
             else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.ITEM_UNLIMITED_EXP).ProductKey)
             {
@@ -836,7 +836,7 @@ namespace EldaDor.UI
                 RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Shop_ItemPurchased_NEW.ToString(), dictionary);
 
                 if (showPopup)
-                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_unlimitedexp_text"), Language.Get("popup_sucessful_title"));
+                    PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_item_unlimitedexp_text"), Language.Get("popup_sucessful_title"), null, null);
 
                 ConfigProfile();
             }
@@ -878,7 +878,7 @@ namespace EldaDor.UI
         {
             if (currentProfile._bool_prof_p2)
             {
-                UIButtonExtention button = quadEXPBtn.GetComponent<UIButtonExtention>();
+                UIToggleExtension button = quadEXPBtn.GetComponent<UIToggleExtension>();
                 SetItemButtonColor(quadEXPBtn, Color.gray);
             }
             if (currentProfile._bool_prof_p3)
@@ -956,7 +956,7 @@ namespace EldaDor.UI
         {
             Debug.Log(GetType().Name + " -->> productPurchasedFail ");
             CleanUpShop();
-            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_failed_title"));
+            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_failed_title"), null, null);
         }
 
         void productPurchaseCanceledByUser()

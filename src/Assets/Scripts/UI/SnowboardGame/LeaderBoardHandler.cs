@@ -169,7 +169,7 @@ namespace EldaDor.UI
 			
 			Debug.Log(currentProfile.GetLeaderboardState());
 			
-			if(currentProfile.GetLeaderboardState() == SnowboardPlayerProfile.eLeaderboardState.Local)
+			if(currentProfile.GetLeaderboardState() == ToggleValue.OFF)
 			{
 				SyncLB(LBState.Local);
 			}
@@ -204,7 +204,7 @@ namespace EldaDor.UI
 				AdaptBottomBarForTV();
 			}
 
-			if (SnowboardConst.APP_TYPE == eAppTypes.FULL_VERSION && !isTV && RRMediation.RRMediationController.IsVaild())
+			if (SnowboardConst.APP_TYPE == AppType.full && !isTV && RRMediation.RRMediationController.IsVaild())
 			{
 				// Fix Ad 
 				RRMediation.RRMediationController.INSTANCE.ShowBannerAd();
@@ -1096,7 +1096,7 @@ namespace EldaDor.UI
 				// Specific behaviour for toggle and arrow because in the XML
 				// setup, this icons would not return to the state buttons
 				if((currentNav.CallBack == "OnPrevStage" || currentNav.CallBack == "OnNextStage") &&
-					direction == DallaLia_Old.eInputNavigation.LEFT)
+					direction == DallaLia_Old.eInputNavigation.Left)
 				{
 					SetUIControlState(currentNav.owner, false);
 					

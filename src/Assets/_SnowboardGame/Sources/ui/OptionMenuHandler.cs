@@ -1,6 +1,6 @@
 using TelneFen;
 using EldaDor.LegacyInput;
-using RREtcetera;
+using static RREtcetera;
 using RRMediation;
 using RRPlugin;
 using System;
@@ -42,8 +42,8 @@ namespace EldaDor.UI
         private GameObject settingsRightGO;
 
         private SpriteText m_emailId;
-        private UIButtonExtention m_facebookExt;
-        private UIButtonExtention m_twitterExt;
+        private UIToggleExtension m_facebookExt;
+        private UIToggleExtension m_twitterExt;
         private GameObject profileLeftGO;
         private GameObject profileRightGO;
         private UIStateToggleBtn[] slotList = new UIStateToggleBtn[5];
@@ -80,7 +80,7 @@ namespace EldaDor.UI
         {
             SnowboardConst.GAME_STATE = GameState.UI;
             prefabName = "OPTION_MENU_";
-            if(RREtcetera.RREtcetera.IsAmazonFireTV() || RREtcetera.RREtcetera.IsGoogleTV())
+            if(RREtcetera.IsAmazonFireTV() || RREtcetera.IsGoogleTV())
             {
                 prefabName = "OPTION_MENU_FIRE_TV_";
             }
@@ -146,7 +146,7 @@ namespace EldaDor.UI
                 AdaptBottomBarForTV();
             }
 
-            if ((SnowboardConst.APP_TYPE == SnowboardConst.APP_TYPES.APP_TYPE_LITE) && (!isTV) && RRMediationController.IsVaild())
+            if ((SnowboardConst.APP_TYPE == AppType.lite) && (!isTV) && RRMediationController.IsVaild())
             {
                 RRMediationController.INSTANCE.ShowBannerAd();
                 prefabGO.transform.FindChild("BG_LAYER/BLACK_TOP").gameObject.SetActive(false);
@@ -391,7 +391,7 @@ namespace EldaDor.UI
             button = go.GetComponent<UIButton>();
             button.scriptWithMethodToInvoke = this;
             button.methodToInvoke = "OnFaceBook";
-            m_facebookExt = go.GetComponent<UIButtonExtention>();
+            m_facebookExt = go.GetComponent<UIToggleExtension>();
             deactivedGO = go;
             if (!RRPlugin.PluginDatabase.Instance.FacebookEnabled)
             {
@@ -404,7 +404,7 @@ namespace EldaDor.UI
             {
                 m_facebookExt.SetTextByForce(Language.Get("game_options_profile_disconnect"));
             }
-            if( RREtcetera.RREtcetera.IsGoogleTV() )
+            if( RREtcetera.IsGoogleTV() )
             {
                 deactivedGO = null;
                 go.SetActive(false);
@@ -432,7 +432,7 @@ namespace EldaDor.UI
             button = go.GetComponent<UIButton>();
             button.scriptWithMethodToInvoke = this;
             button.methodToInvoke = "OnTwitter";
-            m_twitterExt = go.GetComponent<UIButtonExtention>();
+            m_twitterExt = go.GetComponent<UIToggleExtension>();
             GameObject twtGO = go;
             if (!RRPlugin.PluginDatabase.Instance.TwitterEnabled)
             {
@@ -445,7 +445,7 @@ namespace EldaDor.UI
             {
                 m_twitterExt.SetTextByForce(Language.Get("game_options_profile_disconnect"));
             }
-            if (RREtcetera.RREtcetera.IsGoogleTV())
+            if (RREtcetera.IsGoogleTV())
             {
                 twtGO = null;
                 go.SetActive(false);
@@ -549,7 +549,7 @@ namespace EldaDor.UI
             this.SetSoundFX(this.oldSfxLevel);
             this.SetLBSubmitMode(this.oldAutoSubmitScore);
             this.SetLBMode(this.oldLeaderboardState);
-            if(!(RREtcetera.RREtcetera.IsAmazonFireTV() || RREtcetera.RREtcetera.IsGoogleTV()))
+            if(!(RREtcetera.IsAmazonFireTV() || RREtcetera.IsGoogleTV()))
             {
                 this.SetSteering(this.oldSteeringSystem);
             }
@@ -578,7 +578,7 @@ namespace EldaDor.UI
 
             go = Utils.FindChildByName(gameOptionsGO, "STEERING");
             this.SetArrowCallBack(go, "SteeringLeft", "SteeringRight");
-            if(RREtcetera.RREtcetera.IsAmazonFireTV() || RREtcetera.RREtcetera.IsGoogleTV())
+            if(RREtcetera.IsAmazonFireTV() || RREtcetera.IsGoogleTV())
             {
                 go.SetActive(false);
             }
@@ -630,7 +630,7 @@ namespace EldaDor.UI
             button = go.GetComponent<UIButton>();
             button.scriptWithMethodToInvoke = this;
             button.methodToInvoke = "OnTermsSite";
-            if (RREtcetera.RREtcetera.IsAmazonFireTV() || RREtcetera.RREtcetera.IsGoogleTV())
+            if (RREtcetera.IsAmazonFireTV() || RREtcetera.IsGoogleTV())
             {
                 go.SetActive(false);
             }
@@ -960,7 +960,7 @@ namespace EldaDor.UI
             {
                 this.SetMusicFX(currentProfile.GetMusicLevel());
                 this.SetSoundFX(currentProfile.GetSfxLevel());
-                if(!(RREtcetera.RREtcetera.IsAmazonFireTV() || RREtcetera.RREtcetera.IsGoogleTV()))
+                if(!(RREtcetera.IsAmazonFireTV() || RREtcetera.IsGoogleTV()))
                 {
                     this.SetSteering(currentProfile.GetSteeringSystem());
                 }
@@ -1026,7 +1026,7 @@ namespace EldaDor.UI
 
         private void SetSteering(SteeringSystem value)
         {
-            if(RREtcetera.RREtcetera.IsGoogleTV() || RREtcetera.RREtcetera.IsAmazonFireTV())
+            if(RREtcetera.IsGoogleTV() || RREtcetera.IsAmazonFireTV())
             {
                 return;
             }
@@ -1124,7 +1124,7 @@ namespace EldaDor.UI
 
         private void ShowInvalidPlayerNamePopup()
         {
-            PopUpController.GetInstance().ShowLargeInfoPopup(Language.Get("popup_not_valid_text"), Language.Get(EN_LANG.WARNING_TEXT));
+            PopUpController.GetInstance().ShowLargeInfoPopup(Language.Get("popup_not_valid_text"), Language.Get(EN_LANG.WARNING_TEXT), null, null);
         }
 		
         private void ForceForProfile()
@@ -1258,7 +1258,7 @@ namespace EldaDor.UI
             career = currentProfile.GetCareerPoints().ToString("N0", Language.GetCultureForCurrentLanguage());
             exp = currentProfile.profileEXP.ToString("N0", Language.GetCultureForCurrentLanguage());
             int levelUnlockCount = SnowboardGameDatabase.Instance.GetUnlockedLevelCountForProgress(currentProfile);
-            if(SnowboardConst.APP_TYPE == SnowboardConst.APP_TYPES.APP_TYPE_LITE)
+            if(SnowboardConst.APP_TYPE == AppType.lite)
             {
                 levelUnlockCount = Mathf.Clamp(levelUnlockCount, 0, totalLevelCount);
             }
@@ -1323,14 +1323,14 @@ namespace EldaDor.UI
             UIStateToggleBtn langBTN = null;
             languateGO = langGO.transform.FindChild("DE").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToDutch";
             langBTN.SetToggleState("OFF");
             GameObject deGO = languateGO;
             languateGO = langGO.transform.FindChild("EN").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToEnglish";
             langBTN.SetToggleState("OFF");
@@ -1338,7 +1338,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("ES").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToEspano";
             langBTN.SetToggleState("OFF");
@@ -1346,7 +1346,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("FR").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToFrench";
             langBTN.SetToggleState("OFF");
@@ -1354,7 +1354,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("IT").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToItalian";
             langBTN.SetToggleState("OFF");
@@ -1362,7 +1362,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("ZH").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToChinese";
             langBTN.SetToggleState("OFF");
@@ -1370,7 +1370,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("KO").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToKorean";
             langBTN.SetToggleState("OFF");
@@ -1378,7 +1378,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("PT").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToPortugues";
             langBTN.SetToggleState("OFF");
@@ -1386,7 +1386,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("RU").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToRussian";
             langBTN.SetToggleState("OFF");
@@ -1394,7 +1394,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild("JA").gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetNormal();
+            languateGO.GetComponent<UIToggleExtension>().SetNormal();
             langBTN.scriptWithMethodToInvoke = this;
             langBTN.methodToInvoke = "SwitchToJap";
             langBTN.SetToggleState("OFF");
@@ -1402,7 +1402,7 @@ namespace EldaDor.UI
 
             languateGO = langGO.transform.FindChild(Language.CurrentLanguage().ToString()).gameObject;
             langBTN = languateGO.GetComponent<UIStateToggleBtn>();
-            languateGO.GetComponent<UIButtonExtention>().SetHover();
+            languateGO.GetComponent<UIToggleExtension>().SetHover();
             langBTN.SetToggleState("ON");
 
             GameObject langBtnGO = Utils.FindChildByName(this.buttonsGO, "LANGUAGES_BTN");
@@ -1512,12 +1512,12 @@ namespace EldaDor.UI
             this.PlaySoundById(UISound.CLICK_SOUND);
             if (RRPlugin.RRApplication.internetReachability == NetworkReachability.NotReachable)
             {
-                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get(EN_LANG.WARNING_TEXT));
+                PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get(EN_LANG.WARNING_TEXT), null, null);
             }
             else
             {
                 this.urlToOpen = url;
-                PopUpController.GetInstance().ShowLargeYesNoPopup(Language.Get(EN_LANG.OPEN_URL), Language.Get(EN_LANG.WARNING_TEXT), this, "OnOpenURL");
+                PopUpController.GetInstance().ShowLargeYesNoPopup(Language.Get(EN_LANG.OPEN_URL), Language.Get(EN_LANG.WARNING_TEXT), this, "OnOpenURL", null);
             }
         }
 
@@ -1908,7 +1908,7 @@ namespace EldaDor.UI
 
         private String GetUnitTxt(string ssText)
         {
-            if (ssText == "Metric")
+            if (ssText == "METRIC")
             {
                 return Language.Get("game_options_unit_metric");
             }
@@ -1990,7 +1990,7 @@ namespace EldaDor.UI
 
         private void ShowInternetErrorPopup()
         {
-            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"));
+            PopUpController.GetInstance().ShowSmallInfoPopup(Language.Get("popup_inapp_error_text"), Language.Get("popup_warning_title"), null, null);
         }
 
         private void OnFaceBook()
@@ -2071,7 +2071,7 @@ namespace EldaDor.UI
             }
             else
             {
-                PopUpController.GetInstance().ShowLargeYesNoPopup(Language.Get("text_invalid_email"), Language.Get("text_invalid"), this, "OnEmail");
+                PopUpController.GetInstance().ShowLargeYesNoPopup(Language.Get("text_invalid_email"), Language.Get("text_invalid"), this, "OnEmail", null);
             }
         }
 
@@ -2244,12 +2244,12 @@ namespace EldaDor.UI
 						else if (this.currentNav.CallBack.ToLower().Contains("switchtofrench") && (this.currentProfile.profileLanguage == LanguageCode.FR))
                         {
                             stb.SetToggleState("ON");
-                            stb.gameObject.GetComponent<UIButtonExtention>().SetHover();
+                            stb.gameObject.GetComponent<UIToggleExtension>().SetHover();
                         }
                         else if (this.currentNav.CallBack.ToLower().Contains("switchtoenglish") && (this.currentProfile.profileLanguage == LanguageCode.EN))
                         {
                             stb.SetToggleState("ON");
-                            stb.gameObject.GetComponent<UIButtonExtention>().SetHover();
+                            stb.gameObject.GetComponent<UIToggleExtension>().SetHover();
                         }
                         else
                         {

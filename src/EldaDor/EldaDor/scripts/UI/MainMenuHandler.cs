@@ -332,7 +332,7 @@ namespace EldaDor.UI
 			uIButton.methodToInvoke = "OnMultiPlayer";
 			if (SnowboardConst.APP_TYPE == AppType.lite)
 			{
-				UIButtonExtention component = gameObject.GetComponent<UIButtonExtention>();
+				UIToggleExtension component = gameObject.GetComponent<UIToggleExtension>();
 				component.localizedText = "main_menu_btn_upgrade";
 				component.UpdateLocalizedText();
 			}
@@ -958,7 +958,7 @@ namespace EldaDor.UI
 			if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.FullGame).ProductKey)
 			{
 				GameObject gameObject = Utils.FindChildByName(this.prefabGO, "MULTIPLAYER", false);
-				UIButtonExtention component = gameObject.GetComponent<UIButtonExtention>();
+				UIToggleExtension component = gameObject.GetComponent<UIToggleExtension>();
 				component.localizedText = "main_menu_btn_mm";
 				component.UpdateLocalizedText();
 			}

@@ -1,0 +1,10 @@
+namespace EldaDor
+{
+	public enum eGrindEjectDirection
+	{
+		None,
+		Left,
+		Right,
+		Up,
+	}
+}

@@ -1,0 +1,9 @@
+namespace EldaDor
+{
+	public enum eJumpSide
+	{
+		None,
+		Frontside,
+		Backside,
+	}
+}

@@ -1,0 +1,8 @@
+namespace EldaDor
+{
+	public enum eReorientDirection
+	{
+		Left,
+		Right,
+	}
+}

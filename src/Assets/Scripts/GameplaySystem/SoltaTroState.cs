@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+
+namespace TelneFen
+{
+	/// <summary>
+	/// The state of a game, a component beside the game on its prefab. On a network client the server's timer and start are replicated to it.
+	/// </summary>
+	public class SoltaTroState : RRReplicatedBehaviour
+	{
+		List<RRPlayerState> playerStates = new List<RRPlayerState>();
+
+		public bool MatchInProgress = false;
+		public bool GameOver = false;
+		public bool GameExiting = false;
+		public bool GamePaused = false;
+		[RRNetworkReplicated(true)]
+		public bool TimeRunOut = false;
+		[RRNetworkReplicated(true)]
+		public bool GameStartUnlock = false;
+		[RRNetworkReplicated]
+		public double TimeRemaining = 0;
+
+		public List<RRPlayerState> PlayerStates
+		{
+			get { return playerStates; }
+		}
+
+		//Every player has loaded and is ready to play
+		public bool AllPlayersReady
+		{
+			get
+			{
+				if (playerStates.Count == 0)
+				{
+					return false;
+				}
+				foreach (RRPlayerState playerState in playerStates)
+				{
+					if (playerState == null || !playerState.isReadyToPlay)
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+
+		protected virtual void Start()
+		{
+			SoltaTro game = GetComponent<SoltaTro>();
+			if (WorldInfo.NetMode == eNetworkMode.Client && (game == null || !game.IsReplay))
+			{
+				NetAuthority = eNetworkAuthority.SimulatedProxy;
+			}
+			else
+			{
+				NetAuthority = eNetworkAuthority.Owner;
+			}
+		}
+	}
+}

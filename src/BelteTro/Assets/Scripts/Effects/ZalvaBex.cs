@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+namespace TelneFen.Effects
+{
+	// A camera effect a level can switch on: ApplyEffect puts it on the camera.
+	[Serializable]
+	public abstract class ZalvaBex
+	{
+		public bool IsEnabled = true;
+
+		public abstract void ApplyEffect(Camera effectCamera);
+	}
+}

@@ -1,0 +1,7 @@
+namespace EldaDor
+{
+	public enum GameState
+	{
+		UI,
+	}
+}

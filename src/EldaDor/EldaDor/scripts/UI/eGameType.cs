@@ -1,0 +1,8 @@
+namespace EldaDor
+{
+	public enum eGameType
+	{
+		Singleplayer,
+		Multiplayer,
+	}
+}

@@ -1,0 +1,59 @@
+// The products sold in the game. Each product's value is its place in PluginDatabase.IAPProducts;
+// the screens name the same products in several ways, so the later names repeat the first ones' values.
+public class IAPKeys
+{
+	public enum ProductKeys
+	{
+		EXP_BUNDLE_POSEUR,
+		EXP_BUNDLE_AMATEUR,
+		EXP_BUNDLE_NOVICE,
+		EXP_BUNDLE_SEMI_PRO,
+		EXP_BUNDLE_PRO,
+		EXP_BUNDLE_MASTER,
+		EXP_BUNDLE_LEGEND,
+		EXP_BUNDLE_HALL_OF_FAME,
+		ITEM_DOUBLEEXPGEN,
+		ITEM_QUADEXPGEN,
+		ITEM_UNLIMITED_EXP,
+		ITEM_UNLOCK_ALL_LOCATIONS,
+		UNLOCK_ALL_BOARDS,
+		UNLOCK_ALL_RIDERS,
+		FullGame,
+
+		// as the analytics helper names them
+		POSER = EXP_BUNDLE_POSEUR,
+		AMATEUR = EXP_BUNDLE_AMATEUR,
+		NOVICE = EXP_BUNDLE_NOVICE,
+		SEMIPRO = EXP_BUNDLE_SEMI_PRO,
+		PRO = EXP_BUNDLE_PRO,
+		MASTER = EXP_BUNDLE_MASTER,
+		LEGEND = EXP_BUNDLE_LEGEND,
+		HALLFAME = EXP_BUNDLE_HALL_OF_FAME,
+		DOUBLEEXP = ITEM_DOUBLEEXPGEN,
+		TIMEEXP = ITEM_QUADEXPGEN,
+		UNLIMITEDEXP = ITEM_UNLIMITED_EXP,
+		UNLOCKALLTRACKS = ITEM_UNLOCK_ALL_LOCATIONS,
+		UNLOCKALLOUTFITS = UNLOCK_ALL_BOARDS,
+		UNLOCKALLCHARS = UNLOCK_ALL_RIDERS,
+		MGP = FullGame,
+
+		// as the plug-in handler names them
+		BaseXP = EXP_BUNDLE_POSEUR,
+		DoubleXP1K = EXP_BUNDLE_AMATEUR,
+		DoubleXP3K = EXP_BUNDLE_NOVICE,
+		DoubleXP5K = EXP_BUNDLE_SEMI_PRO,
+		DoubleXP10K = EXP_BUNDLE_PRO,
+		DoubleXP15K = EXP_BUNDLE_MASTER,
+		DoubleXP25K = EXP_BUNDLE_LEGEND,
+		DoubleXP50K = EXP_BUNDLE_HALL_OF_FAME,
+		BannedPowerUp1 = ITEM_DOUBLEEXPGEN,
+		BannedPowerUp2 = ITEM_QUADEXPGEN,
+		Unlimited = ITEM_UNLIMITED_EXP,
+		UnlockAllStages = ITEM_UNLOCK_ALL_LOCATIONS,
+		UnlockAllBladeBoards = UNLOCK_ALL_BOARDS,
+		UnlockAllCharacters = UNLOCK_ALL_RIDERS,
+
+		// as the upgrade screen names it
+		snowboardMain = FullGame
+	}
+}

@@ -1,0 +1,9 @@
+namespace RRPlugin
+{
+	// Why the store gave a product: bought now, or given back by a restore.
+	public enum ePurchaseSuccessReason
+	{
+		Success,
+		Restored
+	}
+}

@@ -1,0 +1,12 @@
+namespace EldaDor
+{
+	public enum SensitivityLevel
+	{
+		LOWEST,
+		LOW,
+		MEDIUM,
+		HIGH,
+		MAX,
+		MAX_COUNT,
+	}
+}

@@ -1,0 +1,8 @@
+namespace EldaDor
+{
+	public enum SteeringSystem
+	{
+		STICK,
+		TILT,
+	}
+}

@@ -1,0 +1,11 @@
+namespace EldaDor
+{
+	public enum eMeasurementType
+	{
+		MetersOrFeet,
+		KilometersOrMiles,
+		KilometersOrMilesPerHour,
+		CentimetersOrInches,
+		KilogramsOrPounds,
+	}
+}

@@ -1,0 +1,4 @@
+// The game's vehicle physics namespace: snowboard_SnowboardGroundPhysics imports it and uses nothing of it.
+namespace RR_Cars
+{
+}

@@ -1,0 +1,4 @@
+// The game's Google Play services namespace: snowboard_SnowboardGroundPhysics imports it and uses nothing of it.
+namespace RR_GooglePlayServices
+{
+}

@@ -1,0 +1,4 @@
+// The game's board library namespace: SnowboardInAirPhysics imports it and uses nothing of it.
+namespace RR_BoardLibrary
+{
+}
