@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using EldaDor.UI;
 using EldaDor.UI.Localization;
 using UnityEngine;
@@ -139,6 +140,31 @@ namespace Program.Tests
 			Assert.True(button.Tap());
 			Assert.Equal(1, target.Taps);
 			Assert.Equal(new Vector3(2.5f, 2f, 1f), button.touchScaleFactor);
+		}
+			[Fact]
+		public void LocalScoresComeBackBestFirstPerTableAfterARestart()
+		{
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalScore("ANNA", "FS_ALPS_1", 1200, "Maverick");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalScore("BEN", "FS_ALPS_1", 5400, "Jim");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalScore("CARL", "BA_JAPAN_1", 9999, "Jim");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalScore("DORA", "FS_ALPS_1", 3100, "Kay");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalCombo("ANNA", 800, "Maverick");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalCombo("BEN", 2500, "Jim");
+			EldaDor.SnowboardLocalLeaderboard.SaveLocalCareerScore("ANNA", 70000);
+			PlayerPrefs.Reload();
+
+			System.Collections.ArrayList level = EldaDor.SnowboardLocalLeaderboard.GetLocalScore("FS_ALPS_1");
+			Assert.Equal(new[] { "BEN", "DORA", "ANNA" }, level.Cast<RecordTemplate>().Select(r => r.name));
+			Assert.Equal(new long[] { 5400, 3100, 1200 }, level.Cast<RecordTemplate>().Select(r => r.score));
+			Assert.Equal("Kay", ((RecordTemplate)level[1]).char_name);
+			Assert.Equal(DateTime.Now.ToShortDateString(), ((RecordTemplate)level[1]).date);
+			Assert.Single(EldaDor.SnowboardLocalLeaderboard.GetLocalScore("BA_JAPAN_1"));
+
+			System.Collections.ArrayList combo = EldaDor.SnowboardLocalLeaderboard.GetLocalCombo();
+			Assert.Equal(new[] { "BEN", "ANNA" }, combo.Cast<RecordTemplate>().Select(r => r.name));
+			RecordTemplate career = (RecordTemplate)Assert.Single(EldaDor.SnowboardLocalLeaderboard.GetLocalCareer());
+			Assert.Equal(70000, career.score);
+			Assert.Equal(string.Format("{0}/{1}/{2}", DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Year), career.date);
 		}
 	}
 }
