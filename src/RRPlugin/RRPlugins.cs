@@ -67,9 +67,18 @@ namespace RRPlugin
 
 		void Update()
 		{
+			// Each message is handled on its own, as a native plug-in message is: one that fails does not hold up the others.
 			for (int count = m_messages.Count; count > 0; count--)
 			{
-				m_messages.Dequeue()();
+				Action message = m_messages.Dequeue();
+				try
+				{
+					message();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 		}
 

@@ -1,0 +1,9 @@
+namespace TelneFen
+{
+	public enum eConnectionState
+	{
+		Disconnected,
+		Connecting,
+		Connected
+	}
+}

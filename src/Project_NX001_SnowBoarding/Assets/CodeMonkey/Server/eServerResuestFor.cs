@@ -1,0 +1,6 @@
+public enum eServerResuestFor
+{
+	score,
+	career,
+	combo
+}

@@ -1,0 +1,5 @@
+public enum eServerResuestType
+{
+	postdata,
+	getdata
+}
