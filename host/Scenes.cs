@@ -1,5 +1,7 @@
 // The host's scene list: for each scene name the game loads, the root objects and components that scene holds.
 using System;
+using EldaDor;
+using EldaDor.UI;
 using UnityEngine;
 
 namespace Host
@@ -7,7 +9,7 @@ namespace Host
 	public static class Scenes
 	{
 		// The game's first scene, the one the Unity player opens.
-		public const string First = "RRIntro";
+		public const string First = "rr_intro";
 
 		static void Add(string name, Action build)
 		{
@@ -22,15 +24,44 @@ namespace Host
 			return go;
 		}
 
+		// A menu scene: the UI camera, EZ GUI's UIManager and the screen's handler.
+		static void Menu(string name, Type handler)
+		{
+			Add(name, () =>
+			{
+				Camera("UI_Camera");
+				new GameObject("UIManager", typeof(UIManager));
+				if (handler != null)
+					new GameObject(handler.Name, handler);
+			});
+		}
+
 		public static void Register()
 		{
-			if (PlayerLoop.Scenes.Count > 0)
+			if (PlayerLoop.Scenes.ContainsKey(First))
 				return;
 			Add(First, () =>
 			{
 				Camera("Main Camera");
 				new GameObject("UIManager", typeof(UIManager));
+				new GameObject("SnowboardAchievementController", typeof(SnowboardAchievementController));
+				new GameObject("UISoundController", typeof(UISoundController));
+				new GameObject("RRIntroController", typeof(RRIntroController));
 			});
+			Menu(SnowboardConst.INTRO_LOADING, typeof(IntroLoadingHandler));
+			Menu(SnowboardConst.DUMMY_SCENE, typeof(DummyLoader));
+			Menu(SnowboardConst.MAIN_MENU, typeof(MainMenuHandler));
+			Menu(SnowboardConst.CHARA_MOD, null);
+			Menu(SnowboardConst.OPTION_MENU, typeof(OptionMenuHandler));
+			Menu(SnowboardConst.EXTRAS_MENU, typeof(ExtrasMenuHandler));
+			Menu(SnowboardConst.SKATE_SHOP, typeof(SkateShopHandler));
+			Menu(SnowboardConst.UPGRADE_LITE, typeof(UpgradeHandler));
+			Menu(SnowboardConst.ACHIEVEMENT, null);
+			Menu(SnowboardConst.LEVEL_SELECTION, typeof(TrackSelectionHandler));
+			// The level scenes, when the host has them (host/LevelScenes.cs).
+			Type levels = Type.GetType("Host.LevelScenes");
+			if (levels != null)
+				levels.GetMethod("Register").Invoke(null, null);
 		}
 	}
 }

@@ -162,7 +162,10 @@ namespace UnityEngine
 					foreach (Component c in go.m_components)
 						if (type.IsInstanceOfType(c) && !c.m_destroyed)
 							found.Add(c);
-			return found.ToArray();
+			// As in Unity, the array is of the type asked for, so a cast to T[] holds.
+			Object[] typed = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+			found.CopyTo(typed);
+			return typed;
 		}
 	}
 
@@ -406,8 +409,9 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
+				// As in Unity, a path starts at a root object only when it begins with '/'; else at any object of that name.
 				string[] parts = name.Trim('/').Split('/');
-				foreach (GameObject root in PlayerLoop.Objects.Where(g => g.transform.parent == null && g.activeInHierarchy && g.name == parts[0]).ToArray())
+				foreach (GameObject root in PlayerLoop.Objects.Where(g => (g.transform.parent == null || !name.StartsWith("/")) && g.activeInHierarchy && g.name == parts[0]).ToArray())
 				{
 					Transform found = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
 					if (found != null && found.gameObject.activeInHierarchy)

@@ -77,8 +77,10 @@ namespace UnityEngine
 				}
 				else if (type.IsAssignableFrom(typeof(GameObject)))
 					result = JsonAssets.BuildPrefab(json);
+				else if (typeof(Component).IsAssignableFrom(type))
+					result = JsonAssets.BuildPrefab(json).GetComponent(type);
 			}
-			else if (!typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(GameObject))
+			else if (!typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			{
 				result = (Object)Activator.CreateInstance(type, true);
 				result.name = Path.GetFileName(path);
@@ -157,7 +159,9 @@ namespace UnityEngine
 						Debug.LogError("Prefab component type not found: " + typeName);
 						continue;
 					}
-					fields.Add((go.GetComponent(type) is Transform t ? t : go.AddComponent(type), c));
+					// the Transform, or one a RequireComponent already added, is the prefab's own
+					Component existing = go.m_components.FirstOrDefault(x => x.GetType() == type && !fields.Any(f => f.Item1 == x));
+					fields.Add((existing ?? go.AddComponent(type), c));
 				}
 			if (json.TryGetProperty("children", out JsonElement children))
 				foreach (JsonElement child in children.EnumerateArray())
@@ -327,7 +331,10 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsSerializable && !(value is Delegate))
 			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
+				// as Unity's serializer: the parameterless constructor when there is one, else an uninitialized object
+				object copy = value.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(value.GetType(), true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
 				CopyFields(value, copy, map, false);
 				return copy;
 			}

@@ -57,17 +57,19 @@ namespace Program.Tests
 		[Fact]
 		public void DefaultDeviceIsAMidPhoneWithoutTVFeatures()
 		{
-			DEVICE.ProfileDevice();
+			TelneFen.RRQualitySettings.LoadQualitySettings(true);
 			Assert.Equal(eDeviceClass.ANDROID_MED, DEVICE.DEVICE_CLASS);
+			Assert.Equal(TelneFen.eQualityLevel.Min, TelneFen.RRQualitySettings.ParticleQuality);
 			Assert.False(DEVICE.IsTablet());
 			Assert.False(RREtcetera.IsGoogleTV() || RREtcetera.IsAmazonTV() || RREtcetera.IsAmazonFireTV() || RREtcetera.IsAmazonFireTVLite() || RREtcetera.IsAmazonCrapyOS());
 			Assert.False(RRPlugin.RRDeviceDatabase.Instance.CurrentDefinition.HasOverscan());
 			Assert.False(EldaDor.SnowboardDeviceQuality.HasHUDBonusSlidingEffect());
 
 			Screen.SetResolution(2048, 1536, true);
-			DEVICE.ProfileDevice();
-			Assert.True(DEVICE.IsTablet());
+			TelneFen.RRQualitySettings.LoadQualitySettings(true);
 			Assert.Equal(eDeviceClass.ANDROID_HIGH_PLUS, DEVICE.DEVICE_CLASS);
+			Assert.Equal(TelneFen.eQualityLevel.Med, TelneFen.RRQualitySettings.ParticleQuality);
+			Assert.True(DEVICE.IsTablet());
 			Assert.True(EldaDor.SnowboardDeviceQuality.SupportsSnowTriplanarSparkle());
 		}
 

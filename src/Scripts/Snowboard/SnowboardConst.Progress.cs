@@ -7,6 +7,25 @@ namespace EldaDor
 	// The part of SnowboardConst that reads the player's profile and the game database.
 	public static partial class SnowboardConst
 	{
+		// Makes the main local player once a run: his profile is read back from the key the encrypt key names (the key
+		// the screens save it under), or is a new one when none was saved yet.
+		static void LoadMainPlayer()
+		{
+			if (DraroVia.Instance == null || DraroVia.Instance.GetMainPlayer() != null)
+			{
+				return;
+			}
+			string key = PlayerPrefs.GetString(encryptKey);
+			if (key == string.Empty)
+			{
+				key = "PROFILE_" + System.Guid.NewGuid().ToString("N");
+				PlayerPrefs.SetString(encryptKey, key);
+			}
+			string xml = PlayerPrefs.GetString(key);
+			SnowboardPlayerProfile profile = xml != string.Empty ? TelneFen.Support.RRXMLSerialization.FromXML<SnowboardPlayerProfile>(xml) : new SnowboardPlayerProfile(key);
+			new SnowboardPlayerInfo(profile.GetPlayerName(), false, false, false, profile);
+		}
+
 		// The main player's sensitivity, steering and sound settings into the globals the controls and sounds read.
 		static partial void ApplyProfileSettings()
 		{

@@ -457,7 +457,7 @@ namespace EldaDor
 		static bool s_runCounted;
 
 		// Sets the globals up for this device and player: the UI set and ratios for the screen, the run count (once a
-		// run), the playing hand, and the player's control and sound settings.
+		// run), the playing hand, the main player with his saved profile, and his control and sound settings.
 		public static void InitGlobal()
 		{
 			GAME_UI = GetUITypeForScreen(Screen.width, Screen.height);
@@ -468,6 +468,7 @@ namespace EldaDor
 				PlayerPrefs.SetInt(KEY_APP_RUN_COUNT, APP_RUN_COUNT + 1);
 			}
 			PLAYING_HAND = (PlayingHand)PlayerPrefsExt.GetInt(KEY_UI_PLAYING_HAND, (int)PlayingHand.R);
+			LoadMainPlayer();
 			ApplyProfileSettings();
 		}
 

@@ -57,11 +57,12 @@ namespace EldaDor.UI
 			return button;
 		}
 
-		// A name is valid when it is not too long and holds only letters, digits and a few punctuation marks.
+		// A name is valid when it is not too long and holds only letters, digits and a few punctuation marks, and is not
+		// the default name a new profile gets (the player has not chosen one yet: the menus ask him for one).
 		// The empty name is valid here: the callers treat it apart (they ask again).
 		public static bool IsValidPlayerName(string name)
 		{
-			if (name == null || name.Length > SnowboardConst.MAX_PLAYER_NAME_LENGTH)
+			if (name == null || name.Length > SnowboardConst.MAX_PLAYER_NAME_LENGTH || string.Equals(name, Language.Get("default_player_name"), System.StringComparison.OrdinalIgnoreCase))
 			{
 				return false;
 			}

@@ -1,7 +1,7 @@
 namespace EldaDor
 {
-	// A grab the pawn tries to hold in the air; None when no grab is wanted
-	public class SnowboardGrabTrick
+	// A grab the pawn tries to hold in the air; None when no grab is wanted (a value: an unset one is None)
+	public struct SnowboardGrabTrick
 	{
 		// Order matters: the animator gets (int) as its grab type and matches state names by these names
 		public enum eGrabType

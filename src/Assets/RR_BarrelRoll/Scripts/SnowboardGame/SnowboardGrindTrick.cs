@@ -2,7 +2,7 @@ namespace EldaDor
 {
 	// A grind the pawn tries or does on a grind track: the stick direction when it started and the side of the rail
 	// give the slide; None when the pawn is not trying to grind
-	public class SnowboardGrindTrick
+	public struct SnowboardGrindTrick
 	{
 		// Order matters: the animator gets (int) as its grind type
 		public enum eGrindType
