@@ -115,7 +115,7 @@ namespace Host
 			{
 				string path = PathOf(c.transform);
 				if (c is SpriteText text && !text.IsHidden() && text.Text != "")
-					Console.WriteLine("  text " + path + ": " + text.Text);
+					Console.WriteLine("  text " + path + ": " + text.Text.Replace("\n", "\\n"));
 				else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text))
 					Console.WriteLine("  text " + path + ": " + mesh.text);
 				else if (c is UIStateToggleBtn toggle && !toggle.IsHidden())

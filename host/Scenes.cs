@@ -54,10 +54,13 @@ namespace Host
 			Menu(SnowboardConst.CHARA_MOD, null);
 			Menu(SnowboardConst.OPTION_MENU, typeof(OptionMenuHandler));
 			Menu(SnowboardConst.EXTRAS_MENU, typeof(ExtrasMenuHandler));
+			Menu(SnowboardConst.CONGRATS, typeof(CongratsHandler));
 			Menu(SnowboardConst.SKATE_SHOP, typeof(SkateShopHandler));
 			Menu(SnowboardConst.UPGRADE_LITE, typeof(UpgradeHandler));
 			Menu(SnowboardConst.ACHIEVEMENT, null);
 			Menu(SnowboardConst.LEVEL_SELECTION, typeof(TrackSelectionHandler));
+			// No code loads it by a constant; the editor's scene for LeaderBoardHandler.
+			Menu("leaderboard", typeof(LeaderBoardHandler));
 			// The level scenes, when the host has them (host/LevelScenes.cs).
 			Type levels = Type.GetType("Host.LevelScenes");
 			if (levels != null)

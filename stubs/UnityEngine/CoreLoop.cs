@@ -414,10 +414,14 @@ namespace UnityEngine
 		// Clears every object and the clock: a fresh start for a test.
 		public static void Reset()
 		{
-			foreach (GameObject g in Objects.ToArray())
-				g.m_dontDestroy = false;
-			foreach (GameObject root in Objects.Where(g => g.transform.parent == null).ToArray())
-				DestroyNow(root);
+			// What the torn-down behaviours make as they go (a singleton asked for in OnDisable) goes in the next pass.
+			for (int pass = 0; pass < 10 && Objects.Count > 0; pass++)
+			{
+				foreach (GameObject g in Objects.ToArray())
+					g.m_dontDestroy = false;
+				foreach (GameObject root in Objects.Where(g => g.transform.parent == null).ToArray())
+					DestroyNow(root);
+			}
 			Objects.Clear();
 			Behaviours.Clear();
 			s_toDestroy.Clear();
