@@ -68,25 +68,29 @@ namespace Host
 			spawn.IsSinglePlayerSpawn = true;
 		}
 
-		// Slope 40 m wide, 400 m long, 4 m thick, its top through the origin; a kicker and a rail down its middle
+		// Slope 40 m wide, 4 km long (a whole run), 4 m thick, its top through the origin; a kicker and a rail near its top
 		static void Slope(SnowboardLevelInfo info)
 		{
-			Box("Slope", OnSlope(0f, 0f, -2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 4f, 400f));
-			Box("Kicker", OnSlope(0f, -120f, 0f), new Vector3(Pitch - 25f, 0f, 0f), new Vector3(6f, 1f, 6f));
-			Vector3 railStart = OnSlope(6f, -150f, 0.5f);
-			Vector3 railEnd = OnSlope(6f, -130f, 0.5f);
+			Box("Slope", OnSlope(0f, 0f, -2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 4f, 4000f));
+			GameObject kicker = Box("Kicker", OnSlope(0f, -1920f, 0f), new Vector3(Pitch - 25f, 0f, 0f), new Vector3(6f, 1f, 6f));
+			CullableGameObject cullable = new CullableGameObject();
+			cullable.gameObject = kicker;
+			cullable.minY = kicker.transform.position.y - 100f;
+			info.HeightCullingData.Add(cullable);
+			Vector3 railStart = OnSlope(6f, -1950f, 0.5f);
+			Vector3 railEnd = OnSlope(6f, -1930f, 0.5f);
 			Box("Rail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
 			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railStart, railEnd }));
-			Spawn(OnSlope(0f, -180f, 1f));
+			Spawn(OnSlope(0f, -1980f, 1f));
 		}
 
 		// A flat-bottomed pipe down the slope: a floor and two walls, tagged as the halfpipe
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			Box("HalfpipeFloor", OnSlope(30f, 0f, -2f), new Vector3(Pitch, 0f, 0f), new Vector3(8f, 4f, 400f), "collision_halfpipe");
-			Box("HalfpipeWallLeft", OnSlope(24f, 0f, 1f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 400f), "collision_halfpipe");
-			Box("HalfpipeWallRight", OnSlope(36f, 0f, 1f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 400f), "collision_halfpipe");
+			Box("HalfpipeFloor", OnSlope(30f, 0f, -2f), new Vector3(Pitch, 0f, 0f), new Vector3(8f, 4f, 4000f), "collision_halfpipe");
+			Box("HalfpipeWallLeft", OnSlope(24f, 0f, 1f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			Box("HalfpipeWallRight", OnSlope(36f, 0f, 1f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
 		}
 
 		public static void Register()

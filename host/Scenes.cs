@@ -61,10 +61,8 @@ namespace Host
 			Menu(SnowboardConst.LEVEL_SELECTION, typeof(TrackSelectionHandler));
 			// No code loads it by a constant; the editor's scene for LeaderBoardHandler.
 			Menu("leaderboard", typeof(LeaderBoardHandler));
-			// The level scenes, when the host has them (host/LevelScenes.cs).
-			Type levels = Type.GetType("Host.LevelScenes");
-			if (levels != null)
-				levels.GetMethod("Register").Invoke(null, null);
+			Menu(SnowboardConst.SESSION_RESULT, typeof(SessionResultHandler));
+			LevelScenes.Register();
 		}
 	}
 }

@@ -57,5 +57,30 @@ namespace TelneFen
 				NetAuthority = eNetworkAuthority.Owner;
 			}
 		}
+
+		//The HUD counts the start down from this many seconds (3, 2, 1, GO)
+		const float START_COUNTDOWN_SECONDS = 4f;
+		bool startCountdownBegun = false;
+
+		//Once every player is ready to play (he skipped the intro or it ended), the intro ends on each player's HUD and
+		//the start countdown runs; at its end the game unlocks the input and starts its time limit
+		protected override void Update()
+		{
+			base.Update();
+			SoltaTro game = GetComponent<SoltaTro>();
+			if (NetAuthority != eNetworkAuthority.Owner || game == null || game.IsReplay || !MatchInProgress || startCountdownBegun || !AllPlayersReady)
+			{
+				return;
+			}
+			startCountdownBegun = true;
+			foreach (RRController controller in game.Controllers)
+			{
+				if (controller.HUD != null && controller.HUD.isHUDCinematic)
+				{
+					controller.HUD.SkipCinematic();
+				}
+			}
+			game.BeginStartCountdownGameTimer(START_COUNTDOWN_SECONDS);
+		}
 	}
 }
