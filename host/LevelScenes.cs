@@ -63,7 +63,9 @@ namespace Host
 		{
 			RRSpawnPoint spawn = new GameObject("SpawnPoint").AddComponent<RRSpawnPoint>();
 			spawn.transform.position = position;
-			spawn.transform.rotation = Quaternion.Euler(Pitch, 0f, 0f);
+			// the pawn turns itself a quarter to the left on spawning (SnowboardPawn.Start, NotifyRespawn), so the spawn point
+			// faces across the slope to the right: the rider then faces down it
+			spawn.transform.rotation = Quaternion.Euler(0f, 90f, 0f) * Quaternion.Euler(Pitch, 0f, 0f);
 			spawn.IsInitialSpawn = true;
 			spawn.IsSinglePlayerSpawn = true;
 		}
@@ -93,13 +95,65 @@ namespace Host
 			Box("HalfpipeWallRight", OnSlope(36f, 0f, 1f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
 		}
 
+		// A trigger across the slope at that distance along it, holding the component T
+		static T Across<T>(string name, float z, float depth = 2f) where T : Component
+		{
+			GameObject go = Box(name, OnSlope(0f, z, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 8f, depth));
+			go.GetComponent<BoxCollider>().isTrigger = true;
+			return go.AddComponent<T>();
+		}
+
+		// Boardercross: the start gate, two timegates, a flag the course goes round (crossing it is missing it), a position
+		// marker and the finish line, each across the slope below the spawn point
+		static void Boardercross(SnowboardLevelInfo info)
+		{
+			Slope(info);
+			Across<BoardercrossTimegateController>("TimegateStart", -1970f).IsInitialTimeGate = true;
+			Across<BoardercrossTimegateController>("Timegate1", -1700f).TimeGateNumber = 1;
+			Across<BoardercrossFlagController>("FlagMissed1", -1600f);
+			Across<BoardercrossPositionController>("Position1", -1500f).PositionNumber = 1;
+			Across<BoardercrossTimegateController>("Timegate2", -1200f).TimeGateNumber = 2;
+			GameObject finish = Box("FinishLine", OnSlope(0f, -900f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 8f, 2f));
+			finish.AddComponent<AudioSource>();
+			finish.AddComponent<SnowboardFinishTrigger>();
+		}
+
+		// Freestyle: the P-A-R-T-Y letter spawners and three snowflakes off the line straight down (at x = -15), a
+		// loop-the-loop and a secret area with a rail in it, further down the same side
+		static void Freestyle(SnowboardLevelInfo info)
+		{
+			Slope(info);
+			string letters = "PARTY";
+			for (int i = 0; i < letters.Length; i++)
+			{
+				SnowboardPickupSpawner spawner = new GameObject("PickupSpawner" + letters[i]).AddComponent<SnowboardPickupSpawner>();
+				spawner.transform.position = OnSlope(-15f, -1900f + i * 100f, 1f);
+				spawner.PickupType = (SnowboardPickupSpawner.eSnowboardPickupType)(i + 1);
+			}
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject snowflake = new GameObject("Snowflake" + (i + 1), typeof(SphereCollider), typeof(MeshRenderer));
+				snowflake.transform.position = OnSlope(-15f, -1850f + i * 100f, 1f);
+				snowflake.AddComponent<SnowboardPickupSnowflake>();
+			}
+			Box("LoopTheLoop", OnSlope(-15f, -1300f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(6f, 8f, 2f)).GetComponent<BoxCollider>().isTrigger = true;
+			GameObject.Find("LoopTheLoop").AddComponent<SnowboardLoopTheLoopController>();
+			GameObject secret = Box("SecretArea", OnSlope(-15f, -1200f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(10f, 8f, 40f));
+			secret.GetComponent<BoxCollider>().isTrigger = true;
+			secret.AddComponent<SnowboardSecretAreaController>();
+			Vector3 railStart = OnSlope(-15f, -1210f, 0.5f);
+			Vector3 railEnd = OnSlope(-15f, -1190f, 0.5f);
+			Box("SecretRail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
+			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railStart, railEnd }));
+		}
+
 		public static void Register()
 		{
-			Add("freestyle_rockies_1", () => Slope(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
+			Add("freestyle_rockies_1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
 			Add("freestyle_rockies_2", () => Slope(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
 			Add("bigair_rockies_1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
 			Add("halfpipe_rockies_1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
-			Add("boardercross_rockies_1", () => Slope(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
+			Add("boardercross_rockies_1", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
 			Add("tutorial", () => Slope(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));
 		}
 	}

@@ -15,6 +15,7 @@ namespace PlatformServices
 	public static class StoreService
 	{
 		static readonly List<string> s_paidForTests = new List<string>();
+		static readonly Dictionary<string, string> s_listedForTests = new Dictionary<string, string>();
 
 		// The app version the store lists (PROGRAM_STORE_APP_VERSION), null when it lists none.
 		public static string ListedAppVersion = Environment.GetEnvironmentVariable("PROGRAM_STORE_APP_VERSION");
@@ -25,11 +26,15 @@ namespace PlatformServices
 			onAnswer(true);
 		}
 
-		// Answers the products it sells among those asked about, with their prices: it sells none.
+		// Answers the products it sells among those asked about, with their prices: it sells none (but a test's listed ones).
 		public static void RequestProducts(IList<string> productIds, Action<Dictionary<string, string>> onAnswer)
 		{
-			Debug.Log("Store: product list asked for " + productIds.Count + " products, none listed");
-			onAnswer(new Dictionary<string, string>());
+			Dictionary<string, string> listed = new Dictionary<string, string>();
+			foreach (string id in productIds)
+				if (s_listedForTests.ContainsKey(id))
+					listed[id] = s_listedForTests[id];
+			Debug.Log("Store: product list asked for " + productIds.Count + " products, " + (listed.Count == 0 ? "none" : listed.Count.ToString()) + " listed");
+			onAnswer(listed);
 		}
 
 		public static void Purchase(string productId, int quantity, Action<PurchaseAnswer> onAnswer)
@@ -48,6 +53,15 @@ namespace PlatformServices
 		public static void OpenListing(string packageName)
 		{
 			Debug.Log("Store: listing of " + packageName);
+		}
+
+		// Tests only: the store lists this product at this price (null: no longer).
+		public static void ListForTests(string productId, string price)
+		{
+			if (price == null)
+				s_listedForTests.Remove(productId);
+			else
+				s_listedForTests[productId] = price;
 		}
 
 		// Tests only: the next purchase of this product is answered paid.

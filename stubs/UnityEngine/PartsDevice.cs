@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's device information: Screen, SystemInfo, the platform and reachability values, Security (a 1280x720 phone).
+// Stand-in for UnityEngine's device information: Screen, SystemInfo, the platform and reachability values, Security (a 1280x720 phone;
+// PROGRAM_DEVICE_MODEL names another device model, e.g. "SHIELD Android TV" for a TV ridden with the keyboard as its pad).
 namespace UnityEngine
 {
 	public enum RuntimePlatform
@@ -41,7 +42,7 @@ namespace UnityEngine
 	{
 		public static string deviceModel
 		{
-			get { return "stand-in"; }
+			get { return System.Environment.GetEnvironmentVariable("PROGRAM_DEVICE_MODEL") ?? "stand-in"; }
 		}
 
 		public static bool supportsAccelerometer

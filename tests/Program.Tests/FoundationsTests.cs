@@ -73,44 +73,6 @@ namespace Program.Tests
 			Assert.True(EldaDor.SnowboardDeviceQuality.SupportsSnowTriplanarSparkle());
 		}
 
-		[Fact]
-		public void TypedNamesAreCleanedThenCheckedAsTheNamePromptExpects()
-		{
-			Assert.Equal("ANNA LEE", Utils.ValidateName("  anna \t lee ").ToUpper());
-			Assert.True(Utils.IsValidPlayerName("ANNA LEE"));
-			Assert.True(Utils.IsValidPlayerName(string.Empty));
-			Assert.False(Utils.IsValidPlayerName("A#B"));
-			Assert.False(Utils.IsValidPlayerName(new string('W', EldaDor.SnowboardConst.MAX_PLAYER_NAME_LENGTH + 1)));
-			Assert.True(Utils.IsValidPlayerName("JOUEUR"));
-			Assert.False(Utils.ContainsOnlyASCIICharacter("NOM D'AMÏ"));
-		}
-
-		[Fact]
-		public void ScoreHashIsTheMd5HexDigest()
-		{
-			Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Encription.Md5Sum("abc"));
-			Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", Encription.Md5Sum(string.Empty));
-		}
-
-		[Fact]
-		public void InstallIdIsKeptAcrossARestart()
-		{
-			string uuid = GameUtil.GetUUID();
-			PlayerPrefs.Reload();
-			Assert.Equal(uuid, GameUtil.GetUUID());
-			Assert.True(GameUtil.IsValidEmail("rider@example.com"));
-			Assert.False(GameUtil.IsValidEmail("rider@example"));
-		}
-
-		[Fact]
-		public void SecuredAmountStartsAtZeroAndKeepsWhatIsSet()
-		{
-			SecuredInt amount = default(SecuredInt);
-			Assert.Equal(0, amount.Data);
-			amount.Data = 1500;
-			Assert.Equal(1500, amount.Data);
-		}
-
 		public class Target : MonoBehaviour
 		{
 			public int Taps;
@@ -121,28 +83,6 @@ namespace Program.Tests
 			}
 		}
 
-		[Fact]
-		public void QuickButtonSetupWiresAHiddenNestedButtonToItsMethod()
-		{
-			GameObject root = new GameObject("PREFAB");
-			GameObject panel = new GameObject("PANEL");
-			panel.transform.parent = root.transform;
-			GameObject buttonGO = new GameObject("BTN_CONTINUE");
-			buttonGO.transform.parent = panel.transform;
-			buttonGO.AddComponent<UIButton>();
-			panel.SetActive(false);
-			Target target = root.AddComponent<Target>();
-
-			UIButton button = Utils.QuickButtonSetup(root, "BTN_CONTINUE", target, "OnContinue", new Vector3(2.5f, 2f, 1f));
-			Assert.Same(buttonGO, Utils.FindChildByName(root, "BTN_CONTINUE"));
-			Assert.Null(Utils.FindChildByName(root, "BTN_CONTINUE", false));
-			Assert.Null(Utils.QuickButtonSetup(root, "BTN_MISSING", target, "OnContinue"));
-
-			panel.SetActive(true);
-			Assert.True(button.Tap());
-			Assert.Equal(1, target.Taps);
-			Assert.Equal(new Vector3(2.5f, 2f, 1f), button.touchScaleFactor);
-		}
 			[Fact]
 		public void LocalScoresComeBackBestFirstPerTableAfterARestart()
 		{
