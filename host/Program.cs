@@ -1,6 +1,6 @@
 // The host: does the Unity player's part for the game. It builds the first scene, runs the loop and reads one command a
-// line from standard input: frames N, wait SECONDS, tap NAME, key KEY, hold KEY, release KEY, axis NAME VALUE,
-// tilt X Y Z, text STRING, scene NAME, show, quit.
+// line from standard input: frames N, wait SECONDS, tap NAME, touch X Y, drag NAME X Y, key KEY, hold KEY, release KEY,
+// axis NAME VALUE, tilt X Y Z, text STRING, scene NAME, show, quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -51,6 +51,12 @@ namespace Host
 					case "tap":
 						Tap(arg);
 						break;
+					case "touch":
+						Touch(new Vector2(Number(args[0]), Number(args[1])));
+						break;
+					case "drag":
+						Drag(args[0], new Vector2(Number(args[1]), Number(args[2])));
+						break;
 					case "key":
 						Input.HostKeyDown(Key(arg));
 						PlayerLoop.Frame();
@@ -100,6 +106,48 @@ namespace Host
 				Console.WriteLine("host: no control " + name);
 			else if (!control.Tap())
 				Console.WriteLine("host: " + name + " did not take the tap");
+		}
+
+		static void Finger(Vector2 position, TouchPhase phase)
+		{
+			Touch touch = new Touch();
+			touch.position = position;
+			touch.phase = phase;
+			touch.tapCount = 1;
+			Input.HostSetTouches(new[] { touch });
+			PlayerLoop.Frame();
+		}
+
+		// A finger put down on the screen at a point (in pixels, from the bottom left) and lifted, over two frames.
+		static void Touch(Vector2 position)
+		{
+			Finger(position, TouchPhase.Began);
+			Finger(position, TouchPhase.Ended);
+		}
+
+		// A finger put down on a control (where its camera shows it), moved to a point and lifted, over three frames, and a
+		// frame with no finger.
+		static void Drag(string name, Vector2 to)
+		{
+			GameObject go = GameObject.Find(name);
+			AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
+			if (control == null)
+			{
+				Console.WriteLine("host: no control " + name);
+				return;
+			}
+			Vector3 from = control.renderCamera.WorldToScreenPoint(control.GetCenterPoint());
+			if (!control.Press())
+			{
+				Console.WriteLine("host: " + name + " did not take the touch");
+				return;
+			}
+			Finger(new Vector2(from.x, from.y), TouchPhase.Began);
+			control.Drag();
+			Finger(to, TouchPhase.Moved);
+			control.Release();
+			Finger(to, TouchPhase.Ended);
+			PlayerLoop.Frame();
 		}
 
 		static string PathOf(Transform t)

@@ -62,6 +62,7 @@ namespace Host
 			// No code loads it by a constant; the editor's scene for LeaderBoardHandler.
 			Menu("leaderboard", typeof(LeaderBoardHandler));
 			Menu(SnowboardConst.SESSION_RESULT, typeof(SessionResultHandler));
+			Menu(SnowboardConst.MULTI_PLAYER, typeof(MultiPlayerUIHandler));
 			LevelScenes.Register();
 		}
 	}

@@ -42,6 +42,38 @@ public abstract class AutoSpriteControlBase : SpriteRoot
 		return true;
 	}
 
+	// Host entry points (never called by game code): a finger put down on the control, moved while on it, lifted from
+	// it; the control hears PRESS, DRAG and RELEASE as EZ GUI sends them. False when the control takes no input.
+	public bool Press()
+	{
+		if (!controlIsEnabled || IsHidden() || !gameObject.activeInHierarchy)
+			return false;
+		if (UIManager.Exists() && UIManager.instance.blockInput)
+			return false;
+		SendInput(POINTER_INFO.INPUT_EVENT.PRESS);
+		return true;
+	}
+
+	public void Drag()
+	{
+		SendInput(POINTER_INFO.INPUT_EVENT.DRAG);
+	}
+
+	public void Release()
+	{
+		SendInput(POINTER_INFO.INPUT_EVENT.RELEASE);
+	}
+
+	void SendInput(POINTER_INFO.INPUT_EVENT evt)
+	{
+		Vector3 pos = GetCenterPoint();
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.devicePos = pos;
+		ptr.origPos = pos;
+		ptr.evt = evt;
+		SendInput(ref ptr);
+	}
+
 	protected virtual void OnTapped()
 	{
 	}

@@ -296,7 +296,8 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly;
+					// the engine's own serializable values (AnimationCurve's keys ...) keep all their data, as Unity's serializer does
+					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || t.Assembly == typeof(Object).Assembly) && !f.IsNotSerialized && !f.IsInitOnly;
 					if (all || serialized)
 						f.SetValue(to, all ? Remap(f.GetValue(from), map) : CopyValue(f.GetValue(from), f.FieldType, map, f.GetValue(to)));
 				}

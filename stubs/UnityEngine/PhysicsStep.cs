@@ -60,6 +60,9 @@ namespace UnityEngine
 			{
 				if (body == null)
 					continue;
+				foreach (WheelCollider wheel in body.GetComponentsInChildren<WheelCollider>())
+					if (wheel.Body == body)
+						wheel.ApplyTyreForces(body, dt);
 				body.Integrate(dt);
 				if (!body.isKinematic)
 					Rest(body, colliders, contacts);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's WheelCollider, WheelFrictionCurve and JointSpring (grounded by a ray, no tyre forces).
+// Stand-in for UnityEngine's WheelCollider, WheelFrictionCurve and JointSpring (grounded by a ray; a grounded wheel's sideways
+// friction and brake push its body along the ground as a tyre would, no suspension forces).
 using System;
 
 namespace UnityEngine
@@ -38,6 +39,27 @@ namespace UnityEngine
 				RaycastHit hit;
 				return Physics.Cast(transform.position, -transform.up, 0f, suspensionDistance + radius, ~0, Body, true, out hit);
 			}
+		}
+
+		// The tyre forces of one fixed step, on the ground: the sideways slip is resisted by the sideways friction curve and
+		// the brake resists rolling, each at most the curve's value times its stiffness times the wheel's load (the body's
+		// weight pressed into the ground), and never more than stops the slip within the step.
+		internal void ApplyTyreForces(Rigidbody body, float dt)
+		{
+			RaycastHit hit;
+			if (!IsLive || body.isKinematic || !Physics.Cast(transform.position, -transform.up, 0f, suspensionDistance + radius, ~0, Body, true, out hit))
+				return;
+			float load = body.mass * Mathf.Max(0f, Vector3.Dot(-Physics.gravity, hit.normal));
+			Vector3 side = Vector3.ProjectOnPlane(transform.right, hit.normal).normalized;
+			Vector3 forward = Vector3.ProjectOnPlane(transform.forward, hit.normal).normalized;
+			float slip = Vector3.Dot(body.velocity, side);
+			WheelFrictionCurve curve = sidewaysFriction;
+			float grip = (Mathf.Abs(slip) < curve.extremumSlip ? curve.extremumValue * Mathf.Abs(slip) / curve.extremumSlip : curve.extremumValue) * curve.stiffness * load;
+			float sideForce = Mathf.Min(grip, Mathf.Abs(slip) * body.mass / dt) * -Mathf.Sign(slip);
+			float roll = Vector3.Dot(body.velocity, forward);
+			float brake = Mathf.Min(brakeTorque / Mathf.Max(radius, 0.01f), forwardFriction.extremumValue * forwardFriction.stiffness * load);
+			float brakeForce = Mathf.Min(brake, Mathf.Abs(roll) * body.mass / dt) * -Mathf.Sign(roll);
+			body.AddForce(side * sideForce + forward * brakeForce);
 		}
 	}
 }

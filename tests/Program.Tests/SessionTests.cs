@@ -20,6 +20,8 @@ namespace Program.Tests
 		public SessionTests()
 		{
 			PlayerLoop.Reset();
+			// Ridden on a TV with the keyboard as its pad: on a phone the HUD's touch stick drives the rider instead
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", "SHIELD Android TV");
 			// The sound controller of an earlier test still listens for scene changes (it lives as long as the game).
 			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "session-" + Guid.NewGuid().ToString("N")));
@@ -30,6 +32,7 @@ namespace Program.Tests
 
 		public void Dispose()
 		{
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
 			Console.SetOut(m_console);
 		}
 
@@ -78,6 +81,27 @@ namespace Program.Tests
 		{
 			Host.Program.Run("key Return");
 			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock, 600));
+		}
+
+		// From the start: up hops the waiting rider forward onto the slope and he rides off
+		static void RideOff()
+		{
+			SkipIntroAndCountDown();
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Idle, 120));
+			Host.Program.Run("hold UpArrow");
+			PlayerLoop.Frames(60);
+			Host.Program.Run("release UpArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround && Pawn.GetComponent<Rigidbody>().velocity.magnitude > 8f, 120));
+		}
+
+		static float Heading(Vector3 aVector)
+		{
+			return Mathf.Rad2Deg * (float)Math.Atan2(aVector.x, aVector.z);
+		}
+
+		static string HudText(string aPath)
+		{
+			return GameObject.Find(aPath).GetComponent<SpriteText>().Text;
 		}
 
 		[Fact]
@@ -141,6 +165,74 @@ namespace Program.Tests
 			Assert.NotNull(Pawn);
 			SkipIntroAndCountDown();
 			Assert.Equal(120.0, Game.GameState.TimeRemaining, 0);
+		}
+
+		[Fact]
+		public void RiderSteersCarvesAndBrakesToAStop()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			RideOff();
+			Rigidbody body = Pawn.GetComponent<Rigidbody>();
+			float heading = Heading(body.velocity);
+			float yaw = Pawn.transform.eulerAngles.y;
+
+			Host.Program.Run("hold LeftArrow");
+			PlayerLoop.Frames(40);
+			Host.Program.Run("release LeftArrow");
+			// the board turns left and the rider carves after it
+			Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, Pawn.transform.eulerAngles.y)) > 20f);
+			Assert.True(RunUntil(() => Heading(body.velocity) < heading - 20f, 30));
+
+			Host.Program.Run("hold DownArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Idle, 300));
+			Assert.True(body.velocity.magnitude < 1f);
+		}
+
+		[Fact]
+		public void SpinInTheAirLandsAndScoresWithItsNameOnTheHud()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			RideOff();
+			SnowboardScoringComponent scoring = Pawn.GetComponent<SnowboardScoringComponent>();
+			SnowboardScoringTrick landed = null;
+			scoring.OnTrickLanded += aTrick => landed = aTrick;
+
+			Host.Program.Run("hold Space");
+			PlayerLoop.Frames(20);
+			Host.Program.Run("hold LeftArrow");
+			Host.Program.Run("release Space");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+			PlayerLoop.Frames(30);
+			Host.Program.Run("release LeftArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround, 120));
+
+			// a 180 as the scoring definition prices it, times the rider's switch and multiplier
+			Assert.NotNull(landed);
+			Assert.Equal(1, landed.HalfSpinCount);
+			long expected = (long)(SnowboardGameDatabase.Instance.ScoringDefinition.SpinPoints1 * (landed.IsSwitched ? 1.15f : 1f) * landed.PointsMultiplier);
+			Assert.Equal(expected, landed.GetPoints());
+			Assert.StartsWith("180", HudText("UI_INGAME_HUD/TOP/TRICKS/TRICK_CURRENT_TEXT"));
+			Assert.True(RunUntil(() => HudText("UI_INGAME_HUD/TOP/SCORE/SCORE_TEXT") == expected.ToString(), 300));
+		}
+
+		[Fact]
+		public void BadLandingBailsAndTheTrickIsLost()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			RideOff();
+			SnowboardScoringComponent scoring = Pawn.GetComponent<SnowboardScoringComponent>();
+			bool bailed = false;
+			scoring.OnTrickBailed += aTrick => bailed = true;
+			// off the kicker, spinning and flipping into the landing
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 600));
+			Host.Program.Run("hold LeftArrow");
+			Host.Program.Run("hold UpArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Bailed, 180));
+			Host.Program.Run("release LeftArrow");
+			Host.Program.Run("release UpArrow");
+
+			Assert.True(bailed);
+			Assert.Equal(0, scoring.ScoringMultiplier.PointsSum);
 		}
 	}
 }

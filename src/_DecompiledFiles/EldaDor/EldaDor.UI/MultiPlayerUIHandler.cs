@@ -296,19 +296,19 @@ namespace EldaDor.UI
                         switch (UnityEngine.Random.Range(0, 4))
                         {
                             case 0:
-                                gameMode = 1;
-                                break;
-                            case 1:
-                                gameMode = 2;
-                                break;
-                            case 2:
-                                gameMode = 0;
-                                break;
-                            case 3:
                                 gameMode = 3;
                                 break;
+                            case 1:
+                                gameMode = 4;
+                                break;
+                            case 2:
+                                gameMode = 2;
+                                break;
+                            case 3:
+                                gameMode = 5;
+                                break;
                             default:
-                                gameMode = 0;
+                                gameMode = 2;
                                 break;
                         }
                     }
