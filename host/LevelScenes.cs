@@ -136,8 +136,9 @@ namespace Host
 				snowflake.transform.position = OnSlope(-15f, -1850f + i * 100f, 1f);
 				snowflake.AddComponent<SnowboardPickupSnowflake>();
 			}
-			Box("LoopTheLoop", OnSlope(-15f, -1300f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(6f, 8f, 2f)).GetComponent<BoxCollider>().isTrigger = true;
-			GameObject.Find("LoopTheLoop").AddComponent<SnowboardLoopTheLoopController>();
+			GameObject loop = Box("LoopTheLoop", OnSlope(-15f, -1300f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(6f, 8f, 2f));
+			loop.GetComponent<BoxCollider>().isTrigger = true;
+			loop.AddComponent<SnowboardLoopTheLoopController>();
 			GameObject secret = Box("SecretArea", OnSlope(-15f, -1200f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(10f, 8f, 40f));
 			secret.GetComponent<BoxCollider>().isTrigger = true;
 			secret.AddComponent<SnowboardSecretAreaController>();

@@ -23,6 +23,7 @@ namespace Program.Tests
 			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "pause-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.Reload();
+			PlatformServices.GameNetworkService.Player = null;
 			Console.SetOut(m_log);
 			Scenes.Register();
 		}
