@@ -95,7 +95,8 @@ namespace Program.Tests
 			Profile.unlockedObjectives.Add("DATABASE_ACHIEVEMENT_FSROCKIES1_01");
 			Assert.True(second.IsUnlocked(Profile));
 			SnowboardConst.NextLevelUnlock(Profile, eSnowboardGameMode.Freestyle);
-			Assert.Equal(second.ID, SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper.NEW_UNLOCKED_TRACK);
+			Assert.True(Profile.GetLevelProgress(second.ID).hasCheckedNextLevelConditions);
+			Assert.True(SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper.SESSION_HAS_NEW_TRACK);
 		}
 	}
 }
