@@ -430,6 +430,8 @@ namespace UnityEngine
 			Time.time = Time.fixedTime = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Random.seed = 0;
+			Input.Clear();
 			Application.s_loadedLevelName = "";
 			Resources.ClearCache();
 		}

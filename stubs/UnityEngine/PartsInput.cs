@@ -172,6 +172,17 @@ namespace UnityEngine
 			s_touches = value == null ? new Touch[0] : (Touch[])value.Clone();
 		}
 
+		// A fresh start for a test: no key held, no axis, no finger, the phone lying flat.
+		internal static void Clear()
+		{
+			s_held.Clear();
+			s_down.Clear();
+			s_up.Clear();
+			s_axes.Clear();
+			s_touches = new Touch[0];
+			s_acceleration = new Vector3(0f, 0f, -1f);
+		}
+
 		internal static void EndFrame()
 		{
 			s_down.Clear();
