@@ -11,6 +11,11 @@ public class UIButton : AutoSpriteControlBase
 
 	CONTROL_STATE m_controlState;
 
+	public CONTROL_STATE controlState
+	{
+		get { return m_controlState; }
+	}
+
 	public void SetControlState(CONTROL_STATE s)
 	{
 		m_controlState = s;

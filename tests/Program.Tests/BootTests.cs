@@ -280,5 +280,44 @@ namespace Program.Tests
 			Assert.Equal(SnowboardConst.MAIN_MENU, Application.loadedLevelName);
 			Assert.False(PlayerLoop.QuitRequested);
 		}
+
+		[Fact]
+		public void TheMenuMusicPlaysClicksPlayTheirClipAndALevelSwitchesToTheInGameMusic()
+		{
+			BootToMenu();
+			UISoundController sound = UISoundController.GetInstance();
+			Assert.Equal("menu_theme", sound.UIMusic.clip.name);
+			Assert.True(sound.UIMusic.isPlaying);
+
+			Host.Program.Run("tap BUTTONS/FREESTYLE");
+			Assert.Equal("ui_snow01_alternate", sound.GetComponent<AudioSource>().clip.name);
+			Assert.True(sound.GetComponent<AudioSource>().isPlaying);
+			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.CHARA_MOD));
+			Assert.Equal("menu_theme", sound.UIMusic.clip.name);
+
+			SoltaTroStartInfo startInfo = new SoltaTroStartInfo();
+			startInfo.GameModePrefab = Profile.GetCurrentLevelDefinition().GameModePrefab;
+			DraroVia.Instance.SetPendingGame(startInfo);
+			Host.Program.Run("scene " + Profile.GetCurrentLevelDefinition().SceneName);
+			Assert.Equal("ingame_theme", sound.UIMusic.clip.name);
+			Assert.True(sound.UIMusic.isPlaying);
+			Assert.Equal("ingame_theme", sound.GetInGameSongKey);
+		}
+
+		[Fact]
+		public void ArrowKeysMoveTheMenuHighlightAndReturnPressesTheHighlightedButton()
+		{
+			BootToMenu();
+			Func<string, UIButton.CONTROL_STATE> state = button => GameObject.Find("BUTTONS/" + button).GetComponent<UIButton>().controlState;
+			Host.Program.Run("key DownArrow");
+			Assert.Equal(UIButton.CONTROL_STATE.OVER, state("FREESTYLE"));
+			Host.Program.Run("key DownArrow");
+			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, state("FREESTYLE"));
+			Assert.Equal(UIButton.CONTROL_STATE.OVER, state("HALFPIPE"));
+
+			Host.Program.Run("key Return");
+			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.CHARA_MOD));
+			Assert.Equal(eSnowboardGameMode.Halfpipe, SnowboardConst.GAME_MODE);
+		}
 	}
 }

@@ -1,11 +1,16 @@
+using System;
 using System.Collections;
+using System.IO;
+using System.Reflection;
+using EldaDor;
+using Host;
 using TelneFen;
 using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
 {
-	// The framework's behaviours in the player loop: their timers, and replicated fields going out through the world info.
+	// The framework's behaviours in the player loop: their timers, and a player state's replicated field going out through the world info.
 	public class FrameworkWorldTests
 	{
 		public FrameworkWorldTests()
@@ -29,34 +34,46 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void OwnerPawnPositionGoesOutThroughTheWorldInfoAndAProxyAppliesIt()
+		public void PlayerStateFieldGoesOutThroughTheWorldInfoAndTheReplayProxyAppliesIt()
 		{
-			// a new game clears the replay recorder (DraroVia.InstantiateGame); the owner's replicated fields are recorded
-			DraroVia.Instance.ReplayDispatcher.ClearReplayRecorder();
-			RRPawn owner = new GameObject("Rider").AddComponent<RRPawn>();
-			owner.NetAuthority = RRReplicatedBehaviour.eNetworkAuthority.Owner;
-			owner.transform.position = new Vector3(1f, 2f, 3f);
+			// a freestyle run as the track selection starts it: its player state is the local owner
+			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "world-" + Guid.NewGuid().ToString("N")));
+			PlayerPrefs.Reload();
+			Scenes.Register();
+			if (DraroVia.Instance.GetMainPlayer() == null)
+				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_WORLD"));
+			SnowboardConst.GAME_MODE = eSnowboardGameMode.Freestyle;
+			SnowboardConst.GAME_TYPE = eGameType.Singleplayer;
+			SnowboardLevelDefinition level = ((SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile).GetCurrentLevelDefinition();
+			DraroVia.Instance.SetPendingGame(new SoltaTroStartInfo(level.GameModePrefab, SnowboardConst.SESSION_RESULT, Application.loadedLevelName));
+			PlayerLoop.LoadScene(level.SceneName);
+			PlayerLoop.Frames(60);
+			SnowboardPlayerState owner = (SnowboardPlayerState)DraroVia.Instance.ActiveGame.GameState.PlayerStates[0];
+			Assert.Equal(RRReplicatedBehaviour.eNetworkAuthority.Owner, owner.NetAuthority);
+			owner.HighestPosition = 2;
 			PlayerLoop.Wait(0.5f);
-			owner.transform.position = new Vector3(4f, 5f, 6f);
-			PlayerLoop.Wait(0.5f);
-			Object.Destroy(owner.gameObject);
-			PlayerLoop.Frame();
 
-			// the same pawn as a simulated proxy (a replay of the player) follows what was sent
-			RRPawn proxy = new GameObject("Rider").AddComponent<RRPawn>();
-			proxy.NetAuthority = RRReplicatedBehaviour.eNetworkAuthority.SimulatedProxy;
-			ArrayList updates = new ArrayList();
-			proxy.OnReplicationDataUpdated += (travelTime, data) => updates.Add(data["replicatedPosition"]);
-			int stops = 0;
-			DraroVia.Instance.ReplayDispatcher.CreateReplayPlayer(() => stops++);
-
-			PlayerLoop.Wait(0.1f);
-			Assert.Equal(new Vector3(1f, 2f, 3f), proxy.ReplicatedPosition);
-			Assert.Equal(Vector3.zero, proxy.transform.position);
-			PlayerLoop.Wait(1f);
-			Assert.Equal(new Vector3(4f, 5f, 6f), proxy.ReplicatedPosition);
-			Assert.Equal(new Vector3(4f, 5f, 6f), updates[updates.Count - 1]);
-			Assert.Equal(1, stops);
+			// the replay of the run: its player state is a simulated proxy, and the recorded hashes are handed back to it
+			ArrayList handedBack = new ArrayList();
+			Action<RRNetworkHash> listener = hash => { if (hash.Data.ContainsKey("HighestPosition")) handedBack.Add(hash.Data["HighestPosition"]); };
+			RRNetworkHashDispatcherInterface.EventHashtableReceived += listener;
+			try
+			{
+				DraroVia.Instance.StartReplay();
+				PlayerLoop.Frames(60);
+				SnowboardPlayerState proxy = (SnowboardPlayerState)DraroVia.Instance.ActiveGame.GameState.PlayerStates[0];
+				Assert.NotSame(owner, proxy);
+				Assert.Equal(RRReplicatedBehaviour.eNetworkAuthority.SimulatedProxy, proxy.NetAuthority);
+				for (int i = 0; i < 600 && proxy.HighestPosition != 2; i++)
+					PlayerLoop.Frame();
+				Assert.Equal(2, proxy.HighestPosition);
+				Assert.Equal(2, handedBack[handedBack.Count - 1]);
+			}
+			finally
+			{
+				RRNetworkHashDispatcherInterface.EventHashtableReceived -= listener;
+			}
 		}
 	}
 }
