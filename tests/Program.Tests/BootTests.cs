@@ -21,11 +21,7 @@ namespace Program.Tests
 
 		public BootTests()
 		{
-			PlayerLoop.Reset();
-			// The sound controller of an earlier test still listens for scene changes (it lives as long as the game).
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("boot");
 			Screen.SetResolution(1280, 720, true);
 			GameNetworkService.Player = null;
 			Console.SetOut(m_log);

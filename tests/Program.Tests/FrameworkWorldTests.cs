@@ -37,9 +37,7 @@ namespace Program.Tests
 		public void PlayerStateFieldGoesOutThroughTheWorldInfoAndTheReplayProxyAppliesIt()
 		{
 			// a freestyle run as the track selection starts it: its player state is the local owner
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "world-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("world");
 			Scenes.Register();
 			if (DraroVia.Instance.GetMainPlayer() == null)
 				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_WORLD"));

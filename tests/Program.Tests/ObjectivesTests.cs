@@ -20,10 +20,7 @@ namespace Program.Tests
 
 		public ObjectivesTests()
 		{
-			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "objectives-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("objectives");
 			Console.SetOut(m_log);
 			Scenes.Register();
 		}

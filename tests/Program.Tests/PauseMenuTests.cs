@@ -19,10 +19,7 @@ namespace Program.Tests
 
 		public PauseMenuTests()
 		{
-			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "pause-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("pause");
 			PlatformServices.GameNetworkService.Player = null;
 			Console.SetOut(m_log);
 			Scenes.Register();

@@ -19,10 +19,7 @@ namespace Program.Tests
 
 		public SessionResultsTests()
 		{
-			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "results-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("results");
 			Screen.SetResolution(1280, 720, true);
 			// as a purchase of the full game would
 			SnowboardConst.APP_TYPE = AppType.full;

@@ -19,13 +19,9 @@ namespace Program.Tests
 
 		public SessionTests()
 		{
-			PlayerLoop.Reset();
+			FreshGame.Start("session");
 			// Ridden on a TV with the keyboard as its pad: on a phone the HUD's touch stick drives the rider instead
 			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", "SHIELD Android TV");
-			// The sound controller of an earlier test still listens for scene changes (it lives as long as the game).
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "session-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
 			Console.SetOut(m_log);
 			Scenes.Register();
 		}

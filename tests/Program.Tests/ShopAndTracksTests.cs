@@ -20,10 +20,7 @@ namespace Program.Tests
 
 		public ShopAndTracksTests()
 		{
-			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), "shoptracks-" + Guid.NewGuid().ToString("N")));
-			PlayerPrefs.Reload();
+			FreshGame.Start("shoptracks");
 			Screen.SetResolution(1280, 720, true);
 			GameNetworkService.Player = "Rider";
 			SnowboardConst.NEXT_LEVEL = SnowboardConst.MAIN_MENU;
