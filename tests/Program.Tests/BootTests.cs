@@ -11,6 +11,8 @@ using TelneFen.Support;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The game started as the host starts it: the intro, the intro loading screen, the main menu and its buttons.
@@ -32,20 +34,6 @@ namespace Program.Tests
 		{
 			Console.SetOut(m_console);
 			GameNetworkService.Player = null;
-		}
-
-		// Runs frames until the condition holds; false if it did not within the frames given.
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
-		}
-
-		static bool Shown(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static string Text(string path)

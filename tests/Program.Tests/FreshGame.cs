@@ -17,5 +17,19 @@ namespace Program.Tests
 			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), dataTag + "-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.Reload();
 		}
+
+		// Runs frames until the condition holds; false if it did not within the frames given.
+		public static bool RunUntil(Func<bool> condition, int frames = 3600)
+		{
+			for (int i = 0; i < frames && !condition(); i++)
+				PlayerLoop.Frame();
+			return condition();
+		}
+
+		public static bool Shown(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			return go != null && go.activeInHierarchy;
+		}
 	}
 }

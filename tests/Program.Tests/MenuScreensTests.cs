@@ -9,6 +9,8 @@ using TelneFen.Support;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The options, extras and congrats screens, reached from the main menu as the player reaches them.
@@ -34,19 +36,6 @@ namespace Program.Tests
 			GameNetworkService.Player = null;
 			TwitterService.Account = null;
 			DeviceService.Online = true;
-		}
-
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
-		}
-
-		static bool Shown(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static string Text(string path)

@@ -9,6 +9,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The level's jobs as the rider meets them: Boardercross gates, flags and finish line, pickups, objectives,
@@ -61,13 +63,6 @@ namespace Program.Tests
 		static bool Unlocked(string aName)
 		{
 			return Profile.GetIsObjectiveUnlocked(aName) && State.unlockedObjectives.Contains(aName);
-		}
-
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
 		}
 
 		static SnowboardGame Game

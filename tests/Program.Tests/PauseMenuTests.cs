@@ -8,6 +8,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The pause menu (SkatingInGameOption) and the control layout editor (SnowboardEditModeHandler) of a running Freestyle
@@ -50,12 +52,6 @@ namespace Program.Tests
 		static SkatingInGameOption Menu
 		{
 			get { return UnityEngine.Object.FindObjectOfType<SkatingInGameOption>(); }
-		}
-
-		static bool Shown(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static void Tap(string name)

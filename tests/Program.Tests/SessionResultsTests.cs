@@ -8,6 +8,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The session results screen, reached as the player reaches it: a Freestyle run on the full product, started by the
@@ -31,13 +33,6 @@ namespace Program.Tests
 		{
 			Console.SetOut(m_console);
 			SnowboardConst.APP_TYPE = AppType.lite;
-		}
-
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
 		}
 
 		static void WaitFor(string scene)

@@ -8,6 +8,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// A riding session as the track selection starts it: the pending game of the level's mode, its level scene, the rider,
@@ -30,13 +32,6 @@ namespace Program.Tests
 		{
 			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
 			Console.SetOut(m_console);
-		}
-
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
 		}
 
 		static SnowboardGame Game

@@ -10,6 +10,8 @@ using TelneFen.Support;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// Track selection, the shop and the upgrade screen, reached as the player reaches them.
@@ -34,19 +36,6 @@ namespace Program.Tests
 			GameNetworkService.Player = null;
 			StoreService.ListForTests("full_game", null);
 			SnowboardConst.NEXT_LEVEL = SnowboardConst.MAIN_MENU;
-		}
-
-		static bool RunUntil(Func<bool> condition, int frames = 3600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-				PlayerLoop.Frame();
-			return condition();
-		}
-
-		static bool Shown(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static string Text(string path)
