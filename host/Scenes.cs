@@ -29,7 +29,7 @@ namespace Host
 		{
 			Add(name, () =>
 			{
-				Camera("UI_Camera");
+				Camera("UI_Camera").GetComponent<Camera>().orthographic = true;
 				new GameObject("UIManager", typeof(UIManager));
 				if (handler != null)
 					new GameObject(handler.Name, handler);

@@ -303,5 +303,27 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.CHARA_MOD));
 			Assert.Equal(eSnowboardGameMode.Halfpipe, SnowboardConst.GAME_MODE);
 		}
+
+		[Fact]
+		public void OnATvTheMainMenuPullsItsEdgeButtonsInsideTheOverscanMarginAndTheirGroupAlong()
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", "SHIELD Android TV");
+			try
+			{
+				BootToMenu();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
+			}
+			Camera camera = GameObject.Find("UI_Camera").GetComponent<Camera>();
+			Renderer options = GameObject.Find("BUTTONS/OPTIONS").GetComponent<Renderer>();
+			Assert.False(RRCameraDrawOverscan.IsOutOfBounds(camera, options.bounds));
+			Assert.False(RRCameraDrawOverscan.IsOutOfBounds(camera, GameObject.Find("LOGO_PARENT/LOGO").GetComponent<Renderer>().bounds));
+			// The prefab puts EXIT 4.8 above OPTIONS at the same x; the group keeps its shape
+			Vector3 exit = GameObject.Find("BUTTONS/EXIT").transform.position;
+			Assert.Equal(options.transform.position.x, exit.x, 3);
+			Assert.Equal(options.transform.position.y + 4.8f, exit.y, 3);
+		}
 	}
 }
