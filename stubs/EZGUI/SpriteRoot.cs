@@ -1,6 +1,7 @@
 // Stand-in for EZ GUI's SpriteRoot (size, colour, offset and hidden state of a sprite; no drawing).
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public abstract class SpriteRoot : MonoBehaviour
 {
 	public float width;
