@@ -59,15 +59,24 @@ namespace Host
 			return info;
 		}
 
+		// The start: the single player's spawn point and, 10 m either side of it (clear of the kicker and the rail), the host's
+		// and the joiner's in a multiplayer game (RRSpawnPoint reads "mp1" and "mp2" in their names)
 		static void Spawn(Vector3 position)
 		{
-			RRSpawnPoint spawn = new GameObject("SpawnPoint").AddComponent<RRSpawnPoint>();
+			StartPoint("SpawnPoint", position).IsSinglePlayerSpawn = true;
+			StartPoint("SpawnPoint_mp1", position + Vector3.left * 10f);
+			StartPoint("SpawnPoint_mp2", position + Vector3.right * 10f);
+		}
+
+		static RRSpawnPoint StartPoint(string name, Vector3 position)
+		{
+			RRSpawnPoint spawn = new GameObject(name).AddComponent<RRSpawnPoint>();
 			spawn.transform.position = position;
 			// the pawn turns itself a quarter to the left on spawning (SnowboardPawn.Start, NotifyRespawn), so the spawn point
 			// faces across the slope to the right: the rider then faces down it
 			spawn.transform.rotation = Quaternion.Euler(0f, 90f, 0f) * Quaternion.Euler(Pitch, 0f, 0f);
 			spawn.IsInitialSpawn = true;
-			spawn.IsSinglePlayerSpawn = true;
+			return spawn;
 		}
 
 		// Slope 40 m wide, 4 km long (a whole run), 4 m thick, its top through the origin; a kicker and a rail near its top
@@ -79,20 +88,23 @@ namespace Host
 			cullable.gameObject = kicker;
 			cullable.minY = kicker.transform.position.y - 100f;
 			info.HeightCullingData.Add(cullable);
-			Vector3 railStart = OnSlope(6f, -1950f, 0.5f);
-			Vector3 railEnd = OnSlope(6f, -1930f, 0.5f);
-			Box("Rail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railStart, railEnd }));
+			Vector3 railStart = OnSlope(6f, -1950f, 0f);
+			Vector3 railEnd = OnSlope(6f, -1930f, 0f);
+			Box("Rail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, 20f), "collision_grind");
+			// the rail is a grind box flush with the snow, wide enough for the ray down from a rider jumping along it to find it
+			// (SnowboardPhysicsComponent.CheckForGrindEngage); rails are one-way (SnowboardGrindingPhysics): a grind runs toward
+			// the track's first point, so that is the lower end
+			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
 			Spawn(OnSlope(0f, -1980f, 1f));
 		}
 
-		// A flat-bottomed pipe down the slope: a floor and two walls, tagged as the halfpipe
+		// A flat-bottomed pipe down the slope: the slope is its floor, and a wall tagged as the halfpipe rises outward from
+		// each edge
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			Box("HalfpipeFloor", OnSlope(30f, 0f, -2f), new Vector3(Pitch, 0f, 0f), new Vector3(8f, 4f, 4000f), "collision_halfpipe");
-			Box("HalfpipeWallLeft", OnSlope(24f, 0f, 1f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
-			Box("HalfpipeWallRight", OnSlope(36f, 0f, 1f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			Box("HalfpipeWallLeft", OnSlope(-12f, 0f, 3f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			Box("HalfpipeWallRight", OnSlope(12f, 0f, 3f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
 		}
 
 		// A trigger across the slope at that distance along it, holding the component T
@@ -113,13 +125,19 @@ namespace Host
 			Across<BoardercrossFlagController>("FlagMissed1", -1600f);
 			Across<BoardercrossPositionController>("Position1", -1500f).PositionNumber = 1;
 			Across<BoardercrossTimegateController>("Timegate2", -1200f).TimeGateNumber = 2;
+			FinishLine();
+		}
+
+		// The finish line across the slope, 1080 m below the spawn point: crossing it completes the run
+		static void FinishLine()
+		{
 			GameObject finish = Box("FinishLine", OnSlope(0f, -900f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 8f, 2f));
 			finish.AddComponent<AudioSource>();
 			finish.AddComponent<SnowboardFinishTrigger>();
 		}
 
 		// Freestyle: the P-A-R-T-Y letter spawners and three snowflakes off the line straight down (at x = -15), a
-		// loop-the-loop and a secret area with a rail in it, further down the same side
+		// loop-the-loop and a secret area with a rail in it, further down the same side, and the finish line below them
 		static void Freestyle(SnowboardLevelInfo info)
 		{
 			Slope(info);
@@ -145,17 +163,37 @@ namespace Host
 			Vector3 railStart = OnSlope(-15f, -1210f, 0.5f);
 			Vector3 railEnd = OnSlope(-15f, -1190f, 0.5f);
 			Box("SecretRail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railStart, railEnd }));
+			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
+			FinishLine();
+		}
+
+		// The tutorial: the slope with the spawn points its controller moves the rider to for each task: the speed run further
+		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides in line with the rail
+		static void Tutorial(SnowboardLevelInfo info)
+		{
+			Slope(info);
+			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 1f));
+			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 1f));
+			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 1f));
+		}
+
+		// The tutorial puts the rider there as a respawn does (SnowboardHUD.RespawnPawn): the pawn turns a quarter to the left
+		// (NotifyRespawn) and rides off toward its right, so the point is turned for that right to run down the slope
+		static void TutorialSpawn(string name, Vector3 position)
+		{
+			RRSpawnPoint spawn = new GameObject(name).AddComponent<RRSpawnPoint>();
+			spawn.transform.position = position;
+			spawn.transform.rotation = Quaternion.Euler(0f, 90f, 0f) * Quaternion.LookRotation(Vector3.left, Quaternion.Euler(Pitch, 0f, 0f) * Vector3.up);
 		}
 
 		public static void Register()
 		{
 			Add("freestyle_rockies_1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
-			Add("freestyle_rockies_2", () => Slope(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
+			Add("freestyle_rockies_2", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
 			Add("bigair_rockies_1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
 			Add("halfpipe_rockies_1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
 			Add("boardercross_rockies_1", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
-			Add("tutorial", () => Slope(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));
+			Add("tutorial", () => Tutorial(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));
 		}
 	}
 }

@@ -69,7 +69,7 @@ namespace UnityEngine
 			Object result = null;
 			if (File.Exists(file))
 			{
-				JsonElement json = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
+				JsonElement json = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).RootElement;
 				if (typeof(ScriptableObject).IsAssignableFrom(type))
 				{
 					result = ScriptableObject.CreateInstance(type);

@@ -167,9 +167,15 @@ namespace UnityEngine
 		}
 
 		// Host: the fingers on the screen from now on; after each frame Began/Moved become Stationary and Ended/Canceled ones lift.
+		// A finger that moved reports its move since the frame before as its deltaPosition, as Unity does.
 		public static void HostSetTouches(Touch[] value)
 		{
-			s_touches = value == null ? new Touch[0] : (Touch[])value.Clone();
+			Touch[] touches = value == null ? new Touch[0] : (Touch[])value.Clone();
+			for (int i = 0; i < touches.Length; i++)
+				foreach (Touch before in s_touches)
+					if (touches[i].phase == TouchPhase.Moved && before.fingerId == touches[i].fingerId)
+						touches[i].deltaPosition = touches[i].position - before.position;
+			s_touches = touches;
 		}
 
 		// A fresh start for a test: no key held, no axis, no finger, the phone lying flat.

@@ -57,8 +57,9 @@ public class iTween : MonoBehaviour
 		Hashtable clean = new Hashtable();
 		foreach (DictionaryEntry entry in args)
 			clean[entry.Key is string key ? key.ToLowerInvariant() : entry.Key] = entry.Value;
+		// as iTween's conflict check: a new move stops the object's running move; value tweens run side by side
 		foreach (iTween old in target.GetComponents<iTween>())
-			if (old.m_kind == kind)
+			if (old.m_kind == kind && kind != Kind.Value)
 				old.Halt();
 		iTween tween = target.AddComponent<iTween>();
 		tween.m_kind = kind;

@@ -17,8 +17,9 @@ using Xunit;
 
 namespace Program.Tests
 {
-	// The online leaderboard and the email update against the leaderboard server stand-in (stubs/LeaderboardServer),
-	// started here on a free loopback port; WWW.ServerAddress points the code's fixed addresses at it.
+	// The local tables, and the online leaderboard and the email update against the leaderboard server stand-in
+	// (stubs/LeaderboardServer), started here on a free loopback port; WWW.ServerAddress points the code's fixed
+	// addresses at it.
 	public class LeaderboardTests : IDisposable
 	{
 		readonly TextWriter m_console = Console.Out;
@@ -116,6 +117,60 @@ namespace Program.Tests
 			using (HttpClient client = new HttpClient())
 			using (FormUrlEncodedContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("data", data) }))
 				client.PostAsync("http://127.0.0.1:" + m_server.Port + "/x/viewscore.php", form).Result.EnsureSuccessStatusCode();
+		}
+
+		// The rows the table shows: name and the score of that column, from the top
+		static string[] Rows(string column)
+		{
+			List<string> rows = new List<string>();
+			for (int i = 1; i <= 15 && Shown("SCORES/TOP_LIST/" + i + "/2_NAME") != null; i++)
+				rows.Add(Shown("SCORES/TOP_LIST/" + i + "/2_NAME") + "|" + Shown("SCORES/TOP_LIST/" + i + "/" + column));
+			return rows.ToArray();
+		}
+
+		// The local tables show the scores kept on this device (by the local leaderboard the game keeps them in), best
+		// first: the career table, then each level's with the rider, then the best combos. The stage arrows and a swipe
+		// across the board move between them, round from the first to the last.
+		[Fact]
+		public void LocalTablesShowThisDevicesScoresBestFirstAndTheArrowsAndSwipesMoveBetweenThem()
+		{
+			BootToMenu();
+			string rider = SnowboardGameDatabase.Instance.GetCharacterDefinition(Profile.GetCurrentCharacterID()).LeaderboardLocalizationKey;
+			SnowboardLevelDefinition level = SnowboardGameDatabase.Instance.GetOrderedLevelDefinition(0, eSnowboardGameMode.Freestyle, false);
+			SnowboardLocalLeaderboard.SaveLocalCareerScore("ANNA", 900);
+			SnowboardLocalLeaderboard.SaveLocalCareerScore("BEN", 4000);
+			SnowboardLocalLeaderboard.SaveLocalScore("ANNA", level.ID, 300, rider);
+			SnowboardLocalLeaderboard.SaveLocalScore("BEN", level.ID, 1200, rider);
+			SnowboardLocalLeaderboard.SaveLocalScore("ANNA", level.ID, 700, rider);
+			SnowboardLocalLeaderboard.SaveLocalCombo("ANNA", 50, rider);
+			SnowboardLocalLeaderboard.SaveLocalCombo("BEN", 80, rider);
+
+			PlayerLoop.LoadScene("leaderboard");
+			Host.Program.Run("frames 30");
+			Host.Program.Run("tap BUTTONS/TOGGLE_LOCAL");
+			Assert.Equal(Language.Get("leaderboards_type_local"), Shown("LB_INFO/TYPE_TITLE_TEXT"));
+			Assert.Null(Shown("LB_INFO/TEXT_RANK"));
+			Assert.Equal(Language.Get(EN_LANG.TOTAL_CAREER_TEXT), Shown("LB_INFO/TEXT_LEVEL_TITLE"));
+			Assert.Equal(new[] { "BEN|" + Number(4000), "ANNA|" + Number(900) }, Rows("3_HIGH_SCORE"));
+			Assert.Equal("1", Shown("SCORES/TOP_LIST/1/1_PLACE"));
+
+			Host.Program.Run("tap BUTTONS/BTN_RIGHT_ARROW");
+			Assert.Equal(level.LeaderboardName, Shown("LB_INFO/TEXT_LEVEL_TITLE"));
+			Assert.Equal(new[] { "BEN|" + Number(1200), "ANNA|" + Number(700), "ANNA|" + Number(300) }, Rows("3_HIGH_SCORE_SHIFT"));
+			Assert.Equal(Language.Get(rider), Shown("SCORES/TOP_LIST/1/5_CHAR_NAME"));
+
+			// the left arrow goes back a stage, a swipe to the left ending in the board's swipe area on again (the finger
+			// put down on the right arrow, which takes no tap)
+			Host.Program.Run("tap BUTTONS/BTN_LEFT_ARROW");
+			Assert.Equal(Language.Get(EN_LANG.TOTAL_CAREER_TEXT), Shown("LB_INFO/TEXT_LEVEL_TITLE"));
+			Host.Program.Run("drag BUTTONS/BTN_RIGHT_ARROW 300 200");
+			Assert.Equal(level.LeaderboardName, Shown("LB_INFO/TEXT_LEVEL_TITLE"));
+
+			// back from the career table round to the best combos
+			Host.Program.Run("tap BUTTONS/BTN_LEFT_ARROW");
+			Host.Program.Run("tap BUTTONS/BTN_LEFT_ARROW");
+			Assert.Equal(Language.Get(EN_LANG.BEST_COMBO_TEXT), Shown("LB_INFO/TEXT_LEVEL_TITLE"));
+			Assert.Equal(new[] { "BEN|" + Number(80), "ANNA|" + Number(50) }, Rows("3_HIGH_SCORE_SHIFT"));
 		}
 
 		[Fact]

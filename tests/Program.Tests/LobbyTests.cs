@@ -83,17 +83,17 @@ namespace Program.Tests
 		}
 
 		// From the first scene to the main menu, then into the lobby as the full product's Multiplayer path ends there.
-		void OpenLobby()
+		internal static void OpenLobby()
 		{
 			PlayerLoop.LoadScene(Scenes.First);
-			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.MAIN_MENU));
+			Assert.True(FreshGame.RunUntil(() => Application.loadedLevelName == SnowboardConst.MAIN_MENU));
 			PlayerLoop.LoadScene(SnowboardConst.MULTI_PLAYER);
 			PlayerLoop.Frames(30);
 			Assert.NotNull(GameObject.Find("MM_1280(Clone)"));
 			CloseTip();
 		}
 
-		static void CloseTip()
+		internal static void CloseTip()
 		{
 			GameObject close = GameObject.Find("POPUP_LARGE/BTN_CLOSE");
 			if (close != null && close.activeInHierarchy)
@@ -103,7 +103,7 @@ namespace Program.Tests
 			}
 		}
 
-		static void Tap(string path)
+		internal static void Tap(string path)
 		{
 			GameObject go = GameObject.Find(path);
 			Assert.True(go != null, "no " + path);
@@ -116,7 +116,7 @@ namespace Program.Tests
 			return GameObject.Find("MM_1280(Clone)/" + path).GetComponent<SpriteText>().Text;
 		}
 
-		static string PopupBody()
+		internal static string PopupBody()
 		{
 			GameObject large = GameObject.Find("POPUP_LARGE/BODY_TEXT");
 			GameObject small = GameObject.Find("POPUP_SMALL/BODY_TEXT");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using EldaDor;
@@ -10,6 +11,7 @@ using UnityEngine;
 using Xunit;
 
 using static Program.Tests.FreshGame;
+using static Program.Tests.SessionTests;
 
 namespace Program.Tests
 {
@@ -29,50 +31,25 @@ namespace Program.Tests
 
 		public void Dispose()
 		{
-			foreach (GameObject objective in m_added)
-			{
-				foreach (SnowboardLevelDefinition level in SnowboardGameDatabase.Instance.LevelDefinitions)
-					level.LevelAchievements.Remove(objective);
-				SnowboardGameDatabase.Instance.AchievementDefinitions.Remove(objective);
-			}
+			foreach (GameObject achievement in m_added)
+				SnowboardGameDatabase.Instance.AchievementDefinitions.Remove(achievement);
 			PlatformServices.GameNetworkService.Player = null;
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
 			Console.SetOut(m_console);
 		}
 
 		readonly System.Collections.Generic.List<GameObject> m_added = new System.Collections.Generic.List<GameObject>();
 
-		// Gives the level of that mode more objectives, as the game database would list them
-		void AddObjectives(eSnowboardGameMode aMode, params string[] aNames)
+		// Ridden with the keys: on a TV they are its pad
+		internal static void RideWithTheKeys()
 		{
-			SnowboardLevelDefinition level = SnowboardGameDatabase.Instance.LevelDefinitions.First(l => l.SceneName == SceneOf(aMode));
-			foreach (string name in aNames)
-			{
-				GameObject objective = (GameObject)Resources.Load("Prefabs/Objectives/" + name);
-				Assert.NotNull(objective);
-				level.LevelAchievements.Add(objective);
-				m_added.Add(objective);
-			}
-		}
-
-		static string SceneOf(eSnowboardGameMode aMode)
-		{
-			return aMode == eSnowboardGameMode.Boardercross ? "boardercross_rockies_1" : "freestyle_rockies_1";
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", "SHIELD Android TV");
 		}
 
 		// The objectives of the run, by name, as the profile keeps them
 		static bool Unlocked(string aName)
 		{
 			return Profile.GetIsObjectiveUnlocked(aName) && State.unlockedObjectives.Contains(aName);
-		}
-
-		static SnowboardGame Game
-		{
-			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
-		}
-
-		static SnowboardPlayerController Controller
-		{
-			get { return (SnowboardPlayerController)Game.GetControllerForPlayer(Game.GameState.PlayerStates[0]); }
 		}
 
 		static SnowboardPlayerState State
@@ -85,23 +62,11 @@ namespace Program.Tests
 			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
 		}
 
-		// What TrackSelectionHandler does on "play", then the intro skipped and the countdown run out
+		// The run as the track selection starts it, the intro skipped and the countdown run out; the rider waits at the start
 		static SnowboardLevelDefinition StartRun(eSnowboardGameMode aMode)
 		{
-			if (DraroVia.Instance.GetMainPlayer() == null)
-				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_OBJECTIVES"));
-			SnowboardConst.GAME_MODE = aMode;
-			SnowboardConst.GAME_TYPE = eGameType.Singleplayer;
-			SnowboardLevelDefinition level = Profile.GetCurrentLevelDefinition();
-			SoltaTroStartInfo startInfo = new SoltaTroStartInfo();
-			startInfo.GameModePrefab = level.GameModePrefab;
-			startInfo.GameOverScene = SnowboardConst.SESSION_RESULT;
-			startInfo.GameQuitScene = Application.loadedLevelName;
-			DraroVia.Instance.SetPendingGame(startInfo);
-			PlayerLoop.LoadScene(level.SceneName);
-			PlayerLoop.Frames(60);
-			Host.Program.Run("key Return");
-			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock, 600));
+			SnowboardLevelDefinition level = SessionTests.StartRun(aMode);
+			SkipIntroAndCountDown();
 			return level;
 		}
 
@@ -123,6 +88,72 @@ namespace Program.Tests
 		static bool Shows(string aText)
 		{
 			return UnityEngine.Object.FindObjectsOfType<SpriteText>().Any(t => t.gameObject.activeInHierarchy && t.Text != null && t.Text.Contains(aText));
+		}
+
+		// An air trick: the rider carried up, holding the keys given while he is turned, then let go for the landing
+		internal static void AirTrick(float aSpinTurns, float aFlipTurns, params string[] aKeys)
+		{
+			CarryUp();
+			foreach (string key in aKeys)
+				Host.Program.Run("hold " + key);
+			Turn(aSpinTurns, aFlipTurns);
+			foreach (string key in aKeys)
+				Host.Program.Run("release " + key);
+			Land();
+		}
+
+		// The stick pushed until the rider rides at a fair speed
+		internal static void PickUpSpeed()
+		{
+			Host.Program.Run("hold UpArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround && Pawn.GetComponent<Rigidbody>().velocity.magnitude > 8f, 300));
+			Host.Program.Run("release UpArrow");
+		}
+
+		// Carries the rider 12 m up off the slope: he falls back, an air of about a second and a half
+		internal static void CarryUp()
+		{
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround || Pawn.PawnMode == eSnowboardPawnMode.Idle, 600));
+			Pawn.transform.position += Vector3.up * 12f;
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 60));
+		}
+
+		// A second of the air, the rider turned at the rates given: turns a second about his up axis and across his board
+		// (the keys turn him too slowly for a 360 or a flip)
+		internal static void Turn(float aSpinTurns, float aFlipTurns)
+		{
+			Rigidbody body = Pawn.GetComponent<Rigidbody>();
+			for (int i = 0; i < 60; i++)
+			{
+				if (aSpinTurns != 0f || aFlipTurns != 0f)
+					body.angularVelocity = Pawn.transform.TransformDirection(new Vector3(aFlipTurns, aSpinTurns, 0f) * 2f * Mathf.PI);
+				PlayerLoop.Frame();
+			}
+		}
+
+		// He lands and the landed trick is consumed
+		internal static void Land()
+		{
+			Assert.True(RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.InAir, 300));
+			PlayerLoop.Frames(30);
+		}
+
+		// A grind of that many frames, as the pawn tells its scoring component when it gets on a rail and off it (riding onto
+		// a rail is the riding's own job): the trick slides as far as the rider rides meanwhile
+		internal static void Grind(int aFrames)
+		{
+			SnowboardScoringComponent scoring = Pawn.GetComponent<SnowboardScoringComponent>();
+			SnowboardGrindTrick rail = new SnowboardGrindTrick(SnowboardGrindTrick.eGrindDirection.None, SnowboardGrindTrick.eGrindSide.None);
+			scoring.OnStartGrind(rail);
+			PlayerLoop.Frames(aFrames);
+			scoring.OnEndGrind(rail);
+			PlayerLoop.Frames(30);
+		}
+
+		// The EXP the results give for the run's objectives: each found in the level by its name
+		static int ObjectivesExp(SnowboardLevelDefinition aLevel)
+		{
+			return ((SnowboardPlayerResults)State.CreatePlayerResults()).unlockedObjectives.Sum(name => aLevel.GetAchievementByName(name).EXPValue);
 		}
 
 		[Fact]
@@ -161,7 +192,8 @@ namespace Program.Tests
 				Assert.False(GameObject.Find("SnowboardPickup" + letters[i]).GetComponent<Collider>().enabled);
 			}
 			Assert.Equal(new[] { 0, 1, 2, 3, 4 }, State.unlockedItems);
-			Assert.True(RunUntil(() => Shows(Language.Get("ingame_msg_FoundItem")), 120));
+			// after the party objective's message and its description
+			Assert.True(RunUntil(() => Shows(Language.Get("ingame_msg_FoundItem")), 600));
 
 			long score = State.Score;
 			Cross("Snowflake1");
@@ -179,7 +211,6 @@ namespace Program.Tests
 		[Fact]
 		public void PickupAndAreaObjectivesUnlockShowTheirMessageAreSavedAndEarnTheirExpOnTheResults()
 		{
-			AddObjectives(eSnowboardGameMode.Freestyle, "DATABASE_OBJECTIVE_PARTY", "DATABASE_OBJECTIVE_SNOWFLAKE", "DATABASE_OBJECTIVE_LOOPTHELOOP", "DATABASE_OBJECTIVE_SECRETAREA");
 			StartRun(eSnowboardGameMode.Freestyle);
 
 			foreach (char letter in "PARTY")
@@ -216,7 +247,6 @@ namespace Program.Tests
 		[Fact]
 		public void BoardercrossObjectivesJudgeTheGateTimeTheParTimeBailsAndMissedFlagsAtTheFinish()
 		{
-			AddObjectives(eSnowboardGameMode.Boardercross, "DATABASE_OBJECTIVE_GATE", "DATABASE_OBJECTIVE_PARTIME", "DATABASE_OBJECTIVE_NOBAIL", "DATABASE_OBJECTIVE_NOOUTOFBOUNDS");
 			StartRun(eSnowboardGameMode.Boardercross);
 			Cross("TimegateStart");
 			Assert.False(Unlocked("DATABASE_OBJECTIVE_GATE"));
@@ -258,7 +288,7 @@ namespace Program.Tests
 			PlayerLoop.Frames(60);
 			Host.Program.Run("key Return");
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.SESSION_RESULT, 600));
-			// the results' tips and rewards closed, they check the career achievements and pop the queue up
+			// the results' tips, rewards and objectives closed one by one, they check the career achievements and pop the queue up
 			string popup = Language.Get("results_popup_achievements_completed_desc");
 			Assert.True(RunUntil(() =>
 			{
@@ -266,7 +296,10 @@ namespace Program.Tests
 					return true;
 				foreach (string close in new[] { "POPUP_LARGE/BTN_CLOSE", "POPUP_SMALL/BTN_CLOSE" })
 					if (GameObject.Find(close) != null)
+					{
 						Host.Program.Run("tap " + close);
+						break;
+					}
 				return false;
 			}, 1200));
 			Assert.True(Profile.GetIsAchievementUnlocked(achievement.name));
@@ -277,6 +310,107 @@ namespace Program.Tests
 			Assert.False(queue.wasAchievementAdded);
 			Assert.Contains("Game network: achievement ach_career_total_1", m_log.ToString());
 			Assert.Contains(achievement.name, Saved().unlockedAchievements);
+		}
+
+		[Fact]
+		public void AirTrickObjectivesUnlockByTheirRulesAsTheLandedTricksAreConsumed()
+		{
+			RideWithTheKeys();
+			SnowboardLevelDefinition level = SessionTests.StartRun(eSnowboardGameMode.Freestyle);
+			RideOff();
+			List<long> points = new List<long>();
+			Pawn.GetComponent<SnowboardScoringComponent>().OnTrickConsumed += aTrick => points.Add(aTrick.GetPoints());
+
+			// a straight air with a grab: longer than the second the air time asks, one grab trick of the two, no spin
+			AirTrick(0f, 0f, "Z");
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_AIRTIME"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_GRAB"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_TRICK"));
+			Assert.True(RunUntil(() => Shows(Language.Get("ingame_msg_Achievement")), 300));
+			// a 180 without a grab: the spin the trick objective asks; still one grab trick
+			AirTrick(0f, 0f, "LeftArrow");
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_TRICK"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_GRAB"));
+			AirTrick(0f, 0f, "Z");
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_GRAB"));
+			// grab tricks up to the tenth: two of 500 points in a row, a score of 5000 and ten tricks landed
+			while (State.ConsumedTricks < 10)
+			{
+				Assert.Equal(Enumerable.Range(1, points.Count - 1).Any(i => points[i - 1] >= 500 && points[i] >= 500), Unlocked("DATABASE_OBJECTIVE_TRICKPOINTS"));
+				Assert.Equal(State.Score >= 5000, Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES1_01"));
+				Assert.False(Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES1_02"));
+				AirTrick(0f, 0f, "Z");
+			}
+			// the tricks landed count the tricks consumed when one lands: the landing after the tenth finds ten
+			Assert.False(Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES1_02"));
+			AirTrick(0f, 0f, "Z");
+			Assert.True(Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES1_02"));
+			Assert.True(Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES1_01"));
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_TRICKPOINTS"));
+
+			Assert.Subset(new HashSet<string>(Saved().unlockedObjectives), new HashSet<string> { "DATABASE_OBJECTIVE_AIRTIME", "DATABASE_OBJECTIVE_TRICK", "DATABASE_OBJECTIVE_GRAB", "DATABASE_OBJECTIVE_TRICKPOINTS", "DATABASE_ACHIEVEMENT_FSROCKIES1_01", "DATABASE_ACHIEVEMENT_FSROCKIES1_02" });
+			Assert.Equal(150 + 150 + 150 + 150 + 100 + 100, ObjectivesExp(level));
+		}
+
+		[Fact]
+		public void RailObjectivesMeasureTheSlideAndWantTheGrindInTheSecretArea()
+		{
+			RideWithTheKeys();
+			// the achievement controller rr_intro makes (the slide objective counts only in a game started from the game)
+			new GameObject("SnowboardAchievementController", typeof(SnowboardAchievementController));
+			// the second freestyle track, whose objectives are the rails'
+			new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_OBJECTIVES"));
+			SnowboardConst.GAME_MODE = eSnowboardGameMode.Freestyle;
+			Profile.SetCurrentTrack("DB_LEVEL_FS_ROCKIES_2");
+			SnowboardLevelDefinition level = SessionTests.StartRun(eSnowboardGameMode.Freestyle);
+			Assert.Equal("freestyle_rockies_2", level.SceneName);
+			RideOff();
+
+			Cross("SecretArea");
+			PlayerLoop.Frames(10);
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_SECRETAREAGRIND"));
+			// a short grind in it: the area's grind, but not the 5 m the slide asks (half the distance slid, as it counts)
+			Grind(10);
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_SECRETAREAGRIND"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_SLIDE"));
+			Grind(120);
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_SLIDE"));
+			// its points pass the score the track's first objective asks
+			Assert.True(Unlocked("DATABASE_ACHIEVEMENT_FSROCKIES2_01"));
+
+			Assert.Subset(new HashSet<string>(Saved().unlockedObjectives), new HashSet<string> { "DATABASE_OBJECTIVE_SECRETAREAGRIND", "DATABASE_OBJECTIVE_SLIDE" });
+			Assert.Equal(250 + 150 + 100, ObjectivesExp(level));
+		}
+
+		[Fact]
+		public void BoardercrossObjectivesStayLockedForALateGateABailOrOverParAndNoOutOfBoundsOpensWithNoFlagMissed()
+		{
+			SnowboardLevelDefinition level = StartRun(eSnowboardGameMode.Boardercross);
+			SnowboardHUD hud = (SnowboardHUD)Controller.HUD;
+			// waiting at the start until gate 1 can no longer be reached with the 100 s the objective asks
+			Assert.True(RunUntil(() => hud.TimeAttackTimeLeft() < 95, 60 * 90));
+			// he rides off and, carried up, lands a half flip on his head with the stick pushed
+			RideWithTheKeys();
+			PickUpSpeed();
+			CarryUp();
+			Host.Program.Run("hold UpArrow");
+			Turn(0f, 0.5f);
+			Land();
+			Host.Program.Run("release UpArrow");
+			Assert.Equal(eSnowboardPawnMode.Bailed, Pawn.PawnMode);
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround || Pawn.PawnMode == eSnowboardPawnMode.Idle, 600));
+			Cross("TimegateStart");
+			Cross("Timegate1");
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_GATE"));
+
+			// no flag missed, over the 60 s par time, one bail
+			Cross("FinishLine");
+			Assert.True(RunUntil(() => Game.GameState.GameOver, 600));
+			Assert.True(Unlocked("DATABASE_OBJECTIVE_NOOUTOFBOUNDS"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_PARTIME"));
+			Assert.False(Unlocked("DATABASE_OBJECTIVE_NOBAIL"));
+			Assert.Contains("DATABASE_OBJECTIVE_NOOUTOFBOUNDS", Saved().unlockedObjectives);
+			Assert.Equal(250, ObjectivesExp(level));
 		}
 	}
 }

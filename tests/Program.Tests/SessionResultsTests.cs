@@ -1,6 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using EldaDor;
 using EldaDor.UI;
 using Host;
@@ -9,11 +10,13 @@ using UnityEngine;
 using Xunit;
 
 using static Program.Tests.FreshGame;
+using static Program.Tests.SessionTests;
 
 namespace Program.Tests
 {
 	// The session results screen, reached as the player reaches it: a Freestyle run on the full product, started by the
-	// track selection's continue, runs out of time, the replay is skipped and the results come.
+	// track selection's continue, ridden with a pad (SessionTests' way: the keyboard as a TV's pad, for the ride only) and
+	// ended at the finish line (a run that runs out of time scores nothing), the replay skipped, then the results.
 	public class SessionResultsTests : IDisposable
 	{
 		readonly TextWriter m_console = Console.Out;
@@ -32,6 +35,7 @@ namespace Program.Tests
 		public void Dispose()
 		{
 			Console.SetOut(m_console);
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
 			SnowboardConst.APP_TYPE = AppType.lite;
 		}
 
@@ -54,14 +58,14 @@ namespace Program.Tests
 			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
 		}
 
-		static SnowboardGame Game
+		static SnowboardLevelDefinition Level
 		{
-			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
+			get { return SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName("freestyle_rockies_1"); }
 		}
 
-		static SnowboardPlayerController Controller
+		static SnowboardPlayerResults Results
 		{
-			get { return (SnowboardPlayerController)Game.GetControllerForPlayer(Game.GameState.PlayerStates[0]); }
+			get { return DraroVia.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote); }
 		}
 
 		static string Text(string path)
@@ -69,24 +73,20 @@ namespace Program.Tests
 			return GameObject.Find(path).GetComponent<SpriteText>().Text;
 		}
 
-		// The rider drops from above the slope, grabs on the way down and lands: an air trick
-		static void Jump()
+		static string Number(long n)
 		{
-			SnowboardPawn pawn = (SnowboardPawn)Controller.Pawn;
-			if (!RunUntil(() => pawn.PawnMode == eSnowboardPawnMode.OnGround || pawn.PawnMode == eSnowboardPawnMode.Idle, 600))
-				return;
-			pawn.transform.position += Vector3.up * 12f;
-			Assert.True(RunUntil(() => pawn.PawnMode == eSnowboardPawnMode.InAir, 60), "air " + pawn.PawnMode);
-			Host.Program.Run("hold Z");
-			Host.Program.Run("frames 20");
-			Host.Program.Run("release Z");
-			RunUntil(() => pawn.PawnMode != eSnowboardPawnMode.InAir, 300);
-			Host.Program.Run("frames 30");
+			return n.ToString("N0", Language.GetCultureForCurrentLanguage());
+		}
+
+		// The device a TV while the rider is ridden, so that the keys drive him (the menus are the phone's)
+		static void RiddenWithAPad(bool aPad)
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", aPad ? "SHIELD Android TV" : null);
 		}
 
 		// Boot, main menu (its daily reward popup closed), FREESTYLE, the track selection (no tutorial), continue: the
-		// Freestyle run with some air tricks until its time is over, the replay skipped, the results.
-		static long RunToResults(int aJumps)
+		// first Freestyle track, its intro not yet skipped.
+		static void ToTheTrack()
 		{
 			PlayerLoop.LoadScene(Scenes.First);
 			WaitFor(SnowboardConst.MAIN_MENU);
@@ -98,29 +98,61 @@ namespace Program.Tests
 			WaitFor(SnowboardConst.LEVEL_SELECTION);
 			if (GameObject.Find("POPUP_LARGE/BTN_NO") != null)
 				Tap("BUTTONS/BTN_NO");
+			RiddenWithAPad(true);
 			Tap("TRACK_SELECTION_1280(Clone)/BUTTONS/BTN_CONTINUE");
 			WaitFor("freestyle_rockies_1");
-			Host.Program.Run("key Return");
-			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock, 900));
-			for (int i = 0; i < aJumps; i++)
-				Jump();
-			Assert.True(RunUntil(() => Game != null && Game.GameState.GameOver, 60 * 200));
+		}
+
+		// The rider carried into the trigger of that name; the physics step sends OnTriggerEnter
+		static void Cross(string trigger)
+		{
+			Pawn.transform.position = GameObject.Find(trigger).transform.position;
+			PlayerLoop.Frames(2);
+		}
+
+		// Off the ground with a half turn to the left, landed: a 180 the scoring consumes
+		static void Spin()
+		{
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround && !Pawn.JumpDisabled, 180), "cannot jump");
+			int landed = ((SnowboardPlayerState)Controller.PlayerState).ConsumedTricks;
+			Host.Program.Run("hold Space");
+			PlayerLoop.Frames(20);
+			Host.Program.Run("hold LeftArrow");
+			Host.Program.Run("release Space");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10), "no jump");
+			PlayerLoop.Frames(30);
+			Host.Program.Run("release LeftArrow");
+			Assert.True(RunUntil(() => ((SnowboardPlayerState)Controller.PlayerState).ConsumedTricks > landed, 180), "the spin did not land");
+		}
+
+		// The rider rides off, through the loop-the-loop when asked, spins and crosses the finish line; the replay is
+		// skipped. The run's score, kept as the run ended.
+		static long RideToResults(bool throughTheLoop = false)
+		{
+			RideOff();
+			if (throughTheLoop)
+				Cross("LoopTheLoop");
+			Spin();
+			Cross("FinishLine");
+			Assert.True(RunUntil(() => Game.GameState.GameOver, 600));
+			RiddenWithAPad(false);
 			long score = Game.GameState.PlayerStates[0].Score;
 			Assert.True(RunUntil(() => Game != null && Game.IsReplay, 600));
 			Host.Program.Run("frames 60");
 			Host.Program.Run("key Return");
 			WaitFor(SnowboardConst.SESSION_RESULT);
+			Assert.True(score > 0);
+			Assert.Equal(score, Results.Score);
 			return score;
 		}
 
 		// Closes the popups the screen shows one after the other; their title and body, in order
-		static System.Collections.Generic.List<string> ClosePopups()
+		static List<string> ClosePopups()
 		{
-			System.Collections.Generic.List<string> popups = new System.Collections.Generic.List<string>();
+			List<string> popups = new List<string>();
 			for (int i = 0; i < 20; i++)
 			{
-				string popup = GameObject.Find("POPUP_LARGE/BTN_CLOSE") is GameObject l && l.activeInHierarchy ? "POPUP_LARGE"
-					: GameObject.Find("POPUP_SMALL/BTN_CLOSE") is GameObject s && s.activeInHierarchy ? "POPUP_SMALL" : null;
+				string popup = Shown("POPUP_LARGE/BTN_CLOSE") ? "POPUP_LARGE" : Shown("POPUP_SMALL/BTN_CLOSE") ? "POPUP_SMALL" : null;
 				if (popup == null)
 					break;
 				popups.Add(Text(popup + "/TITLE_TEXT") + "|" + Text(popup + "/BODY_TEXT").Trim());
@@ -129,27 +161,133 @@ namespace Program.Tests
 			return popups;
 		}
 
-		// The screen after a run: the session tips and the day's reward first, then the EXP rolls up by the reward and the
-		// run's gain, the career total by the score, the run is recorded as the level's high score, and the shop button
-		// leaves for the shop.
+		// The popup the screen shows for an objective the run won: its description and EXP
+		static string ObjectivePopup(string name)
+		{
+			RRAchievement objective = Level.GetAchievementByName(name);
+			return Language.Get("congrats_title") + "|" + string.Format(Language.Get("session_objective_desc_popup"), objective.GetDescription(false), Number(objective.EXPValue)).Trim();
+		}
+
+		// The first run of the day: the session tips and the day's reward first, then the EXP rolls up by the reward, the
+		// run's gain and its objectives, the career total by the score, the run is recorded as the level's high score (no
+		// announcement: there was none), and the shop button leaves for the shop.
 		[Fact]
 		public void AfterARunTheRewardIsOfferedTheTotalsRollAndTheShopButtonLeaves()
 		{
-			long score = RunToResults(12);
+			ToTheTrack();
 			long exp = Profile.profileEXP;
 			long career = Profile.GetCareerPoints();
+			long score = RideToResults();
 
-			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|popup_experience_points_text" }, ClosePopups());
+			List<string> popups = ClosePopups();
+			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|popup_experience_points_text" }, popups.Take(2));
+			Assert.DoesNotContain(Language.Get("congrats_title") + "|" + Language.Get("session_high_score_popup"), popups);
 			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
 			long reward = SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0];
-			Assert.True(Profile.profileEXP >= exp + reward);
+			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(score));
+			long objectives = Results.unlockedObjectives.Count == 0 ? 0 : SnowboardEXPGenerator.GetEXPReward(Profile, Results.unlockedObjectives.Sum(name => Level.GetAchievementByName(name).EXPValue));
+			Assert.True(gain > 0);
+			Assert.Equal(exp + reward + gain + objectives, Profile.profileEXP);
+			Assert.Equal(string.Format(Language.Get("profile_exp_text"), Number(Profile.profileEXP)), Text("PROFILE_INFO/PTS"));
 			Assert.Equal(career + score, Profile.GetCareerPoints());
-			Assert.Equal(Profile.GetCareerPoints().ToString("N0", Language.GetCultureForCurrentLanguage()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
-			Assert.Equal(score.ToString("N0", Language.GetCultureForCurrentLanguage()), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
-			Assert.Equal(score, Profile.GetLevelProgress(Profile.GetCurrentLevelDefinition().ID).highScore);
+			Assert.Equal(Number(Profile.GetCareerPoints()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
+			Assert.Equal(Number(score), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
+			Assert.Equal("+" + Number(gain), Text("RECORD/OTHER/TEXT_GAIN"));
+			Assert.Equal(score, Profile.GetLevelProgress(Level.ID).highScore);
 
 			Tap("BUTTONS/BTN_BUY_PTS");
 			WaitFor(SnowboardConst.SKATE_SHOP);
+		}
+
+		// A run over the level's high score (one an earlier run left) is announced and becomes the high score
+		[Fact]
+		public void ARunOverTheHighScoreIsAnnouncedAndRecorded()
+		{
+			ToTheTrack();
+			Profile.SetHighScoreForLevel(Level.ID, 1);
+			long score = RideToResults();
+
+			List<string> popups = ClosePopups();
+			Assert.Equal(Language.Get("congrats_title") + "|" + Language.Get("session_high_score_popup"), popups[2]);
+			Assert.Equal(score, Profile.GetLevelProgress(Level.ID).highScore);
+		}
+
+		// The loop-the-loop's points and a landed trick meet the level's minimum-score objective: the screen lists each
+		// objective the run won, a popup each (its description and EXP), then announces the next track, which the won
+		// objective unlocked
+		[Fact]
+		public void TheObjectivesWonAreListedAndTheNextTrackIsUnlocked()
+		{
+			ToTheTrack();
+			SnowboardLevelDefinition next = SnowboardGameDatabase.Instance.GetOrderedLevelDefinition(1, eSnowboardGameMode.Freestyle);
+			Assert.False(next.IsUnlocked(Profile));
+			RideToResults(true);
+			Assert.Contains("DATABASE_ACHIEVEMENT_FSROCKIES1_01", Results.unlockedObjectives);
+
+			List<string> popups = ClosePopups();
+			List<string> expected = new List<string> { "popup_tips_title|popup_session_info_text_twitter", "text_reward|popup_experience_points_text" };
+			expected.AddRange(Results.unlockedObjectives.Select(ObjectivePopup));
+			expected.Add(Language.Get("congrats_title") + "|" + string.Format(Language.Get("session_new_track_popup"), 1));
+			Assert.Equal(expected, popups);
+			Assert.True(next.IsUnlocked(Profile));
+			Assert.Equal(next.ID, SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper.NEW_UNLOCKED_TRACK);
+		}
+
+		// While the totals roll a button only stops the rolling: the totals show at once and the run's EXP is added once.
+		// Then continue goes to the track selection, exit to the main menu, rider to the character room and board to its
+		// boards page (the screen opened again for each)
+		[Fact]
+		public void ButtonsFirstStopTheRollingThenGoToTheirScenes()
+		{
+			ToTheTrack();
+			long exp = Profile.profileEXP;
+			RideToResults();
+			ClosePopups();
+			Host.Program.Run("frames 30");
+			Assert.NotEqual(Number(Profile.GetCareerPoints()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
+
+			Tap("BUTTONS/BTN_CONTINUE");
+			Assert.Equal(SnowboardConst.SESSION_RESULT, Application.loadedLevelName);
+			long gained = Profile.profileEXP - exp;
+			Assert.True(gained > SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0]);
+			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
+			Assert.Equal(exp + gained, Profile.profileEXP);
+			Assert.Equal(Number(Profile.GetCareerPoints()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
+			Tap("BUTTONS/BTN_CONTINUE");
+			WaitFor(SnowboardConst.LEVEL_SELECTION);
+
+			foreach (var button in new[] { ("BTN_EXIT", SnowboardConst.MAIN_MENU), ("BTN_CHAR", SnowboardConst.CHARA_MOD), ("BTN_BOARD", SnowboardConst.CHARA_MOD) })
+			{
+				Host.Program.Run("scene " + SnowboardConst.SESSION_RESULT);
+				WaitFor(SnowboardConst.SESSION_RESULT);
+				ClosePopups();
+				Tap("BUTTONS/" + button.Item1);
+				WaitFor(button.Item2);
+			}
+			Assert.Equal(CharacterRoomHandler.LockerRoomState.Board, SnowboardMenuHelper.Instance.CharacterRoomHandlerHelper.LOCKER_ROOM_STATE);
+		}
+
+		// With every track, objective and achievement won the profile is at 100 %: leaving the results shows the
+		// congrats screen first, once, and its continue goes on where the results button led
+		[Fact]
+		public void AtFullProgressTheCongratsScreenComesFirst()
+		{
+			ToTheTrack();
+			foreach (SnowboardLevelDefinition level in SnowboardGameDatabase.Instance.LevelDefinitions)
+				for (int i = 0; i < level.GetAchievementCount(); i++)
+					Profile.SetObjectiveUnlocked(level.LevelAchievements[i].name);
+			foreach (GameObject achievement in SnowboardGameDatabase.Instance.AchievementDefinitions)
+				Profile.SetAchievementUnlocked(achievement.name);
+			Assert.Equal(100, Profile.GetProgress());
+			RideToResults();
+			ClosePopups();
+			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
+
+			Tap("BUTTONS/BTN_CONTINUE");
+			WaitFor(SnowboardConst.CONGRATS);
+			Assert.False(Profile.CanShowCongratsScreen());
+			Tap("BUTTONS/BTN_CONTINUE");
+			WaitFor(SnowboardConst.LEVEL_SELECTION);
 		}
 	}
 }

@@ -34,23 +34,23 @@ namespace Program.Tests
 			Console.SetOut(m_console);
 		}
 
-		static SnowboardGame Game
+		internal static SnowboardGame Game
 		{
 			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
 		}
 
-		static SnowboardPlayerController Controller
+		internal static SnowboardPlayerController Controller
 		{
 			get { return (SnowboardPlayerController)Game.GetControllerForPlayer(Game.GameState.PlayerStates[0]); }
 		}
 
-		static SnowboardPawn Pawn
+		internal static SnowboardPawn Pawn
 		{
 			get { return (SnowboardPawn)Controller.Pawn; }
 		}
 
 		// What TrackSelectionHandler does on "play": the mode, the pending game of the current level, then its scene.
-		static SnowboardLevelDefinition StartRun(eSnowboardGameMode aMode)
+		internal static SnowboardLevelDefinition StartRun(eSnowboardGameMode aMode)
 		{
 			if (DraroVia.Instance.GetMainPlayer() == null)
 				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_SESSION"));
@@ -68,16 +68,21 @@ namespace Program.Tests
 		}
 
 		// The player skips the intro with a key and the countdown runs out
-		static void SkipIntroAndCountDown()
+		internal static void SkipIntroAndCountDown()
 		{
 			Host.Program.Run("key Return");
 			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock, 600));
 		}
 
 		// From the start: up hops the waiting rider forward onto the slope and he rides off
-		static void RideOff()
+		internal static void RideOff()
 		{
 			SkipIntroAndCountDown();
+			HopOff();
+		}
+
+		internal static void HopOff()
+		{
 			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Idle, 120));
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(60);
@@ -90,7 +95,7 @@ namespace Program.Tests
 			return Mathf.Rad2Deg * (float)Math.Atan2(aVector.x, aVector.z);
 		}
 
-		static string HudText(string aPath)
+		internal static string HudText(string aPath)
 		{
 			return GameObject.Find(aPath).GetComponent<SpriteText>().Text;
 		}
@@ -146,7 +151,7 @@ namespace Program.Tests
 		[Theory]
 		[InlineData(eSnowboardGameMode.BigAir, typeof(SnowboardBigAirGame), "bigair_rockies_1")]
 		[InlineData(eSnowboardGameMode.Halfpipe, typeof(SnowboardHalfpipeGame), "halfpipe_rockies_1")]
-		public void ModeStartsFromItsPrefab(eSnowboardGameMode aMode, Type aGameType, string aScene)
+		public void ModeStartsFromItsPrefabAndScoresTheRun(eSnowboardGameMode aMode, Type aGameType, string aScene)
 		{
 			StartRun(aMode);
 
@@ -156,6 +161,17 @@ namespace Program.Tests
 			Assert.NotNull(Pawn);
 			SkipIntroAndCountDown();
 			Assert.Equal(120.0, Game.GameState.TimeRemaining, 0);
+
+			// a grab off the level's kicker is banked into the run's score and shown
+			HopOff();
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 600));
+			Host.Program.Run("hold Z");
+			PlayerLoop.Frames(40);
+			Host.Program.Run("release Z");
+			Assert.True(RunUntil(() => Controller.PlayerState.Score > 0, 180));
+			Assert.Equal(eSnowboardPawnMode.OnGround, Pawn.PawnMode);
+			string score = Controller.PlayerState.Score.ToString();
+			Assert.True(RunUntil(() => HudText("UI_INGAME_HUD/TOP/SCORE/SCORE_TEXT") == score, 300));
 		}
 
 		[Fact]

@@ -498,13 +498,15 @@ namespace EldaDor
 		#region Profile and progress
 
 		// Makes the main local player once a run: his profile is read back from the key the encrypt key names (the key
-		// the screens save it under), or is a new one when none was saved yet.
+		// the screens save it under), or is a new one when none was saved yet. The game's players are SnowboardPlayerInfos,
+		// the other rider the network interface reads back in the lobby too (a level info only says so once a level is on).
 		static void LoadMainPlayer()
 		{
 			if (DraroVia.Instance == null || DraroVia.Instance.GetMainPlayer() != null)
 			{
 				return;
 			}
+			DraroVia.SetDetfaultPlayerType(typeof(SnowboardPlayerInfo));
 			string key = PlayerPrefs.GetString(encryptKey);
 			if (key == string.Empty)
 			{

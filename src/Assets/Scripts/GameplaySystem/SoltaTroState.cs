@@ -3,13 +3,14 @@ using System.Collections.Generic;
 namespace TelneFen
 {
 	/// <summary>
-	/// The state of a game, a component beside the game on its prefab. On a network client the server's timer and start are replicated to it.
+	/// The state of a game, a component beside the game on its prefab. On a network client the server's timer, start and end are replicated to it.
 	/// </summary>
 	public class SoltaTroState : RRReplicatedBehaviour
 	{
 		List<RRPlayerState> playerStates = new List<RRPlayerState>();
 
 		public bool MatchInProgress = false;
+		[RRNetworkReplicated(true)]
 		public bool GameOver = false;
 		public bool GameExiting = false;
 		public bool GamePaused = false;
@@ -61,26 +62,65 @@ namespace TelneFen
 		//The HUD counts the start down from this many seconds (3, 2, 1, GO)
 		const float START_COUNTDOWN_SECONDS = 4f;
 		bool startCountdownBegun = false;
+		bool serverUnlockFollowed = false;
+		bool serverEndFollowed = false;
 
 		//Once every player is ready to play (he skipped the intro or it ended), the intro ends on each player's HUD and
-		//the start countdown runs; at its end the game unlocks the input and starts its time limit
+		//the start countdown runs, on the server and on a client alike; at its end the server's game unlocks the input and
+		//starts its time limit
 		protected override void Update()
 		{
 			base.Update();
 			SoltaTro game = GetComponent<SoltaTro>();
-			if (NetAuthority != eNetworkAuthority.Owner || game == null || game.IsReplay || !MatchInProgress || startCountdownBegun || !AllPlayersReady)
+			if (game == null || game.IsReplay || !MatchInProgress)
 			{
 				return;
 			}
-			startCountdownBegun = true;
-			foreach (RRController controller in game.Controllers)
+			if (!startCountdownBegun && AllPlayersReady)
 			{
-				if (controller.HUD != null && controller.HUD.isHUDCinematic)
+				startCountdownBegun = true;
+				foreach (RRController controller in game.Controllers)
 				{
-					controller.HUD.SkipCinematic();
+					if (controller.HUD != null && controller.HUD.isHUDCinematic)
+					{
+						controller.HUD.SkipCinematic();
+					}
+				}
+				game.BeginStartCountdownGameTimer(START_COUNTDOWN_SECONDS);
+			}
+			if (NetAuthority == eNetworkAuthority.SimulatedProxy)
+			{
+				FollowServer(game);
+			}
+		}
+
+		//A client's game does what the server's replicated start and end say: it unlocks the input as the server's
+		//countdown ends, and ends as the server's game ends (by its time limit or with every player finished)
+		void FollowServer(SoltaTro game)
+		{
+			if (GameStartUnlock && !serverUnlockFollowed)
+			{
+				serverUnlockFollowed = true;
+				foreach (RRPlayerState playerState in playerStates)
+				{
+					if (playerState.Controller != null)
+					{
+						playerState.Controller.UnlockInput();
+					}
 				}
 			}
-			game.BeginStartCountdownGameTimer(START_COUNTDOWN_SECONDS);
+			if (GameOver && !serverEndFollowed)
+			{
+				serverEndFollowed = true;
+				if (TimeRunOut)
+				{
+					game.GameTimeOver();
+				}
+				else
+				{
+					game.EndGame();
+				}
+			}
 		}
 	}
 }

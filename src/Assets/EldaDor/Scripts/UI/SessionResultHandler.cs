@@ -1716,7 +1716,7 @@ namespace EldaDor.UI
 
             careerText.Text = currentProfile.GetCareerPoints().ToString("N0", Language.GetCultureForCurrentLanguage());
 
-            CancelInvoke("RollCareerTotal");
+            m_isCalculating = false;
             isSimulating = false;
 
             if (!didSendParseData)
