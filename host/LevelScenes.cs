@@ -188,11 +188,11 @@ namespace Host
 
 		public static void Register()
 		{
-			Add("freestyle_rockies_1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
-			Add("freestyle_rockies_2", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
-			Add("bigair_rockies_1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
-			Add("halfpipe_rockies_1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
-			Add("boardercross_rockies_1", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
+			Add("Level1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
+			Add("Level2", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
+			Add("BigAir1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
+			Add("Halfpipe1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
+			Add("Boardercross01", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
 			Add("tutorial", () => Tutorial(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));
 		}
 	}

@@ -150,10 +150,10 @@ namespace Program.Tests
 			string hostName = DraroVia.Instance.GetMainPlayer().GetName().ToLower();
 			OtherDevice().MatchmakeJoinGame("x", (int)eSnowboardGameMode.Any, true, hostName);
 			Assert.True(RunUntil(() => m_readyToLoad.Count == 2));
-			Assert.Contains("Server:bigair_rockies_1", m_readyToLoad);
-			Assert.Contains("Client:bigair_rockies_1", m_readyToLoad);
+			Assert.Contains("Server:BigAir1", m_readyToLoad);
+			Assert.Contains("Client:BigAir1", m_readyToLoad);
 			// The lobby hands over to the level.
-			Assert.True(RunUntil(() => Application.loadedLevelName == "bigair_rockies_1"));
+			Assert.True(RunUntil(() => Application.loadedLevelName == "BigAir1"));
 		}
 
 		[Fact]
@@ -165,11 +165,11 @@ namespace Program.Tests
 			Tap("BUTTONS/BTN_CONTINUE");
 			// No game is open: the join fails and the player waits in the lobby, alone.
 			Assert.True(RunUntil(() => m_log.ToString().Contains("Join Room Failure")));
-			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "mm_player_online_single"));
+			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "1 PLAYER ONLINE"));
 			RRSmartfoxInterface other = OtherDevice();
 			other.isWaitingMode = true;
 			other.Connect();
-			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "mm_player_online"), m_log.ToString());
+			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "2 PLAYERS ONLINE"), m_log.ToString());
 			Assert.Empty(m_readyToLoad);
 		}
 
@@ -224,7 +224,7 @@ namespace Program.Tests
 				PopUpController.GetInstance().HidePopup();
 			}
 			Assert.DoesNotContain("Exception", m_log.ToString());
-			Assert.Subset(new HashSet<string> { "freestyle_rockies_1", "freestyle_rockies_2", "bigair_rockies_1", "halfpipe_rockies_1", "boardercross_rockies_1" }, picked);
+			Assert.Subset(new HashSet<string> { "Level1", "Level2", "BigAir1", "Halfpipe1", "Boardercross01" }, picked);
 			Assert.True(picked.Count > 2);
 		}
 	}

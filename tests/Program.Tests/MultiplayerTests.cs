@@ -322,7 +322,7 @@ namespace Program.Tests
 				Assert.True(RunBoth(() => OtherPrinted("Mode: Server room: Guest#"), 300));
 				LobbyTests.Tap("BUTTONS/BTN_CONTINUE");
 			}
-			Assert.True(RunBoth(() => Application.loadedLevelName == "boardercross_rockies_1" && Game != null && Game.GameState.PlayerStates.Count == 2
+			Assert.True(RunBoth(() => Application.loadedLevelName == "Boardercross01" && Game != null && Game.GameState.PlayerStates.Count == 2
 				&& OtherPrinted("Game: Game has started"), 1200));
 			Host.Program.Run("key Return");
 			m_other.Run("key Return");

@@ -289,7 +289,7 @@ namespace Program.Tests
 			Host.Program.Run("key Return");
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.SESSION_RESULT, 600));
 			// the results' tips, rewards and objectives closed one by one, they check the career achievements and pop the queue up
-			string popup = Language.Get("results_popup_achievements_completed_desc");
+			string popup = achievement.GetComponent<RRAchievement>().GetDescription(true);
 			Assert.True(RunUntil(() =>
 			{
 				if (Shows(popup))
@@ -363,7 +363,7 @@ namespace Program.Tests
 			SnowboardConst.GAME_MODE = eSnowboardGameMode.Freestyle;
 			Profile.SetCurrentTrack("DB_LEVEL_FS_ROCKIES_2");
 			SnowboardLevelDefinition level = SessionTests.StartRun(eSnowboardGameMode.Freestyle);
-			Assert.Equal("freestyle_rockies_2", level.SceneName);
+			Assert.Equal("Level2", level.SceneName);
 			RideOff();
 
 			Cross("SecretArea");

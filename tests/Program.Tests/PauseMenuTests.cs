@@ -162,7 +162,7 @@ namespace Program.Tests
 			Assert.Equal("popup_restart_text", GameObject.Find("POPUP_LARGE/BODY_TEXT").GetComponent<SpriteText>().Text.Trim());
 			Yes();
 			Assert.True(RunUntil(() => Game != null && Game != first && Game.GameState != null));
-			Assert.Equal("freestyle_rockies_1", Application.loadedLevelName);
+			Assert.Equal("Level1", Application.loadedLevelName);
 			Assert.False(Game.GameState.GamePaused);
 			Host.Program.Run("touch 640 360");
 			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock));

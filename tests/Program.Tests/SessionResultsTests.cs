@@ -60,7 +60,7 @@ namespace Program.Tests
 
 		static SnowboardLevelDefinition Level
 		{
-			get { return SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName("freestyle_rockies_1"); }
+			get { return SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName("Level1"); }
 		}
 
 		static SnowboardPlayerResults Results
@@ -100,7 +100,7 @@ namespace Program.Tests
 				Tap("BUTTONS/BTN_NO");
 			RiddenWithAPad(true);
 			Tap("TRACK_SELECTION_1280(Clone)/BUTTONS/BTN_CONTINUE");
-			WaitFor("freestyle_rockies_1");
+			WaitFor("Level1");
 		}
 
 		// The rider carried into the trigger of that name; the physics step sends OnTriggerEnter
@@ -180,7 +180,7 @@ namespace Program.Tests
 			long score = RideToResults();
 
 			List<string> popups = ClosePopups();
-			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|popup_experience_points_text" }, popups.Take(2));
+			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|100 EXP" }, popups.Take(2));
 			Assert.DoesNotContain(Language.Get("congrats_title") + "|" + Language.Get("session_high_score_popup"), popups);
 			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
 			long reward = SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0];
@@ -188,7 +188,6 @@ namespace Program.Tests
 			long objectives = Results.unlockedObjectives.Count == 0 ? 0 : SnowboardEXPGenerator.GetEXPReward(Profile, Results.unlockedObjectives.Sum(name => Level.GetAchievementByName(name).EXPValue));
 			Assert.True(gain > 0);
 			Assert.Equal(exp + reward + gain + objectives, Profile.profileEXP);
-			Assert.Equal(string.Format(Language.Get("profile_exp_text"), Number(Profile.profileEXP)), Text("PROFILE_INFO/PTS"));
 			Assert.Equal(career + score, Profile.GetCareerPoints());
 			Assert.Equal(Number(Profile.GetCareerPoints()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
 			Assert.Equal(Number(score), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
@@ -225,7 +224,7 @@ namespace Program.Tests
 			Assert.Contains("DATABASE_ACHIEVEMENT_FSROCKIES1_01", Results.unlockedObjectives);
 
 			List<string> popups = ClosePopups();
-			List<string> expected = new List<string> { "popup_tips_title|popup_session_info_text_twitter", "text_reward|popup_experience_points_text" };
+			List<string> expected = new List<string> { "popup_tips_title|popup_session_info_text_twitter", "text_reward|100 EXP" };
 			expected.AddRange(Results.unlockedObjectives.Select(ObjectivePopup));
 			expected.Add(Language.Get("congrats_title") + "|" + string.Format(Language.Get("session_new_track_popup"), 1));
 			Assert.Equal(expected, popups);

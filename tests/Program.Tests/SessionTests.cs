@@ -105,7 +105,7 @@ namespace Program.Tests
 		{
 			SnowboardLevelDefinition level = StartRun(eSnowboardGameMode.Freestyle);
 
-			Assert.Equal("freestyle_rockies_1", level.SceneName);
+			Assert.Equal("Level1", level.SceneName);
 			Assert.Equal("SnowboardFreestyleGame", Game.name);
 			Assert.IsType<SnowboardFreestyleGame>(Game);
 			Assert.NotNull(Pawn);
@@ -124,7 +124,7 @@ namespace Program.Tests
 
 			Assert.True(RunUntil(() => Game.GameState.GameOver, 60 * 181));
 			Assert.True(RunUntil(() => Game != null && Game.IsReplay, 600));
-			Assert.Equal("freestyle_rockies_1", Application.loadedLevelName);
+			Assert.Equal("Level1", Application.loadedLevelName);
 
 			PlayerLoop.Frames(60);
 			Host.Program.Run("key Return");
@@ -149,8 +149,8 @@ namespace Program.Tests
 		}
 
 		[Theory]
-		[InlineData(eSnowboardGameMode.BigAir, typeof(SnowboardBigAirGame), "bigair_rockies_1")]
-		[InlineData(eSnowboardGameMode.Halfpipe, typeof(SnowboardHalfpipeGame), "halfpipe_rockies_1")]
+		[InlineData(eSnowboardGameMode.BigAir, typeof(SnowboardBigAirGame), "BigAir1")]
+		[InlineData(eSnowboardGameMode.Halfpipe, typeof(SnowboardHalfpipeGame), "Halfpipe1")]
 		public void ModeStartsFromItsPrefabAndScoresTheRun(eSnowboardGameMode aMode, Type aGameType, string aScene)
 		{
 			StartRun(aMode);

@@ -140,7 +140,7 @@ namespace Program.Tests
 				price = (int)(Profile.profileEXP + 1);
 				SetPrice(price);
 				Tap("TRACK_SELECTION_1280(Clone)/BUTTONS/BTN_RIGHT_ARROW");
-				Assert.Equal("char_selection_cost_text char_selection_btn_cost_exp", Text(Track + "LOCKED/COST_TEXT"));
+				Assert.Equal("char_selection_cost_text " + price.ToString("N0") + " EXP", Text(Track + "LOCKED/COST_TEXT"));
 				Tap(Track + "LOCKED/BTN_UNLOCK");
 				Assert.True(PopUpController.GetInstance().IsPopupActive());
 				Tap("BUTTONS/BTN_YES");
@@ -181,8 +181,8 @@ namespace Program.Tests
 			// The lite product ends the session on the upgrade screen.
 			Assert.Equal(SnowboardConst.UPGRADE_LITE, pending.GameOverScene);
 			Assert.Equal(SnowboardConst.UPGRADE_LITE, pending.GameQuitScene);
-			Assert.Equal("freestyle_rockies_1", LoadingScreenHandler.LevelToLoad);
-			WaitFor("freestyle_rockies_1");
+			Assert.Equal("Level1", LoadingScreenHandler.LevelToLoad);
+			WaitFor("Level1");
 		}
 
 		[Fact]
@@ -248,7 +248,7 @@ namespace Program.Tests
 			BootTo(SnowboardConst.UPGRADE_LITE);
 			Tap("UPGRADE_1280(Clone)/BUTTONS/BTN_PURCHASE");
 			Assert.DoesNotContain("Store: purchase", m_log.ToString());
-			Assert.Equal("track_select_btn_purchase|in_app_popup_desc_purchase_confirm", PopupText("POPUP_SMALL"));
+			Assert.Equal("track_select_btn_purchase|Buy in_app_popop_upgrade_item_7 for $4.99?", PopupText("POPUP_SMALL"));
 			Tap("BUTTONS/BTN_SMALL_CONFIRM");
 			Host.Program.Run("frames 30");
 			Assert.Contains("Store: purchase full_game x1 failed, not paid", m_log.ToString());
