@@ -193,6 +193,9 @@ namespace Program.Tests
 			Assert.Equal(Number(score), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
 			Assert.Equal("+" + Number(gain), Text("RECORD/OTHER/TEXT_GAIN"));
 			Assert.Equal(score, Profile.GetLevelProgress(Level.ID).highScore);
+			// and in this device's local tables, the three scores it reports to the game network
+			Assert.Equal(score, ((RecordTemplate)SnowboardLocalLeaderboard.GetLocalScore(Level.ID)[0]).score);
+			Assert.Equal(Profile.GetCareerPoints(), ((RecordTemplate)SnowboardLocalLeaderboard.GetLocalCareer()[0]).score);
 
 			Tap("BUTTONS/BTN_BUY_PTS");
 			WaitFor(SnowboardConst.SKATE_SHOP);

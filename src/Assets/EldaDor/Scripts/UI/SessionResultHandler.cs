@@ -1555,6 +1555,7 @@ namespace EldaDor.UI
             RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(LocalPlayerResults.Score, lbLevel.LeaderboardGCId);
             RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(LocalPlayerResults.bestCombo, bestComboID);
             RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(currentProfile.GetCareerPoints() + LocalPlayerResults.Score, careerID);
+            SubmitLocalScore();
 
             ShowAd();
         }
