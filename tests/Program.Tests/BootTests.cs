@@ -36,16 +36,6 @@ namespace Program.Tests
 			GameNetworkService.Player = null;
 		}
 
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<SpriteText>().Text;
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
 		// Starts the game at its first scene and runs it until the main menu has put up its first popup.
 		static void Boot()
 		{

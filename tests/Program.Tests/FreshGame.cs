@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Reflection;
+using EldaDor;
 using TelneFen;
 using UnityEngine;
+using Xunit;
 
 namespace Program.Tests
 {
@@ -30,6 +32,32 @@ namespace Program.Tests
 		{
 			GameObject go = GameObject.Find(name);
 			return go != null && go.activeInHierarchy;
+		}
+
+		public static SnowboardPlayerProfile Profile
+		{
+			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
+		}
+
+		public static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<SpriteText>().Text;
+		}
+
+		// Taps a shown control and lets the screen answer for half a second
+		public static void Tap(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			Assert.True(go != null && go.activeInHierarchy, "no " + path);
+			Assert.True(go.GetComponent<AutoSpriteControlBase>().Tap(), path + " did not take the tap");
+			Host.Program.Run("frames 30");
+		}
+
+		// Runs until the scene is up, then a second more for its screen to start
+		public static void WaitFor(string scene)
+		{
+			Assert.True(RunUntil(() => Application.loadedLevelName == scene), "not at " + scene + " but " + Application.loadedLevelName);
+			Host.Program.Run("frames 60");
 		}
 	}
 }

@@ -15,6 +15,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The local tables, and the online leaderboard and the email update against the leaderboard server stand-in
@@ -72,11 +74,6 @@ namespace Program.Tests
 		{
 			SpriteText text = Sprite(path);
 			return text == null || text.IsHidden() ? null : text.Text;
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
 		}
 
 		// The key LeaderBoardHandler asks the server for the first freestyle level by.

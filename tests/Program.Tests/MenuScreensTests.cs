@@ -38,11 +38,6 @@ namespace Program.Tests
 			DeviceService.Online = true;
 		}
 
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<SpriteText>().Text;
-		}
-
 		// The options screen's title, which the lite product hides behind its banner ad.
 		static string Title()
 		{
@@ -59,11 +54,6 @@ namespace Program.Tests
 			GameObject go = GameObject.Find(path);
 			Assert.True(go != null, "no " + path);
 			Assert.True(go.GetComponent<AutoSpriteControlBase>().Tap(), path + " did not take the tap");
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
 		}
 
 		// The saved profile, as the next start reads it.

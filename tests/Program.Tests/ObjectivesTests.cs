@@ -57,11 +57,6 @@ namespace Program.Tests
 			get { return (SnowboardPlayerState)Controller.PlayerState; }
 		}
 
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
 		// The run as the track selection starts it, the intro skipped and the countdown run out; the rider waits at the start
 		static SnowboardLevelDefinition StartRun(eSnowboardGameMode aMode)
 		{

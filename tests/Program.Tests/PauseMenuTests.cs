@@ -44,11 +44,6 @@ namespace Program.Tests
 			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
 		}
 
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
 		static SkatingInGameOption Menu
 		{
 			get { return UnityEngine.Object.FindObjectOfType<SkatingInGameOption>(); }

@@ -9,6 +9,8 @@ using TelneFen;
 using UnityEngine;
 using Xunit;
 
+using static Program.Tests.FreshGame;
+
 namespace Program.Tests
 {
 	// The profile as the game keeps it: saved under the encrypt key, read back at the next start, and the level progress in it.
@@ -40,11 +42,6 @@ namespace Program.Tests
 			for (int i = 0; i < 3600 && Application.loadedLevelName != SnowboardConst.MAIN_MENU; i++)
 				PlayerLoop.Frame();
 			PlayerLoop.Frames(90);
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
 		}
 
 		static SnowboardLevelDefinition Level(string id)

@@ -39,25 +39,6 @@ namespace Program.Tests
 			SnowboardConst.APP_TYPE = AppType.lite;
 		}
 
-		static void WaitFor(string scene)
-		{
-			Assert.True(RunUntil(() => Application.loadedLevelName == scene), "not at " + scene + " but " + Application.loadedLevelName);
-			Host.Program.Run("frames 60");
-		}
-
-		static void Tap(string path)
-		{
-			GameObject go = GameObject.Find(path);
-			Assert.True(go != null && go.activeInHierarchy, "no " + path);
-			Assert.True(go.GetComponent<AutoSpriteControlBase>().Tap(), path + " did not take the tap");
-			Host.Program.Run("frames 30");
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
 		static SnowboardLevelDefinition Level
 		{
 			get { return SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName("Level1"); }
@@ -66,11 +47,6 @@ namespace Program.Tests
 		static SnowboardPlayerResults Results
 		{
 			get { return DraroVia.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote); }
-		}
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<SpriteText>().Text;
 		}
 
 		static string Number(long n)

@@ -38,24 +38,6 @@ namespace Program.Tests
 			SnowboardConst.NEXT_LEVEL = SnowboardConst.MAIN_MENU;
 		}
 
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<SpriteText>().Text;
-		}
-
-		static void Tap(string path)
-		{
-			GameObject go = GameObject.Find(path);
-			Assert.True(go != null && go.activeInHierarchy, "no " + path);
-			Assert.True(go.GetComponent<AutoSpriteControlBase>().Tap(), path + " did not take the tap");
-			Host.Program.Run("frames 30");
-		}
-
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
 		static string PopupText(string popup)
 		{
 			return Text(popup + "/TITLE_TEXT") + "|" + Text(popup + "/BODY_TEXT").Trim();
@@ -76,12 +58,6 @@ namespace Program.Tests
 		{
 			Host.Program.Run("scene " + scene);
 			Assert.True(RunUntil(() => Application.loadedLevelName == scene));
-			Host.Program.Run("frames 60");
-		}
-
-		static void WaitFor(string scene)
-		{
-			Assert.True(RunUntil(() => Application.loadedLevelName == scene), "not at " + scene + " but " + Application.loadedLevelName);
 			Host.Program.Run("frames 60");
 		}
 

@@ -38,16 +38,6 @@ namespace Program.Tests
 			get { return SnowboardTutorialController.Instance; }
 		}
 
-		static SnowboardPlayerProfile Profile
-		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
-		}
-
-		static string Text(string aPath)
-		{
-			return GameObject.Find(aPath).GetComponent<SpriteText>().Text;
-		}
-
 		// Boot, the main menu's FREESTYLE, the track selection (as the character room hands over to it), yes to the tutorial it
 		// offers, the how-to-play pages closed; then ridden with the keys
 		static void EnterFromTheTrackSelection()
