@@ -1,4 +1,5 @@
-// Stand-in for the M2H Localization kit's Language: strings from resources/Languages/<CODE>.json (a flat {"KEY": "text"} object).
+// Stand-in for the M2H Localization kit's Language: strings from resources/Languages/<CODE>.json (a flat {"KEY": "text"} object);
+// a key the current language lacks is taken from English.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,7 +35,7 @@ public static class Language
 		PlayerPrefs.SetString(KEY_LANGUAGE, code.ToString());
 	}
 
-	// The text for key in the current language; a key with no entry comes back as the key itself.
+	// The text for key in the current language, else in English; a key with no entry in either comes back as the key itself.
 	public static string Get(string key)
 	{
 		if (key == null)
@@ -42,7 +43,7 @@ public static class Language
 			return string.Empty;
 		}
 		string text;
-		return Strings(CurrentLanguage()).TryGetValue(key, out text) ? text : key;
+		return Strings(CurrentLanguage()).TryGetValue(key, out text) || Strings(DEFAULT_LANGUAGE).TryGetValue(key, out text) ? text : key;
 	}
 
 	public static CultureInfo GetCultureForCurrentLanguage()

@@ -158,6 +158,8 @@ namespace Program.Tests
 			Assert.Equal("OFF", State("LANGUAGES/EN"));
 			Assert.True(Shown("OPTION_MENU_1280(Clone)/LANGUAGES"));
 			Assert.Equal("LANGUES", Title());
+			// what French lacks comes from English
+			Assert.Equal("NAME: " + Profile.GetPlayerName(), Text("PROFILE_INFO/NAME"));
 			Assert.Equal(LanguageCode.FR, SavedProfile().profileLanguage);
 		}
 

@@ -116,6 +116,12 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => Game != null && Game.IsReplay, 600));
 			Host.Program.Run("frames 60");
 			Host.Program.Run("key Return");
+			if (SnowboardConst.APP_TYPE == AppType.lite)
+			{
+				// the lite product passes through the upgrade screen, whose continue goes on
+				WaitFor(SnowboardConst.UPGRADE_LITE);
+				Tap("BUTTONS/BTN_CONTINUE");
+			}
 			WaitFor(SnowboardConst.SESSION_RESULT);
 			Assert.True(score > 0);
 			Assert.Equal(score, Results.Score);
@@ -175,6 +181,36 @@ namespace Program.Tests
 
 			Tap("BUTTONS/BTN_BUY_PTS");
 			WaitFor(SnowboardConst.SKATE_SHOP);
+		}
+
+		// On the lite product the upgrade screen's continue goes on to the results after a finished run (the run credited
+		// and recorded), and to the track selection after a quit from the pause menu
+		[Fact]
+		public void OnTheLiteProductTheUpgradeScreenContinuesToTheResultsOrTheTrackSelection()
+		{
+			SnowboardConst.APP_TYPE = AppType.lite;
+			ToTheTrack();
+			long career = Profile.GetCareerPoints();
+			long score = RideToResults();
+			ClosePopups();
+			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
+			Assert.Equal(career + score, Profile.GetCareerPoints());
+			Assert.Equal(score, Profile.GetLevelProgress(Level.ID).highScore);
+			Assert.Equal(score, ((RecordTemplate)SnowboardLocalLeaderboard.GetLocalScore(Level.ID)[0]).score);
+
+			Tap("BUTTONS/BTN_CONTINUE");
+			WaitFor(SnowboardConst.LEVEL_SELECTION);
+			RiddenWithAPad(true);
+			Tap("TRACK_SELECTION_1280(Clone)/BUTTONS/BTN_CONTINUE");
+			// the next track, which the run unlocked
+			WaitFor("Level2");
+			SkipIntroAndCountDown();
+			Host.Program.Run("key Escape");
+			Tap("1_BTN_MAIN_MENU");
+			Tap("BUTTONS/BTN_YES");
+			WaitFor(SnowboardConst.UPGRADE_LITE);
+			Tap("BUTTONS/BTN_CONTINUE");
+			WaitFor(SnowboardConst.LEVEL_SELECTION);
 		}
 
 		// A run over the level's high score (one an earlier run left) is announced and becomes the high score

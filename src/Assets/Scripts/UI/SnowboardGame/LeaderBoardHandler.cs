@@ -204,7 +204,7 @@ namespace EldaDor.UI
 				AdaptBottomBarForTV();
 			}
 
-			if (SnowboardConst.APP_TYPE == AppType.full && !isTV && RRMediation.RRMediationController.IsVaild())
+			if (SnowboardConst.APP_TYPE == AppType.lite && !isTV && RRMediation.RRMediationController.IsVaild())
 			{
 				// Fix Ad 
 				RRMediation.RRMediationController.INSTANCE.ShowBannerAd();
