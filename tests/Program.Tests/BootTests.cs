@@ -315,5 +315,20 @@ namespace Program.Tests
 			Assert.Equal(options.transform.position.x, exit.x, 3);
 			Assert.Equal(options.transform.position.y + 4.8f, exit.y, 3);
 		}
+
+		[Fact]
+		public void TheMoreGamesTabSlidesItsPanelUpFromBelowTheScreenAndBackDown()
+		{
+			BootToMenu();
+			Transform panel = GameObject.Find("MAIN_MENU_1280(Clone)/MORE_GAMES").transform;
+			float hidden = panel.localPosition.y;
+			Assert.True(hidden < -5f, "the panel starts at " + hidden); // the UI camera shows 5 below the centre
+			Tap("MORE_GAMES/TAB");
+			PlayerLoop.Frames(30);
+			Assert.Equal(0f, panel.localPosition.y, 2);
+			Tap("MORE_GAMES/TAB");
+			PlayerLoop.Frames(30);
+			Assert.Equal(hidden, panel.localPosition.y, 2);
+		}
 	}
 }
