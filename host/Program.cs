@@ -167,7 +167,7 @@ namespace Host
 				else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text))
 					Console.WriteLine("  text " + path + ": " + mesh.text);
 				else if (c is UIStateToggleBtn toggle && !toggle.IsHidden())
-					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)"));
+					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)") + (c.transform.position != Vector3.zero ? " at " + c.transform.position : ""));
 				else if (c is AutoSpriteControlBase control && !control.IsHidden())
 					Console.WriteLine("  button " + path + (control.controlIsEnabled ? "" : " (disabled)") + (c.transform.position != Vector3.zero ? " at " + c.transform.position : ""));
 			}
