@@ -266,6 +266,45 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => SnowboardMenuHelper.Instance.KEY_CURRENT_SCENE == "tutorial"));
 		}
 
+		// A control of the screen that its pull has put just inside the TV's overscan margin, as it stood at the edge
+		static void AtTheMargin(string path)
+		{
+			Camera camera = GameObject.Find("UI_Camera").GetComponent<Camera>();
+			Rect margin = RRCameraDrawOverscan.GetMarginRect(camera);
+			Vector3 at = GameObject.Find(path).transform.position;
+			Assert.False(RRCameraDrawOverscan.IsOutOfBounds(camera, GameObject.Find(path).GetComponent<Renderer>().bounds), path + " at " + at);
+			Assert.True(Mathf.Min(Mathf.Abs(at.x - margin.xMin), Mathf.Abs(at.x - margin.xMax), Mathf.Abs(at.y - margin.y), Mathf.Abs(at.y - margin.y - margin.height)) < 0.15f, path + " at " + at);
+		}
+
+		[Fact]
+		public void OnATvExtrasOptionsAndTrackSelectionPullTheirEdgeControlsInsideTheOverscanMargin()
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", "SHIELD Android TV");
+			try
+			{
+				BootToMenu();
+				TapAndLoad("BUTTONS/EXTRAS", SnowboardConst.EXTRAS_MENU);
+				AtTheMargin("BUTTONS/BTN_BACK");
+				AtTheMargin("BUTTONS/CREDITS_BTN");
+				AtTheMargin("BUTTONS/SOUND_BTN");
+				TapAndLoad("BUTTONS/BTN_BACK", SnowboardConst.MAIN_MENU);
+				Assert.True(RunUntil(() => Shown("BUTTONS/OPTIONS") && !UIManager.instance.blockInput));
+				TapAndLoad("BUTTONS/OPTIONS", SnowboardConst.OPTION_MENU);
+				AtTheMargin("BUTTONS/BTN_BACK");
+				AtTheMargin("BUTTONS/LANGUAGES_BTN");
+				AtTheMargin("BUTTONS/SETTINGS_BTN");
+				Host.Program.Run("scene " + SnowboardConst.LEVEL_SELECTION);
+				WaitFor(SnowboardConst.LEVEL_SELECTION);
+				AtTheMargin("BUTTONS/BTN_CONTINUE");
+				AtTheMargin("BUTTONS/BTN_LEFT_ARROW");
+				AtTheMargin("BUTTONS/BTN_GAME_CENTER");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
+			}
+		}
+
 		[Fact]
 		public void ExtrasTabsSwitchAndContinueGoesBackToTheMainMenu()
 		{
