@@ -31,14 +31,10 @@ namespace Program.Tests
 
 		public void Dispose()
 		{
-			foreach (GameObject achievement in m_added)
-				SnowboardGameDatabase.Instance.AchievementDefinitions.Remove(achievement);
 			PlatformServices.GameNetworkService.Player = null;
 			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
 			Console.SetOut(m_console);
 		}
-
-		readonly System.Collections.Generic.List<GameObject> m_added = new System.Collections.Generic.List<GameObject>();
 
 		// Ridden with the keys: on a TV they are its pad
 		internal static void RideWithTheKeys()
@@ -263,9 +259,7 @@ namespace Program.Tests
 		[Fact]
 		public void CareerAchievementUnlocksFromTheCareerTotalQueuesItsPopupAndReportsToTheGameNetwork()
 		{
-			GameObject achievement = (GameObject)Resources.Load("Prefabs/Achievements/DATABASE_ACHIEVEMENT_CAREER_TOTAL_1");
-			SnowboardGameDatabase.Instance.AchievementDefinitions.Add(achievement);
-			m_added.Add(achievement);
+			GameObject achievement = SnowboardGameDatabase.Instance.AchievementDefinitions.Find(a => a.name == "DATABASE_ACHIEVEMENT_CAREER_TOTAL_1");
 			// the achievement and popup controllers rr_intro makes, and the player signed in to the game network
 			new GameObject("SnowboardAchievementController", typeof(SnowboardAchievementController));
 			new GameObject().AddComponent(typeof(PopUpController));

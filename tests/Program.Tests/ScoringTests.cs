@@ -186,12 +186,10 @@ namespace Program.Tests
 			Assert.Equal(Priced(m_landed, (long)slide), m_landed.GetPoints());
 		}
 
-		[Fact]
-		public void FrontflipWithACrailOffTheKickerIsATamedog()
+		// Off the kicker, the trick stick up picks the crail for the rear hand and flips the rider forward; landed
+		internal static void FrontflipWithACrail()
 		{
-			RideOffAndWatch();
 			OllieOffTheKicker();
-			// the trick stick up picks the crail for the rear hand and flips the rider forward
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(10);
 			Host.Program.Run("hold Z");
@@ -199,6 +197,13 @@ namespace Program.Tests
 			Host.Program.Run("release Z");
 			Assert.True(Land());
 			Host.Program.Run("release UpArrow");
+		}
+
+		[Fact]
+		public void FrontflipWithACrailOffTheKickerIsATamedog()
+		{
+			RideOffAndWatch();
+			FrontflipWithACrail();
 
 			Assert.Equal(1, m_landed.FlipCount);
 			Assert.Equal(SnowboardScoringTrick.eFlipDirection.forward, m_landed.FlipDirection);

@@ -36,6 +36,7 @@ namespace Program.Tests
 		{
 			Console.SetOut(m_console);
 			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
+			PlatformServices.GameNetworkService.Player = null;
 			SnowboardConst.APP_TYPE = AppType.lite;
 		}
 
@@ -101,11 +102,13 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => ((SnowboardPlayerState)Controller.PlayerState).ConsumedTricks > landed, 180), "the spin did not land");
 		}
 
-		// The rider rides off, through the loop-the-loop when asked, spins and crosses the finish line; the replay is
-		// skipped. The run's score, kept as the run ended.
-		static long RideToResults(bool throughTheLoop = false)
+		// The rider rides off, lands a frontflip off the kicker and rides through the loop-the-loop when asked, spins and
+		// crosses the finish line; the replay is skipped. The run's score, kept as the run ended.
+		static long RideToResults(bool throughTheLoop = false, bool flip = false)
 		{
 			RideOff();
+			if (flip)
+				ScoringTests.FrontflipWithACrail();
 			if (throughTheLoop)
 				Cross("LoopTheLoop");
 			Spin();
@@ -137,6 +140,24 @@ namespace Program.Tests
 			return popups;
 		}
 
+		// The popup the screen shows for a career achievement won: its description and EXP
+		static string AchievementPopup(string name)
+		{
+			RRAchievement achievement = SnowboardGameDatabase.Instance.AchievementDefinitions.Find(a => a.name == name).GetComponent<RRAchievement>();
+			return Language.Get("congrats_title") + "|" + string.Format(Language.Get("results_popup_achievements_completed_desc"), achievement.GetDescription(true), Number(achievement.EXPValue));
+		}
+
+		// The EXP the results add for a run of that score: the day's reward, the run's gain, its objectives and the career
+		// achievements won (a fresh profile: every one it holds)
+		static long RunExp(long score)
+		{
+			long reward = SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0];
+			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(score));
+			long objectives = SnowboardEXPGenerator.GetEXPReward(Profile, Results.unlockedObjectives.Sum(name => Level.GetAchievementByName(name).EXPValue));
+			long achievements = SnowboardEXPGenerator.GetEXPReward(Profile, Profile.unlockedAchievements.Sum(name => SnowboardGameDatabase.Instance.AchievementDefinitions.Find(a => a.name == name).GetComponent<RRAchievement>().EXPValue));
+			return reward + gain + objectives + achievements;
+		}
+
 		// The popup the screen shows for an objective the run won: its description and EXP
 		static string ObjectivePopup(string name)
 		{
@@ -159,11 +180,9 @@ namespace Program.Tests
 			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|100 EXP" }, popups.Take(2));
 			Assert.DoesNotContain(Language.Get("congrats_title") + "|" + Language.Get("session_high_score_popup"), popups);
 			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
-			long reward = SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0];
 			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(score));
-			long objectives = Results.unlockedObjectives.Count == 0 ? 0 : SnowboardEXPGenerator.GetEXPReward(Profile, Results.unlockedObjectives.Sum(name => Level.GetAchievementByName(name).EXPValue));
 			Assert.True(gain > 0);
-			Assert.Equal(exp + reward + gain + objectives, Profile.profileEXP);
+			Assert.Equal(exp + RunExp(score), Profile.profileEXP);
 			Assert.Equal(career + score, Profile.GetCareerPoints());
 			Assert.Equal(Number(Profile.GetCareerPoints()), Text("RECORD/OTHER/TEXT_CAREER_TOTAL"));
 			Assert.Equal(Number(score), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
@@ -206,9 +225,32 @@ namespace Program.Tests
 			List<string> expected = new List<string> { "popup_tips_title|popup_session_info_text_twitter", "text_reward|100 EXP" };
 			expected.AddRange(Results.unlockedObjectives.Select(ObjectivePopup));
 			expected.Add(Language.Get("congrats_title") + "|" + string.Format(Language.Get("session_new_track_popup"), 1));
+			// the loop's points passed the career total's cap; the unlocked track is the second Freestyle one
+			expected.Add(AchievementPopup("DATABASE_ACHIEVEMENT_CAREER_TOTAL_1"));
+			expected.Add(AchievementPopup("DATABASE_ACHIEVEMENT_UNLOCK_FREESTYLE_1"));
 			Assert.Equal(expected, popups);
 			Assert.True(next.IsUnlocked(Profile));
 			Assert.Equal(next.ID, SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper.NEW_UNLOCKED_TRACK);
+		}
+
+		// Signed in to the game network, the rider lands a frontflip (its achievement unlocks in the run, reported there and
+		// queued) and rides through the loop-the-loop, whose points lift the career total past its achievement's cap: the
+		// results report that one, pop both up with their EXP and the totals credit it
+		[Fact]
+		public void AchievementsWonInTheRunAndByTheCareerTotalAreReportedPoppedUpAndCredited()
+		{
+			PlatformServices.GameNetworkService.Player = "anna";
+			ToTheTrack();
+			long exp = Profile.profileEXP;
+			long score = RideToResults(true, true);
+			Assert.Contains("Game network: achievement ach_flip_1", m_log.ToString());
+
+			List<string> popups = ClosePopups();
+			Assert.Contains("Game network: achievement ach_career_total_1", m_log.ToString());
+			Assert.Contains(AchievementPopup("DATABASE_ACHIEVEMENT_FLIP_1"), popups);
+			Assert.Contains(AchievementPopup("DATABASE_ACHIEVEMENT_CAREER_TOTAL_1"), popups);
+			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
+			Assert.Equal(exp + RunExp(score), Profile.profileEXP);
 		}
 
 		// While the totals roll a button only stops the rolling: the totals show at once and the run's EXP is added once.
