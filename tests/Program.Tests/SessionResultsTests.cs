@@ -287,6 +287,8 @@ namespace Program.Tests
 			Assert.Contains(AchievementPopup("DATABASE_ACHIEVEMENT_CAREER_TOTAL_1"), popups);
 			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
 			Assert.Equal(exp + RunExp(score), Profile.profileEXP);
+			// the career total reported is the one the profile holds, the run's score counted once
+			Assert.Contains("Game network: score " + Profile.GetCareerPoints() + " on YOUR_CAREER_LEADERBOARD_ID", m_log.ToString());
 		}
 
 		// While the totals roll a button only stops the rolling: the totals show at once and the run's EXP is added once.

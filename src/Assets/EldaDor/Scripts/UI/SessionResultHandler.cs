@@ -1554,7 +1554,7 @@ namespace EldaDor.UI
 
             RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(LocalPlayerResults.Score, lbLevel.LeaderboardGCId);
             RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(LocalPlayerResults.bestCombo, bestComboID);
-            RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(currentProfile.GetCareerPoints() + LocalPlayerResults.Score, careerID);
+            RRPlugins.GetInstance().GameNetwork.ReportLeaderboardScore(currentProfile.GetCareerPoints(), careerID);
             SubmitLocalScore();
 
             ShowAd();
