@@ -169,7 +169,7 @@ namespace Host
 				else if (c is UIStateToggleBtn toggle && !toggle.IsHidden())
 					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)"));
 				else if (c is AutoSpriteControlBase control && !control.IsHidden())
-					Console.WriteLine("  button " + path + (control.controlIsEnabled ? "" : " (disabled)") + (c.transform.position != Vector3.zero ? " at " + c.transform.position : ""));
+					Console.WriteLine("  button " + path + (control.controlIsEnabled ? "" : " (disabled)") + (control.GetCenterPoint() != Vector3.zero ? " at " + control.GetCenterPoint() : ""));
 			}
 		}
 	}

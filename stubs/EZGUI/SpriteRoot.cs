@@ -14,7 +14,7 @@ public abstract class SpriteRoot : MonoBehaviour
 
 	public Camera renderCamera
 	{
-		get { return m_renderCamera != null ? m_renderCamera : Camera.main; }
+		get { return m_renderCamera != null ? m_renderCamera : UIManager.instance.uiCameras[0].camera; }
 		set { m_renderCamera = value; }
 	}
 

@@ -1,8 +1,10 @@
 // Stand-in for EZ GUI's UIManager (the single input manager: input lock and UI cameras) and EZCameraSettings.
 using UnityEngine;
 
+[System.Serializable]
 public class EZCameraSettings
 {
+	[SerializeField]
 	Camera m_camera;
 
 	public Camera camera

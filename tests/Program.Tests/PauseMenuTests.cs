@@ -272,6 +272,33 @@ namespace Program.Tests
 			Assert.Equal("LAYOUT_2", StateOf("1_PRESET_LAYOUT"));
 		}
 
+		// The place a HUD button shows on the screen, through the HUD's own camera
+		static Vector3 OnScreen(string button)
+		{
+			return GameObject.Find("UI_Camera").GetComponent<Camera>().WorldToScreenPoint(HudPart<UIButton>("GAMEPLAY/BUTTONS/" + button).GetCenterPoint());
+		}
+
+		[Fact]
+		public void ADraggedButtonIsKeptWhereTheFingerLiftedOnTheScreen()
+		{
+			StartRiding();
+			Pause();
+			Tap("5_BTN_ADJUST_CONTROL");
+			Tap("1_BTN_POSITION");
+			Host.Program.Run("drag UI_INGAME_HUD/GAMEPLAY/BUTTONS/GRAB_BUTTON 1000 400");
+			Assert.Equal(1000f, OnScreen("GRAB_BUTTON").x, 1);
+			Assert.Equal(400f, OnScreen("GRAB_BUTTON").y, 1);
+			Tap("3_BTN_CONFIRM");
+			Tap("5_BTN_CONFIRM");
+
+			Tap("2_BTN_RESTART");
+			Yes();
+			SnowboardGame first = Game;
+			Assert.True(RunUntil(() => Game != first && GameObject.Find("UI_INGAME_HUD") != null && HudPart<UIButton>("GAMEPLAY/BUTTONS/GRAB_BUTTON").offset != Vector3.zero));
+			Assert.Equal(1000f, OnScreen("GRAB_BUTTON").x, 1);
+			Assert.Equal(400f, OnScreen("GRAB_BUTTON").y, 1);
+		}
+
 		[Fact]
 		public void InEditModeTheStickAndButtonsAreDraggedAndComeBackNextSession()
 		{
