@@ -1,6 +1,6 @@
 // The host: does the Unity player's part for the game. It builds the first scene, runs the loop and reads one command a
-// line from standard input: frames N, wait SECONDS, tap NAME, touch X Y, drag NAME X Y, key KEY, hold KEY, release KEY,
-// axis NAME VALUE, tilt X Y Z, text STRING, scene NAME, show, quit.
+// line from standard input: frames N, wait SECONDS, tap NAME, touch X Y, finger X Y, lift, drag NAME X Y, key KEY, hold KEY,
+// release KEY, axis NAME VALUE, tilt X Y Z, text STRING, scene NAME, show, quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -53,6 +53,12 @@ namespace Host
 						break;
 					case "touch":
 						Touch(new Vector2(Number(args[0]), Number(args[1])));
+						break;
+					case "finger":
+						Finger(new Vector2(Number(args[0]), Number(args[1])), Input.touchCount > 0 ? TouchPhase.Moved : TouchPhase.Began);
+						break;
+					case "lift":
+						Finger(Input.mousePosition, TouchPhase.Ended);
 						break;
 					case "drag":
 						Drag(args[0], new Vector2(Number(args[1]), Number(args[2])));

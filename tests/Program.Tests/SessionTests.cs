@@ -196,6 +196,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void OnAPhoneTheTouchStickHeldForwardLeftAndRightRidesAndSteers()
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_DEVICE_MODEL", null);
+			StartRun(eSnowboardGameMode.Freestyle);
+			Host.Program.Run("touch 640 360");
+			Assert.True(RunUntil(() => Game.GameState.GameStartUnlock, 600));
+			Rigidbody body = Pawn.GetComponent<Rigidbody>();
+
+			// held forward the rider rides off; held forward and left he turns left, then forward and right, right
+			Host.Program.Run("finger 190 234");
+			Assert.True(RunUntil(() => body.velocity.magnitude > 8f, 180));
+			PlayerLoop.Frames(60);
+			float heading = Heading(body.velocity);
+			Host.Program.Run("finger 165 230");
+			Assert.True(RunUntil(() => Heading(body.velocity) < heading - 20f, 90));
+			heading = Heading(body.velocity);
+			Host.Program.Run("finger 230 230");
+			Assert.True(RunUntil(() => Heading(body.velocity) > heading + 20f, 120));
+			Host.Program.Run("lift");
+		}
+
+		[Fact]
 		public void SpinInTheAirLandsAndScoresWithItsNameOnTheHud()
 		{
 			StartRun(eSnowboardGameMode.Freestyle);
