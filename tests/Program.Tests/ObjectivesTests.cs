@@ -204,6 +204,16 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void APickedLetterShowsPickedOnTheHud()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			Cross("SnowboardPickupP");
+			Assert.Equal("PICKED", GameObject.Find("UI_INGAME_HUD/TOP/PICKUPS/1").GetComponent<UIStateToggleBtn>().CurrentState());
+			for (int i = 2; i <= 5; i++)
+				Assert.Equal("NOT_PICKED", GameObject.Find("UI_INGAME_HUD/TOP/PICKUPS/" + i).GetComponent<UIStateToggleBtn>().CurrentState());
+		}
+
+		[Fact]
 		public void PickupAndAreaObjectivesUnlockShowTheirMessageAreSavedAndEarnTheirExpOnTheResults()
 		{
 			StartRun(eSnowboardGameMode.Freestyle);
