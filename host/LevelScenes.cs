@@ -11,6 +11,8 @@ namespace Host
 	{
 		// The slope goes down along +z at this angle; y is up.
 		const float Pitch = 15f;
+		// The rider's grind point over the snow as he rides: his body's radius and the grinding leg extension (GetWorldGrindPoint)
+		const float GrindHeight = 1.1f;
 
 		static void Add(string name, System.Action build)
 		{
@@ -88,14 +90,18 @@ namespace Host
 			cullable.gameObject = kicker;
 			cullable.minY = kicker.transform.position.y - 100f;
 			info.HeightCullingData.Add(cullable);
-			Vector3 railStart = OnSlope(6f, -1950f, 0f);
-			Vector3 railEnd = OnSlope(6f, -1930f, 0f);
-			Box("Rail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, 20f), "collision_grind");
-			// the rail is a grind box flush with the snow, wide enough for the ray down from a rider jumping along it to find it
-			// (SnowboardPhysicsComponent.CheckForGrindEngage); rails are one-way (SnowboardGrindingPhysics): a grind runs toward
-			// the track's first point, so that is the lower end
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
+			Rail(info, "Rail", 6f, -1950f, 50f);
 			Spawn(OnSlope(0f, -1980f, 1f));
+		}
+
+		// A rail down the slope from z, that long: a grind box flush with the snow, wide enough for the ray down from a rider
+		// jumping along it to find it (SnowboardPhysicsComponent.CheckForGrindEngage), and its track at the height of the
+		// rider's grind point, so that the grind holds him where he rides; rails are one-way (SnowboardGrindingPhysics): a
+		// grind runs toward the track's first point, so that is the lower end
+		static void Rail(SnowboardLevelInfo info, string name, float x, float z, float length)
+		{
+			Box(name, OnSlope(x, z + length / 2f, 0f), new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, length), "collision_grind");
+			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { OnSlope(x, z + length, GrindHeight), OnSlope(x, z, GrindHeight) }));
 		}
 
 		// A flat-bottomed pipe down the slope: the slope is its floor, and a wall tagged as the halfpipe rises outward from
@@ -160,21 +166,19 @@ namespace Host
 			GameObject secret = Box("SecretArea", OnSlope(-15f, -1200f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(10f, 8f, 40f));
 			secret.GetComponent<BoxCollider>().isTrigger = true;
 			secret.AddComponent<SnowboardSecretAreaController>();
-			Vector3 railStart = OnSlope(-15f, -1210f, 0.5f);
-			Vector3 railEnd = OnSlope(-15f, -1190f, 0.5f);
-			Box("SecretRail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
+			Rail(info, "SecretRail", -15f, -1210f, 20f);
 			FinishLine();
 		}
 
 		// The tutorial: the slope with the spawn points its controller moves the rider to for each task: the speed run further
-		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides in line with the rail
+		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides to the right of the rail, as far
+		// as the rider drifts riding off (he turns down the slope from across it) before he is in line with it
 		static void Tutorial(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 1f));
 			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 1f));
-			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 1f));
+			TutorialSpawn("spawn_rails", OnSlope(9.5f, -1975f, 1f));
 		}
 
 		// The tutorial puts the rider there as a respawn does (SnowboardHUD.RespawnPawn): the pawn turns a quarter to the left

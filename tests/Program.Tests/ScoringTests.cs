@@ -79,6 +79,20 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
 		}
 
+		// Up onto the rail ahead with grind held (X stays held): his speed as he got on
+		internal static float JumpOnTheRail()
+		{
+			Vector3[] rail = SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints;
+			Assert.True(RunUntil(() => Pawn.transform.position.z > rail[1].z - 2.5f, 300));
+			Host.Program.Run("hold Space");
+			Host.Program.Run("hold X");
+			PlayerLoop.Frames(15);
+			float entry = Speed;
+			Host.Program.Run("release Space");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Grinding, 30));
+			return entry;
+		}
+
 		static bool Land()
 		{
 			return RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.InAir, 300) && Pawn.PawnMode == eSnowboardPawnMode.OnGround;
@@ -162,23 +176,18 @@ namespace Program.Tests
 			Host.Program.Run("hold LeftArrow");
 			PlayerLoop.Frames(9);
 			Host.Program.Run("release LeftArrow");
-			Vector3[] rail = SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints;
-			Assert.True(RunUntil(() => Pawn.transform.position.z > rail[1].z - 2.5f, 300));
-			Host.Program.Run("hold Space");
-			Host.Program.Run("hold X");
-			PlayerLoop.Frames(15);
-			Host.Program.Run("release Space");
-			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Grinding, 30));
+			float entry = JumpOnTheRail();
 			Assert.Equal(SnowboardGrindTrick.eGrindType.FiftyFifty, Pawn.CurrentGrindTrick.GrindType);
 			Assert.Equal(Language.Get("tricks_slide_5050"), HudText("UI_INGAME_HUD/TOP/TRICKS/TRICK_CURRENT_TEXT"));
-			// down the rail, off its lower end and back on the snow
-			Assert.True(RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.Grinding, 180));
-			Assert.True(Pawn.transform.position.z > rail[0].z - 1f);
+			// down the rail, off its lower end and back on the snow, about as fast as he got on (what 50 m downhill gives)
+			Assert.True(RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.Grinding, 240));
+			Assert.True(Pawn.transform.position.z > SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints[0].z - 1f);
+			Assert.InRange(Speed, entry, entry + 5f);
 			Host.Program.Run("release X");
 			Assert.True(Land());
 
 			float distance = m_landed.GrindDistance;
-			Assert.InRange(distance, 15f, 22f);
+			Assert.InRange(distance, 45f, 52f);
 			float balance = ((SnowboardPlayerProfile)Controller.PlayerInfo.SavedProfile).GetCombinedBalance();
 			float slide = (Definition.SlidePoints + Definition.SlidePointsPerMeter * Definition.SlidePointsOmegaMeters
 				+ Definition.SlidePointsPerMeterAfterOmegaMeters * (distance - Definition.SlidePointsOmegaMeters))

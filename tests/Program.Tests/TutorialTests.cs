@@ -119,10 +119,12 @@ namespace Program.Tests
 			AirTrick(0f, 1f);
 			Succeed();
 
-			// a slide of more than two seconds, from where he waits in line with the rail
+			// a slide of more than two seconds down the rail, riding off from where he waits above it
 			StartTask(SnowboardTutorialController.TutorialState.Task6Slides);
-			Grind(150);
+			HopOff();
+			ScoringTests.JumpOnTheRail();
 			Succeed();
+			Host.Program.Run("release X");
 
 			// the chicane: a frontside 180 with a front flip, no grab (which way is front depends on his stance)
 			StartTask(SnowboardTutorialController.TutorialState.Task7SpecialTrick);
