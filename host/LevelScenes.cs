@@ -105,12 +105,13 @@ namespace Host
 		}
 
 		// A flat-bottomed pipe down the slope: the slope is its floor, and a wall tagged as the halfpipe rises outward from
-		// each edge
+		// each edge; the finish line below
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			Box("HalfpipeWallLeft", OnSlope(-12f, 0f, 3f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
 			Box("HalfpipeWallRight", OnSlope(12f, 0f, 3f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			FinishLine();
 		}
 
 		// A trigger across the slope at that distance along it, holding the component T
@@ -194,7 +195,7 @@ namespace Host
 		{
 			Add("Level1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
 			Add("Level2", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
-			Add("BigAir1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
+			Add("BigAir1", () => { Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)); FinishLine(); });
 			Add("Halfpipe1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
 			Add("Boardercross01", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
 			Add("tutorial", () => Tutorial(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));

@@ -245,6 +245,21 @@ namespace Program.Tests
 			Assert.Equal(CharacterRoomHandler.LockerRoomState.Board, SnowboardMenuHelper.Instance.CharacterRoomHandlerHelper.LOCKER_ROOM_STATE);
 		}
 
+		// Big Air and Halfpipe runs end at their finish line as the others do (a run that times out scores nothing), and the
+		// results show the run's score
+		[Theory]
+		[InlineData(eSnowboardGameMode.BigAir)]
+		[InlineData(eSnowboardGameMode.Halfpipe)]
+		public void BigAirAndHalfpipeRunsEndAtTheirFinishLineAndTheResultsShowTheirScore(eSnowboardGameMode aMode)
+		{
+			StartRun(aMode);
+			RiddenWithAPad(true);
+			long score = RideToResults();
+			ClosePopups();
+			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
+			Assert.Equal(Number(score), Text("RECORD/OTHER/TEXT_TOTAL_SCORE"));
+		}
+
 		// With every track, objective and achievement won the profile is at 100 %: leaving the results shows the
 		// congrats screen first, once, and its continue goes on where the results button led
 		[Fact]
