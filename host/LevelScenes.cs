@@ -13,6 +13,9 @@ namespace Host
 		const float Pitch = 15f;
 		// The rider's grind point over the snow as he rides: his body's radius and the grinding leg extension (GetWorldGrindPoint)
 		const float GrindHeight = 1.1f;
+		// The halfpipe: its flat floor's half width, and the pitch of each piece of a wall, from the floor up
+		const float HalfpipeFloor = 8f;
+		static readonly float[] HalfpipeWall = { 15f, 35f, 55f, 75f, 90f };
 
 		static void Add(string name, System.Action build)
 		{
@@ -104,13 +107,21 @@ namespace Host
 			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { OnSlope(x, z + length, GrindHeight), OnSlope(x, z, GrindHeight) }));
 		}
 
-		// A flat-bottomed pipe down the slope: the slope is its floor, and a wall tagged as the halfpipe rises outward from
-		// each edge; the finish line below
+		// A flat-bottomed pipe down the slope: the slope is its floor, and from each edge a wall tagged as the halfpipe curves up
+		// to its lip 3.6 m high, flat pieces of rising pitch joined end to end, the last one upright; the finish line below
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			Box("HalfpipeWallLeft", OnSlope(-12f, 0f, 3f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
-			Box("HalfpipeWallRight", OnSlope(12f, 0f, 3f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			Vector2 at = new Vector2(HalfpipeFloor, 0f);
+			foreach (float pitch in HalfpipeWall)
+			{
+				Vector2 along = new Vector2(Mathf.Cos(pitch * Mathf.Deg2Rad), Mathf.Sin(pitch * Mathf.Deg2Rad));
+				// a piece 1 m wide, 1 m thick below its face
+				Vector2 center = at + (along + new Vector2(along.y, -along.x)) / 2f;
+				Box("HalfpipeWallRight" + pitch, OnSlope(center.x, 0f, center.y), new Vector3(Pitch, 0f, pitch), new Vector3(1f, 1f, 4000f), "collision_halfpipe");
+				Box("HalfpipeWallLeft" + pitch, OnSlope(-center.x, 0f, center.y), new Vector3(Pitch, 0f, -pitch), new Vector3(1f, 1f, 4000f), "collision_halfpipe");
+				at += along;
+			}
 			FinishLine();
 		}
 

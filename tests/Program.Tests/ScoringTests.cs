@@ -58,10 +58,10 @@ namespace Program.Tests
 			get { return HudText("UI_INGAME_HUD/CENTER/BACKSPLASH_PIVOT/LARGE_MESSAGE"); }
 		}
 
-		// A freestyle run, ridden off from the start, with the scoring's events noted
-		void RideOffAndWatch()
+		// A freestyle run (or the mode given), ridden off from the start, with the scoring's events noted
+		void RideOffAndWatch(eSnowboardGameMode aMode = eSnowboardGameMode.Freestyle)
 		{
-			StartRun(eSnowboardGameMode.Freestyle);
+			StartRun(aMode);
 			RideOff();
 			Scoring.OnTrickLanded += aTrick => m_landed = aTrick;
 			Scoring.OnSpecialTrick += (aTrick, aSpecial) => m_special += aSpecial.Type + " ";
@@ -215,6 +215,35 @@ namespace Program.Tests
 			long grab = GrabPrice(m_landed.Grabs[0], 0f);
 			Assert.Equal(Priced(m_landed, grab + Definition.FlipPoints1 + Definition.SpecialTrickPointsTamedog), m_landed.GetPoints());
 			Assert.True(RunUntil(() => Message == Language.Get("tricks_special_tamedog"), 120));
+		}
+
+		// Across the halfpipe into its right wall: up the wall, into the air off it above its lip (the rider's height over the
+		// slope), a grab, and back down the wall into the pipe; the trick is a halfpipe trick, priced as any grab
+		[Fact]
+		public void HalfpipeAirOffTheWallAboveItsLipLandsBackInThePipeAsAHalfpipeTrick()
+		{
+			RideOffAndWatch(eSnowboardGameMode.Halfpipe);
+			Quaternion slope = Quaternion.Inverse(GameObject.Find("Slope").transform.rotation);
+			Transform wall = GameObject.Find("HalfpipeWallRight90").transform;
+			Vector3 lip = slope * (wall.position + wall.right * 0.5f);
+			// down the pipe past the kicker, then turned toward the wall
+			PlayerLoop.Frames(315);
+			Host.Program.Run("hold RightArrow");
+			PlayerLoop.Frames(30);
+			Host.Program.Run("release RightArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 120));
+			Assert.True(Pawn.InAirFromHalfpipe);
+			Host.Program.Run("hold C");
+			Assert.True(RunUntil(() => (slope * Pawn.transform.position).y > lip.y + 1f, 60));
+			Host.Program.Run("release C");
+			Assert.True(Land());
+			Assert.True(RunUntil(() => (slope * Pawn.transform.position).y < 1f, 120));
+			Assert.InRange((slope * Pawn.transform.position).x, -lip.x, lip.x);
+
+			Assert.Equal(SnowboardScoringTrick.eScoringTrickStartType.halfpipe, m_landed.StartType);
+			Assert.Equal(SnowboardGrabTrick.eGrabType.Mute, m_landed.Grabs[0].Type);
+			Assert.Equal(Priced(m_landed, GrabPrice(m_landed.Grabs[0], 0f)), m_landed.GetPoints());
+			Assert.True(RunUntil(() => Controller.PlayerState.Score == m_landed.GetPoints(), 10));
 		}
 
 		// Rules of the scoring, each ridden as the player would
