@@ -125,22 +125,24 @@ namespace Host
 			FinishLine();
 		}
 
-		// A trigger across the slope at that distance along it, holding the component T
-		static T Across<T>(string name, float z, float depth = 2f) where T : Component
+		// A trigger across the slope at that distance along it (from side to side, or between the two points across it given),
+		// holding the component T
+		static T Across<T>(string name, float z, float from = -20f, float to = 20f) where T : Component
 		{
-			GameObject go = Box(name, OnSlope(0f, z, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 8f, depth));
+			GameObject go = Box(name, OnSlope((from + to) / 2f, z, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(to - from, 8f, 2f));
 			go.GetComponent<BoxCollider>().isTrigger = true;
 			return go.AddComponent<T>();
 		}
 
-		// Boardercross: the start gate, two timegates, a flag the course goes round (crossing it is missing it), a position
-		// marker and the finish line, each across the slope below the spawn point
+		// Boardercross: the start gate, two timegates, a flag 6 m left of the line straight down that the course goes round
+		// (crossing its outside, from it to the slope's edge, is missing it), a position marker and the finish line, each
+		// across the slope below the spawn point
 		static void Boardercross(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			Across<BoardercrossTimegateController>("TimegateStart", -1970f).IsInitialTimeGate = true;
 			Across<BoardercrossTimegateController>("Timegate1", -1700f).TimeGateNumber = 1;
-			Across<BoardercrossFlagController>("FlagMissed1", -1600f);
+			Across<BoardercrossFlagController>("FlagMissed1", -1600f, -20f, -6f);
 			Across<BoardercrossPositionController>("Position1", -1500f).PositionNumber = 1;
 			Across<BoardercrossTimegateController>("Timegate2", -1200f).TimeGateNumber = 2;
 			FinishLine();

@@ -72,6 +72,25 @@ namespace Program.Tests
 			PlayerLoop.Frames(2);
 		}
 
+		// The rider kept on the line that far across the slope (the stick pushed toward it) until he is that far down it
+		static void RideAlong(float aX, float aZ)
+		{
+			string steer = null;
+			while (Pawn.transform.position.z < aZ)
+			{
+				float toLine = (aX - Pawn.transform.position.x) * 0.5f - Pawn.GetComponent<Rigidbody>().velocity.x;
+				string want = toLine > 1f ? "RightArrow" : toLine < -1f ? "LeftArrow" : null;
+				if (want != steer && steer != null)
+					Host.Program.Run("release " + steer);
+				if (want != steer && want != null)
+					Host.Program.Run("hold " + want);
+				steer = want;
+				PlayerLoop.Frame();
+			}
+			if (steer != null)
+				Host.Program.Run("release " + steer);
+		}
+
 		// The profile as the game stores it when it leaves a scene, read back
 		static SnowboardPlayerProfile Saved()
 		{
@@ -375,6 +394,23 @@ namespace Program.Tests
 
 			Assert.Subset(new HashSet<string>(Saved().unlockedObjectives), new HashSet<string> { "DATABASE_OBJECTIVE_SECRETAREAGRIND", "DATABASE_OBJECTIVE_SLIDE" });
 			Assert.Equal(250 + 150 + 100, ObjectivesExp(level));
+		}
+
+		// Ridden past the flag inside it (the line straight down) no flag is missed and NoOutOfBounds is met at the finish;
+		// ridden past it outside (left of it) the flag is missed
+		[Theory]
+		[InlineData(0f, true)]
+		[InlineData(-13f, false)]
+		public void BoardercrossRiddenInsideTheFlagMeetsNoOutOfBoundsAndOutsideItMissesIt(float aLine, bool aInside)
+		{
+			RideWithTheKeys();
+			StartRun(eSnowboardGameMode.Boardercross);
+			HopOff();
+			RideAlong(aLine, GameObject.Find("FlagMissed1").transform.position.z + 5f);
+			Assert.Equal(!aInside, BoardercrossFlagController.OutOfBoundsFlag);
+			Cross("FinishLine");
+			Assert.True(RunUntil(() => Game.GameState.GameOver, 600));
+			Assert.Equal(aInside, Unlocked("DATABASE_OBJECTIVE_NOOUTOFBOUNDS"));
 		}
 
 		[Fact]
