@@ -15,7 +15,7 @@ namespace Host
 		const float GrindHeight = 1.1f;
 		// The halfpipe: its flat floor's half width, and the pitch of each piece of a wall, from the floor up
 		const float HalfpipeFloor = 8f;
-		static readonly float[] HalfpipeWall = { 15f, 35f, 55f, 75f, 90f };
+		static readonly float[] HalfpipeWall = { 15f, 35f, 55f, 80f, 100f };
 
 		static void Add(string name, System.Action build)
 		{
@@ -108,7 +108,8 @@ namespace Host
 		}
 
 		// A flat-bottomed pipe down the slope: the slope is its floor, and from each edge a wall tagged as the halfpipe curves up
-		// to its lip 3.6 m high, flat pieces of rising pitch joined end to end, the last one upright; the finish line below
+		// to its lip 3.6 m high, flat pieces of rising pitch joined end to end, the last one a little past upright so that a rider
+		// flying off the lip comes back down over the wall, not behind it; the finish line below
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);

@@ -224,8 +224,8 @@ namespace Program.Tests
 		{
 			RideOffAndWatch(eSnowboardGameMode.Halfpipe);
 			Quaternion slope = Quaternion.Inverse(GameObject.Find("Slope").transform.rotation);
-			Transform wall = GameObject.Find("HalfpipeWallRight90").transform;
-			Vector3 lip = slope * (wall.position + wall.right * 0.5f);
+			Transform wall = GameObject.Find("HalfpipeWallRight100").transform;
+			Vector3 lip = slope * (wall.position + (wall.right + wall.up) * 0.5f);
 			// down the pipe past the kicker, then turned toward the wall
 			PlayerLoop.Frames(315);
 			Host.Program.Run("hold RightArrow");
