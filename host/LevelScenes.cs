@@ -135,15 +135,15 @@ namespace Host
 			return go.AddComponent<T>();
 		}
 
-		// Boardercross: the start gate, two timegates, a flag 6 m left of the line straight down that the course goes round
-		// (crossing its outside, from it to the slope's edge, is missing it), a position marker and the finish line, each
-		// across the slope below the spawn point
+		// Boardercross: the start gate, two timegates, a flag 12 m left of the line straight down that the course goes round
+		// (crossing its outside, from it to the slope's edge, is missing it; the match's lines 10 m either side pass inside it),
+		// a position marker and the finish line, each across the slope below the spawn point
 		static void Boardercross(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			Across<BoardercrossTimegateController>("TimegateStart", -1970f).IsInitialTimeGate = true;
 			Across<BoardercrossTimegateController>("Timegate1", -1700f).TimeGateNumber = 1;
-			Across<BoardercrossFlagController>("FlagMissed1", -1600f, -20f, -6f);
+			Across<BoardercrossFlagController>("FlagMissed1", -1600f, -20f, -12f);
 			Across<BoardercrossPositionController>("Position1", -1500f).PositionNumber = 1;
 			Across<BoardercrossTimegateController>("Timegate2", -1200f).TimeGateNumber = 2;
 			FinishLine();

@@ -400,7 +400,7 @@ namespace Program.Tests
 		// ridden past it outside (left of it) the flag is missed
 		[Theory]
 		[InlineData(0f, true)]
-		[InlineData(-13f, false)]
+		[InlineData(-16f, false)]
 		public void BoardercrossRiddenInsideTheFlagMeetsNoOutOfBoundsAndOutsideItMissesIt(float aLine, bool aInside)
 		{
 			RideWithTheKeys();
