@@ -11,6 +11,11 @@ namespace Host
 	{
 		// The slope goes down along +z at this angle; y is up.
 		const float Pitch = 15f;
+		// The rider's grind point over the snow as he rides: his body's radius and the grinding leg extension (GetWorldGrindPoint)
+		const float GrindHeight = 1.1f;
+		// The halfpipe: its flat floor's half width, and the pitch of each piece of a wall, from the floor up
+		const float HalfpipeFloor = 8f;
+		static readonly float[] HalfpipeWall = { 15f, 35f, 55f, 80f, 100f };
 
 		static void Add(string name, System.Action build)
 		{
@@ -88,41 +93,57 @@ namespace Host
 			cullable.gameObject = kicker;
 			cullable.minY = kicker.transform.position.y - 100f;
 			info.HeightCullingData.Add(cullable);
-			Vector3 railStart = OnSlope(6f, -1950f, 0f);
-			Vector3 railEnd = OnSlope(6f, -1930f, 0f);
-			Box("Rail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, 20f), "collision_grind");
-			// the rail is a grind box flush with the snow, wide enough for the ray down from a rider jumping along it to find it
-			// (SnowboardPhysicsComponent.CheckForGrindEngage); rails are one-way (SnowboardGrindingPhysics): a grind runs toward
-			// the track's first point, so that is the lower end
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
+			Rail(info, "Rail", 6f, -1950f, 50f);
 			Spawn(OnSlope(0f, -1980f, 1f));
 		}
 
-		// A flat-bottomed pipe down the slope: the slope is its floor, and a wall tagged as the halfpipe rises outward from
-		// each edge
+		// A rail down the slope from z, that long: a grind box flush with the snow, wide enough for the ray down from a rider
+		// jumping along it to find it (SnowboardPhysicsComponent.CheckForGrindEngage), and its track at the height of the
+		// rider's grind point, so that the grind holds him where he rides; rails are one-way (SnowboardGrindingPhysics): a
+		// grind runs toward the track's first point, so that is the lower end
+		static void Rail(SnowboardLevelInfo info, string name, float x, float z, float length)
+		{
+			Box(name, OnSlope(x, z + length / 2f, 0f), new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, length), "collision_grind");
+			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { OnSlope(x, z + length, GrindHeight), OnSlope(x, z, GrindHeight) }));
+		}
+
+		// A flat-bottomed pipe down the slope: the slope is its floor, and from each edge a wall tagged as the halfpipe curves up
+		// to its lip 3.6 m high, flat pieces of rising pitch joined end to end, the last one a little past upright so that a rider
+		// flying off the lip comes back down over the wall, not behind it; the finish line below
 		static void Halfpipe(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			Box("HalfpipeWallLeft", OnSlope(-12f, 0f, 3f), new Vector3(Pitch, 0f, -60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
-			Box("HalfpipeWallRight", OnSlope(12f, 0f, 3f), new Vector3(Pitch, 0f, 60f), new Vector3(8f, 1f, 4000f), "collision_halfpipe");
+			Vector2 at = new Vector2(HalfpipeFloor, 0f);
+			foreach (float pitch in HalfpipeWall)
+			{
+				Vector2 along = new Vector2(Mathf.Cos(pitch * Mathf.Deg2Rad), Mathf.Sin(pitch * Mathf.Deg2Rad));
+				// a piece 1 m wide, 1 m thick below its face
+				Vector2 center = at + (along + new Vector2(along.y, -along.x)) / 2f;
+				Box("HalfpipeWallRight" + pitch, OnSlope(center.x, 0f, center.y), new Vector3(Pitch, 0f, pitch), new Vector3(1f, 1f, 4000f), "collision_halfpipe");
+				Box("HalfpipeWallLeft" + pitch, OnSlope(-center.x, 0f, center.y), new Vector3(Pitch, 0f, -pitch), new Vector3(1f, 1f, 4000f), "collision_halfpipe");
+				at += along;
+			}
+			FinishLine();
 		}
 
-		// A trigger across the slope at that distance along it, holding the component T
-		static T Across<T>(string name, float z, float depth = 2f) where T : Component
+		// A trigger across the slope at that distance along it (from side to side, or between the two points across it given),
+		// holding the component T
+		static T Across<T>(string name, float z, float from = -20f, float to = 20f) where T : Component
 		{
-			GameObject go = Box(name, OnSlope(0f, z, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(40f, 8f, depth));
+			GameObject go = Box(name, OnSlope((from + to) / 2f, z, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(to - from, 8f, 2f));
 			go.GetComponent<BoxCollider>().isTrigger = true;
 			return go.AddComponent<T>();
 		}
 
-		// Boardercross: the start gate, two timegates, a flag the course goes round (crossing it is missing it), a position
-		// marker and the finish line, each across the slope below the spawn point
+		// Boardercross: the start gate, two timegates, a flag 12 m left of the line straight down that the course goes round
+		// (crossing its outside, from it to the slope's edge, is missing it; the match's lines 10 m either side pass inside it),
+		// a position marker and the finish line, each across the slope below the spawn point
 		static void Boardercross(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			Across<BoardercrossTimegateController>("TimegateStart", -1970f).IsInitialTimeGate = true;
 			Across<BoardercrossTimegateController>("Timegate1", -1700f).TimeGateNumber = 1;
-			Across<BoardercrossFlagController>("FlagMissed1", -1600f);
+			Across<BoardercrossFlagController>("FlagMissed1", -1600f, -20f, -12f);
 			Across<BoardercrossPositionController>("Position1", -1500f).PositionNumber = 1;
 			Across<BoardercrossTimegateController>("Timegate2", -1200f).TimeGateNumber = 2;
 			FinishLine();
@@ -160,21 +181,19 @@ namespace Host
 			GameObject secret = Box("SecretArea", OnSlope(-15f, -1200f, 2f), new Vector3(Pitch, 0f, 0f), new Vector3(10f, 8f, 40f));
 			secret.GetComponent<BoxCollider>().isTrigger = true;
 			secret.AddComponent<SnowboardSecretAreaController>();
-			Vector3 railStart = OnSlope(-15f, -1210f, 0.5f);
-			Vector3 railEnd = OnSlope(-15f, -1190f, 0.5f);
-			Box("SecretRail", (railStart + railEnd) / 2f, new Vector3(Pitch, 0f, 0f), new Vector3(0.1f, 0.1f, 20f), "collision_grind");
-			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { railEnd, railStart }));
+			Rail(info, "SecretRail", -15f, -1210f, 20f);
 			FinishLine();
 		}
 
 		// The tutorial: the slope with the spawn points its controller moves the rider to for each task: the speed run further
-		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides in line with the rail
+		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides to the right of the rail, as far
+		// as the rider drifts riding off (he turns down the slope from across it) before he is in line with it
 		static void Tutorial(SnowboardLevelInfo info)
 		{
 			Slope(info);
 			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 1f));
 			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 1f));
-			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 1f));
+			TutorialSpawn("spawn_rails", OnSlope(9.5f, -1975f, 1f));
 		}
 
 		// The tutorial puts the rider there as a respawn does (SnowboardHUD.RespawnPawn): the pawn turns a quarter to the left
@@ -190,7 +209,7 @@ namespace Host
 		{
 			Add("Level1", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
 			Add("Level2", () => Freestyle(LevelInfo("SnowboardFreestyleGame", "Freestyle", 3f)));
-			Add("BigAir1", () => Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)));
+			Add("BigAir1", () => { Slope(LevelInfo("SnowboardBigAirGame", "BigAir", 2f)); FinishLine(); });
 			Add("Halfpipe1", () => Halfpipe(LevelInfo("SnowboardHalfpipeGame", "Halfpipe", 2f)));
 			Add("Boardercross01", () => Boardercross(LevelInfo("SnowboardBoardercrossGame", "Boardercross", 3f)));
 			Add("tutorial", () => Tutorial(LevelInfo("SnowboardTutorialGame", "Tutorial", 0f)));

@@ -58,10 +58,10 @@ namespace Program.Tests
 			get { return HudText("UI_INGAME_HUD/CENTER/BACKSPLASH_PIVOT/LARGE_MESSAGE"); }
 		}
 
-		// A freestyle run, ridden off from the start, with the scoring's events noted
-		void RideOffAndWatch()
+		// A freestyle run (or the mode given), ridden off from the start, with the scoring's events noted
+		void RideOffAndWatch(eSnowboardGameMode aMode = eSnowboardGameMode.Freestyle)
 		{
-			StartRun(eSnowboardGameMode.Freestyle);
+			StartRun(aMode);
 			RideOff();
 			Scoring.OnTrickLanded += aTrick => m_landed = aTrick;
 			Scoring.OnSpecialTrick += (aTrick, aSpecial) => m_special += aSpecial.Type + " ";
@@ -77,6 +77,20 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker + 2f, 60));
 			Host.Program.Run("release Space");
 			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+		}
+
+		// Up onto the rail ahead with grind held (X stays held): his speed as he got on
+		internal static float JumpOnTheRail()
+		{
+			Vector3[] rail = SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints;
+			Assert.True(RunUntil(() => Pawn.transform.position.z > rail[1].z - 2.5f, 300));
+			Host.Program.Run("hold Space");
+			Host.Program.Run("hold X");
+			PlayerLoop.Frames(15);
+			float entry = Speed;
+			Host.Program.Run("release Space");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Grinding, 30));
+			return entry;
 		}
 
 		static bool Land()
@@ -162,23 +176,18 @@ namespace Program.Tests
 			Host.Program.Run("hold LeftArrow");
 			PlayerLoop.Frames(9);
 			Host.Program.Run("release LeftArrow");
-			Vector3[] rail = SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints;
-			Assert.True(RunUntil(() => Pawn.transform.position.z > rail[1].z - 2.5f, 300));
-			Host.Program.Run("hold Space");
-			Host.Program.Run("hold X");
-			PlayerLoop.Frames(15);
-			Host.Program.Run("release Space");
-			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.Grinding, 30));
+			float entry = JumpOnTheRail();
 			Assert.Equal(SnowboardGrindTrick.eGrindType.FiftyFifty, Pawn.CurrentGrindTrick.GrindType);
 			Assert.Equal(Language.Get("tricks_slide_5050"), HudText("UI_INGAME_HUD/TOP/TRICKS/TRICK_CURRENT_TEXT"));
-			// down the rail, off its lower end and back on the snow
-			Assert.True(RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.Grinding, 180));
-			Assert.True(Pawn.transform.position.z > rail[0].z - 1f);
+			// down the rail, off its lower end and back on the snow, about as fast as he got on (what 50 m downhill gives)
+			Assert.True(RunUntil(() => Pawn.PawnMode != eSnowboardPawnMode.Grinding, 240));
+			Assert.True(Pawn.transform.position.z > SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints[0].z - 1f);
+			Assert.InRange(Speed, entry, entry + 5f);
 			Host.Program.Run("release X");
 			Assert.True(Land());
 
 			float distance = m_landed.GrindDistance;
-			Assert.InRange(distance, 15f, 22f);
+			Assert.InRange(distance, 45f, 52f);
 			float balance = ((SnowboardPlayerProfile)Controller.PlayerInfo.SavedProfile).GetCombinedBalance();
 			float slide = (Definition.SlidePoints + Definition.SlidePointsPerMeter * Definition.SlidePointsOmegaMeters
 				+ Definition.SlidePointsPerMeterAfterOmegaMeters * (distance - Definition.SlidePointsOmegaMeters))
@@ -211,6 +220,35 @@ namespace Program.Tests
 			long grab = GrabPrice(m_landed.Grabs[0], 0f);
 			Assert.Equal(Priced(m_landed, grab + Definition.FlipPoints1 + Definition.SpecialTrickPointsTamedog), m_landed.GetPoints());
 			Assert.True(RunUntil(() => Message == Language.Get("tricks_special_tamedog"), 120));
+		}
+
+		// Across the halfpipe into its right wall: up the wall, into the air off it above its lip (the rider's height over the
+		// slope), a grab, and back down the wall into the pipe; the trick is a halfpipe trick, priced as any grab
+		[Fact]
+		public void HalfpipeAirOffTheWallAboveItsLipLandsBackInThePipeAsAHalfpipeTrick()
+		{
+			RideOffAndWatch(eSnowboardGameMode.Halfpipe);
+			Quaternion slope = Quaternion.Inverse(GameObject.Find("Slope").transform.rotation);
+			Transform wall = GameObject.Find("HalfpipeWallRight100").transform;
+			Vector3 lip = slope * (wall.position + (wall.right + wall.up) * 0.5f);
+			// down the pipe past the kicker, then turned toward the wall
+			PlayerLoop.Frames(315);
+			Host.Program.Run("hold RightArrow");
+			PlayerLoop.Frames(30);
+			Host.Program.Run("release RightArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 120));
+			Assert.True(Pawn.InAirFromHalfpipe);
+			Host.Program.Run("hold C");
+			Assert.True(RunUntil(() => (slope * Pawn.transform.position).y > lip.y + 1f, 60));
+			Host.Program.Run("release C");
+			Assert.True(Land());
+			Assert.True(RunUntil(() => (slope * Pawn.transform.position).y < 1f, 120));
+			Assert.InRange((slope * Pawn.transform.position).x, -lip.x, lip.x);
+
+			Assert.Equal(SnowboardScoringTrick.eScoringTrickStartType.halfpipe, m_landed.StartType);
+			Assert.Equal(SnowboardGrabTrick.eGrabType.Mute, m_landed.Grabs[0].Type);
+			Assert.Equal(Priced(m_landed, GrabPrice(m_landed.Grabs[0], 0f)), m_landed.GetPoints());
+			Assert.True(RunUntil(() => Controller.PlayerState.Score == m_landed.GetPoints(), 10));
 		}
 
 		// Rules of the scoring, each ridden as the player would
