@@ -172,9 +172,9 @@ namespace Host
 		static void Tutorial(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 1f));
-			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 1f));
-			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 1f));
+			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 0f));
+			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 0f));
+			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 0f));
 		}
 
 		// The tutorial puts the rider there as a respawn does (SnowboardHUD.RespawnPawn): the pawn turns a quarter to the left

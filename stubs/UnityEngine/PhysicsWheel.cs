@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's WheelCollider, WheelFrictionCurve and JointSpring (grounded by a ray; a grounded wheel's sideways
-// friction and brake push its body along the ground as a tyre would, no suspension forces).
+// Stand-in for UnityEngine's WheelCollider, WheelFrictionCurve and JointSpring (grounded by a ray; a grounded wheel's suspension
+// spring holds its body off the ground, and its sideways friction and brake push the body along the ground as a tyre would).
 using System;
 
 namespace UnityEngine
@@ -41,14 +41,21 @@ namespace UnityEngine
 			}
 		}
 
-		// The tyre forces of one fixed step, on the ground: the sideways slip is resisted by the sideways friction curve and
-		// the brake resists rolling, each at most the curve's value times its stiffness times the wheel's load (the body's
-		// weight pressed into the ground), and never more than stops the slip within the step.
+		// The wheel's forces of one fixed step, on the ground. The suspension pushes the body out along the ground's normal: its
+		// spring toward the target extension (targetPosition of suspensionDistance, 1 fully extended), its damper against the
+		// motion into the ground (at most what stops that motion within the step); it never pulls. The sideways slip is
+		// resisted by the sideways friction curve and the brake resists rolling, each at most the curve's value times its
+		// stiffness times the wheel's load (the body's weight pressed into the ground), and never more than stops the slip
+		// within the step.
 		internal void ApplyTyreForces(Rigidbody body, float dt)
 		{
 			RaycastHit hit;
 			if (!IsLive || body.isKinematic || !Physics.Cast(transform.position, -transform.up, 0f, suspensionDistance + radius, ~0, Body, true, out hit))
 				return;
+			JointSpring spring = suspensionSpring;
+			float extension = Mathf.Clamp(hit.distance - radius, 0f, suspensionDistance);
+			float push = spring.spring * (spring.targetPosition * suspensionDistance - extension) - Mathf.Min(spring.damper, body.mass / dt) * Vector3.Dot(body.velocity, hit.normal);
+			body.AddForce(hit.normal * Mathf.Max(0f, push));
 			float load = body.mass * Mathf.Max(0f, Vector3.Dot(-Physics.gravity, hit.normal));
 			Vector3 side = Vector3.ProjectOnPlane(transform.right, hit.normal).normalized;
 			Vector3 forward = Vector3.ProjectOnPlane(transform.forward, hit.normal).normalized;

@@ -330,14 +330,18 @@ namespace Program.Tests
 			m_hostHere = aHostHere;
 		}
 
-		// Both riders hop off the start and ride down, the other one after the frames given
+		// Both riders hop off the start, a touch of the right arrow turning each back from where the hop lands him (at an
+		// angle to the left), and ride down, the other one after the frames given
 		void RideOff(int aOtherLater = 0)
 		{
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(60);
 			Host.Program.Run("release UpArrow");
+			Host.Program.Run("hold RightArrow");
+			PlayerLoop.Frames(10);
+			Host.Program.Run("release RightArrow");
 			PlayerLoop.Frames(aOtherLater);
-			m_other.Run("frames " + aOtherLater, "hold UpArrow", "frames 60", "release UpArrow");
+			m_other.Run("frames " + aOtherLater, "hold UpArrow", "frames 60", "release UpArrow", "hold RightArrow", "frames 10", "release RightArrow");
 		}
 
 		// The arrow a player touches to keep his rider on his line down the slope: towards it once he is more than a metre

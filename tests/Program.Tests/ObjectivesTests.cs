@@ -361,7 +361,9 @@ namespace Program.Tests
 			Assert.Equal("Level2", level.SceneName);
 			RideOff();
 
+			// into the area, beside its rail (the rail's drop at its end would start a new trick)
 			Cross("SecretArea");
+			Pawn.transform.position += Vector3.right * 3f;
 			PlayerLoop.Frames(10);
 			Assert.False(Unlocked("DATABASE_OBJECTIVE_SECRETAREAGRIND"));
 			// a short grind in it: the area's grind, but not the 5 m the slide asks (half the distance slid, as it counts)

@@ -117,8 +117,9 @@ namespace Program.Tests
 		{
 			RideOffAndWatch();
 			Host.Program.Run("hold RightArrow");
-			Assert.True(RunUntil(() => Pawn.transform.position.x > 19.5f, 900));
+			PlayerLoop.Frames(20);
 			Host.Program.Run("release RightArrow");
+			Assert.True(RunUntil(() => Pawn.transform.position.x > 19.5f, 900));
 			Vector3 stuck = Pawn.transform.position;
 			Vector3 nearest = Array.ConvertAll(RRSpawnPoint.GetAllSpawnpoints(), aPoint => aPoint.transform.position)
 				.OrderBy(aPoint => Vector3.Distance(aPoint, stuck)).First();
@@ -155,13 +156,7 @@ namespace Program.Tests
 		{
 			RideOffAndWatch();
 			// in line with the rail, 6 m to the right, then up onto it with grind held
-			Host.Program.Run("hold RightArrow");
-			PlayerLoop.Frames(12);
-			Host.Program.Run("release RightArrow");
-			PlayerLoop.Frames(10);
-			Host.Program.Run("hold LeftArrow");
-			PlayerLoop.Frames(9);
-			Host.Program.Run("release LeftArrow");
+			RideStraight(6f);
 			Vector3[] rail = SnowboardLevelInfo.Instance.GrindTracks[0].TrackPoints;
 			Assert.True(RunUntil(() => Pawn.transform.position.z > rail[1].z - 2.5f, 300));
 			Host.Program.Run("hold Space");
@@ -191,14 +186,14 @@ namespace Program.Tests
 		{
 			RideOffAndWatch();
 			OllieOffTheKicker();
-			// the trick stick up picks the crail for the rear hand and flips the rider forward
+			// the trick stick up picks the crail for the rear hand and flips the rider forward; let go, he comes upright
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(10);
 			Host.Program.Run("hold Z");
-			PlayerLoop.Frames(60);
+			PlayerLoop.Frames(80);
 			Host.Program.Run("release Z");
-			Assert.True(Land());
 			Host.Program.Run("release UpArrow");
+			Assert.True(Land());
 
 			Assert.Equal(1, m_landed.FlipCount);
 			Assert.Equal(SnowboardScoringTrick.eFlipDirection.forward, m_landed.FlipDirection);

@@ -88,6 +88,21 @@ namespace Program.Tests
 			PlayerLoop.Frames(60);
 			Host.Program.Run("release UpArrow");
 			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround && Pawn.GetComponent<Rigidbody>().velocity.magnitude > 8f, 120));
+			RideStraight();
+		}
+
+		// The hop lands him across his way, so he rides off at an angle to the fall line (a player steers him back): he is
+		// carried onto the line down the slope at that x (by default through the start), turned down it, and looks down it
+		internal static void RideStraight(float aX = 0f)
+		{
+			Rigidbody body = Pawn.GetComponent<Rigidbody>();
+			Vector3 down = Quaternion.Euler(15f, 0f, 0f) * Vector3.forward;
+			Quaternion turn = Quaternion.FromToRotation(body.velocity, down);
+			Pawn.transform.rotation = turn * Pawn.transform.rotation;
+			Pawn.transform.position = new Vector3(aX, Pawn.transform.position.y, Pawn.transform.position.z);
+			body.velocity = turn * body.velocity;
+			body.angularVelocity = Vector3.zero;
+			typeof(SnowboardPawn).GetField("draggedVelocityVector", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Pawn, down);
 		}
 
 		static float Heading(Vector3 aVector)
@@ -148,6 +163,24 @@ namespace Program.Tests
 			Assert.True(Pawn.GetComponent<Rigidbody>().velocity.magnitude > start + 2f);
 		}
 
+		[Fact]
+		public void JumpHeldDownCrouchesTheRiderAndGoesHigherThanATap()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			RideOff();
+			float[] heights = new float[2];
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 120));
+				Host.Program.Run("hold Space");
+				PlayerLoop.Frames(i == 0 ? 2 : 40);
+				Host.Program.Run("release Space");
+				Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+				Assert.True(RunUntil(() => (heights[i] = Mathf.Max(heights[i], Pawn.GroundDistance - Pawn.PhysicsComponent.LegLength)) > 0f && Pawn.PawnMode != eSnowboardPawnMode.InAir, 300));
+			}
+			Assert.True(heights[1] > 1.5f * heights[0], heights[0] + " m tapped, " + heights[1] + " m held");
+		}
+
 		[Theory]
 		[InlineData(eSnowboardGameMode.BigAir, typeof(SnowboardBigAirGame), "BigAir1")]
 		[InlineData(eSnowboardGameMode.Halfpipe, typeof(SnowboardHalfpipeGame), "Halfpipe1")]
@@ -205,7 +238,7 @@ namespace Program.Tests
 			scoring.OnTrickLanded += aTrick => landed = aTrick;
 
 			Host.Program.Run("hold Space");
-			PlayerLoop.Frames(20);
+			PlayerLoop.Frames(10);
 			Host.Program.Run("hold LeftArrow");
 			Host.Program.Run("release Space");
 			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));

@@ -79,6 +79,8 @@ namespace Program.Tests
 		static void RideFast()
 		{
 			Host.Program.Run("hold UpArrow");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.OnGround && Pawn.GetComponent<Rigidbody>().velocity.magnitude > 8f, 300));
+			RideStraight(10f);
 			Assert.True(RunUntil(() => Shown("POPUP_SPLASH/BTN_CONTINUE"), 60 * 20));
 			Host.Program.Run("release UpArrow");
 		}
@@ -93,14 +95,20 @@ namespace Program.Tests
 			RideFast();
 			Succeed();
 
-			// two full jumps: the stand-in's wheel has no suspension, so the rider never crouches into one; the task runs
-			// out of its 90 s and is skipped
+			// two full jumps: jump held down until he has crouched, let go, landed
 			StartTask(SnowboardTutorialController.TutorialState.Task2Jump);
-			float start = Time.time;
-			Assert.True(RunUntil(() => Shown("POPUP_SPLASH/BTN_SKIP"), 60 * 100));
-			Assert.Equal(90f, Time.time - start - 3f, 0);
-			Assert.Equal("tutorialv2_task_failed_popup_title", Text("POPUP_SPLASH/TUTORIAL_TITLE_TEXT"));
-			Host.Program.Run("tap POPUP_SPLASH/BTN_SKIP");
+			PickUpSpeed();
+			RideStraight(10f);
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 120));
+				Host.Program.Run("hold Space");
+				PlayerLoop.Frames(40);
+				Host.Program.Run("release Space");
+				Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+				Land();
+			}
+			Succeed();
 
 			StartTask(SnowboardTutorialController.TutorialState.Task3Spins);
 			PickUpSpeed();
@@ -124,20 +132,31 @@ namespace Program.Tests
 			Grind(150);
 			Succeed();
 
-			// the chicane: a frontside 180 with a front flip, no grab (which way is front depends on his stance)
+			// the chicane: a frontside 180 with a front flip, no grab, off the kicker; the spin is judged in his own frame, so
+			// with up held (the flip) the arrow is added once he is upside down: right, or left riding switch
 			StartTask(SnowboardTutorialController.TutorialState.Task7SpecialTrick);
 			PickUpSpeed();
-			CarryUp();
-			float stance = Pawn.ReversedStance ? -1f : 1f;
-			Turn(-0.5f * stance, stance);
+			RideStraight();
+			string spin = Pawn.ReversedStance ? "LeftArrow" : "RightArrow";
+			float kicker = GameObject.Find("Kicker").transform.position.z;
+			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker - 2f, 300));
+			Host.Program.Run("hold Space");
+			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker + 2f, 60));
+			Host.Program.Run("release Space");
+			Host.Program.Run("hold UpArrow");
+			PlayerLoop.Frames(70);
+			Host.Program.Run("hold " + spin);
+			PlayerLoop.Frames(65);
+			Host.Program.Run("release " + spin);
+			Host.Program.Run("release UpArrow");
 			Land();
 			Succeed();
 
 			// 100 EXP for each task done the first time
 			Assert.True(RunUntil(() => Shown("POPUP_LARGE/TITLE_TEXT") && Text("POPUP_LARGE/TITLE_TEXT") == "tutorialv2_popup_title_congratsshort", 300));
-			Assert.Equal(exp + 6 * 100, Profile.profileEXP);
+			Assert.Equal(exp + 7 * 100, Profile.profileEXP);
 			Assert.True(Profile.HasDoneTutorialTask7);
-			Assert.False(Profile.HasDoneTutorialTask2);
+			Assert.True(Profile.HasDoneTutorialTask2);
 			Host.Program.Run("tap POPUP_LARGE/BTN_CLOSE");
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.LEVEL_SELECTION, 300));
 			Assert.Equal(eSnowboardGameMode.Freestyle, SnowboardConst.GAME_MODE);
