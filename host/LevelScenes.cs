@@ -12,7 +12,7 @@ namespace Host
 		// The slope goes down along +z at this angle; y is up.
 		const float Pitch = 15f;
 		// The rider's grind point over the snow as he rides: his body's radius and the grinding leg extension (GetWorldGrindPoint)
-		const float GrindHeight = 1.1f;
+		const float GrindHeight = 0.77f;
 		// The halfpipe: its flat floor's half width, and the pitch of each piece of a wall, from the floor up
 		const float HalfpipeFloor = 8f;
 		static readonly float[] HalfpipeWall = { 15f, 35f, 55f, 80f, 100f };
@@ -103,7 +103,7 @@ namespace Host
 		// grind runs toward the track's first point, so that is the lower end
 		static void Rail(SnowboardLevelInfo info, string name, float x, float z, float length)
 		{
-			Box(name, OnSlope(x, z + length / 2f, 0f), new Vector3(Pitch, 0f, 0f), new Vector3(0.6f, 0.04f, length), "collision_grind");
+			Box(name, OnSlope(x, z + length / 2f, 0f), new Vector3(Pitch, 0f, 0f), new Vector3(1.5f, 0.04f, length), "collision_grind");
 			info.GrindTracks.Add(new SnowboardGrindTrack(new Vector3[] { OnSlope(x, z + length, GrindHeight), OnSlope(x, z, GrindHeight) }));
 		}
 
@@ -186,14 +186,13 @@ namespace Host
 		}
 
 		// The tutorial: the slope with the spawn points its controller moves the rider to for each task: the speed run further
-		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides to the right of the rail, as far
-		// as the rider drifts riding off (he turns down the slope from across it) before he is in line with it
+		// down, clear of the kicker and the rail, the jumps in line with the kicker, the slides in line with the rail
 		static void Tutorial(SnowboardLevelInfo info)
 		{
 			Slope(info);
-			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 1f));
-			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 1f));
-			TutorialSpawn("spawn_rails", OnSlope(9.5f, -1975f, 1f));
+			TutorialSpawn("spawn_speed", OnSlope(10f, -1700f, 0f));
+			TutorialSpawn("spawn_jumps", OnSlope(0f, -1975f, 0f));
+			TutorialSpawn("spawn_rails", OnSlope(6f, -1975f, 0f));
 		}
 
 		// The tutorial puts the rider there as a respawn does (SnowboardHUD.RespawnPawn): the pawn turns a quarter to the left

@@ -330,14 +330,18 @@ namespace Program.Tests
 			m_hostHere = aHostHere;
 		}
 
-		// Both riders hop off the start and ride down, the other one after the frames given
+		// Both riders hop off the start, a touch of the right arrow turning each back from where the hop lands him (at an
+		// angle to the left), and ride down, the other one after the frames given
 		void RideOff(int aOtherLater = 0)
 		{
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(60);
 			Host.Program.Run("release UpArrow");
+			Host.Program.Run("hold RightArrow");
+			PlayerLoop.Frames(10);
+			Host.Program.Run("release RightArrow");
 			PlayerLoop.Frames(aOtherLater);
-			m_other.Run("frames " + aOtherLater, "hold UpArrow", "frames 60", "release UpArrow");
+			m_other.Run("frames " + aOtherLater, "hold UpArrow", "frames 60", "release UpArrow", "hold RightArrow", "frames 10", "release RightArrow");
 		}
 
 		// The arrow a player touches to keep his rider on his line down the slope: towards it once he is more than a metre
@@ -382,7 +386,7 @@ namespace Program.Tests
 
 		// The host sees the joiner's rider and the joiner the host's: the other's pawn, dressed as his player info says, is
 		// driven by the replication controller and goes down the slope where his hashes say (across it within the 3 m the
-		// controller snaps it back from, of the position replicated last)
+		// controller snaps it back from, and the drift until the next position comes, of the position replicated last)
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
@@ -396,7 +400,7 @@ namespace Program.Tests
 			for (int i = 0; i < 20; i++)
 			{
 				RideBatch();
-				Assert.InRange(other.Pawn.transform.position.x - other.Pawn.ReplicatedPosition.x, -3f, 3f);
+				Assert.InRange(other.Pawn.transform.position.x - other.Pawn.ReplicatedPosition.x, -4f, 4f);
 			}
 			Assert.True(other.Pawn.transform.position.z > start + 100f, "the other rider went " + (other.Pawn.transform.position.z - start) + " m");
 			Assert.NotNull(other.Pawn.transform.Find("CharacterMeshContainer/brad_rig(Clone)"));

@@ -131,8 +131,9 @@ namespace Program.Tests
 		{
 			RideOffAndWatch();
 			Host.Program.Run("hold RightArrow");
-			Assert.True(RunUntil(() => Pawn.transform.position.x > 19.5f, 900));
+			PlayerLoop.Frames(20);
 			Host.Program.Run("release RightArrow");
+			Assert.True(RunUntil(() => Pawn.transform.position.x > 19.5f, 900));
 			Vector3 stuck = Pawn.transform.position;
 			Vector3 nearest = Array.ConvertAll(RRSpawnPoint.GetAllSpawnpoints(), aPoint => aPoint.transform.position)
 				.OrderBy(aPoint => Vector3.Distance(aPoint, stuck)).First();
@@ -169,13 +170,7 @@ namespace Program.Tests
 		{
 			RideOffAndWatch();
 			// in line with the rail, 6 m to the right, then up onto it with grind held
-			Host.Program.Run("hold RightArrow");
-			PlayerLoop.Frames(12);
-			Host.Program.Run("release RightArrow");
-			PlayerLoop.Frames(10);
-			Host.Program.Run("hold LeftArrow");
-			PlayerLoop.Frames(9);
-			Host.Program.Run("release LeftArrow");
+			RideStraight(6f);
 			float entry = JumpOnTheRail();
 			Assert.Equal(SnowboardGrindTrick.eGrindType.FiftyFifty, Pawn.CurrentGrindTrick.GrindType);
 			Assert.Equal(Language.Get("tricks_slide_5050"), HudText("UI_INGAME_HUD/TOP/TRICKS/TRICK_CURRENT_TEXT"));
@@ -202,10 +197,10 @@ namespace Program.Tests
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(10);
 			Host.Program.Run("hold Z");
-			PlayerLoop.Frames(60);
+			PlayerLoop.Frames(80);
 			Host.Program.Run("release Z");
-			Assert.True(Land());
 			Host.Program.Run("release UpArrow");
+			Assert.True(Land());
 		}
 
 		[Fact]
