@@ -110,21 +110,25 @@ namespace Program.Tests
 			}
 			Succeed();
 
+			// a 360, two grabs one of each hand (the second off a jump on the snow) and a flip, each off the kicker
 			StartTask(SnowboardTutorialController.TutorialState.Task3Spins);
-			PickUpSpeed();
-			AirTrick(1f, 0f);
+			OffTheKicker();
+			Hold(120, "RightArrow");
 			Succeed();
 
-			// two grabs, one of each hand
 			StartTask(SnowboardTutorialController.TutorialState.Task4Grabs);
-			PickUpSpeed();
-			AirTrick(0f, 0f, "Z");
-			AirTrick(0f, 0f, "C");
+			OffTheKicker();
+			Hold(40, "Z");
+			Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 300));
+			Host.Program.Run("hold Space");
+			PlayerLoop.Frames(40);
+			Host.Program.Run("release Space");
+			Hold(40, "C");
 			Succeed();
 
 			StartTask(SnowboardTutorialController.TutorialState.Task5Flips);
-			PickUpSpeed();
-			AirTrick(0f, 1f);
+			OffTheKicker();
+			Hold(100, "UpArrow");
 			Succeed();
 
 			// a slide of more than two seconds down the rail, riding off from where he waits above it
@@ -138,14 +142,8 @@ namespace Program.Tests
 			// the chicane: a frontside 180 with a front flip, no grab, off the kicker; the spin is judged in his own frame, so
 			// with up held (the flip) the arrow is added once he is upside down: right, or left riding switch
 			StartTask(SnowboardTutorialController.TutorialState.Task7SpecialTrick);
-			PickUpSpeed();
-			RideStraight();
+			OffTheKicker();
 			string spin = Pawn.ReversedStance ? "LeftArrow" : "RightArrow";
-			float kicker = GameObject.Find("Kicker").transform.position.z;
-			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker - 2f, 300));
-			Host.Program.Run("hold Space");
-			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker + 2f, 60));
-			Host.Program.Run("release Space");
 			Host.Program.Run("hold UpArrow");
 			PlayerLoop.Frames(70);
 			Host.Program.Run("hold " + spin);
@@ -163,6 +161,27 @@ namespace Program.Tests
 			Host.Program.Run("tap POPUP_LARGE/BTN_CLOSE");
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.LEVEL_SELECTION, 300));
 			Assert.Equal(eSnowboardGameMode.Freestyle, SnowboardConst.GAME_MODE);
+		}
+
+		// Down the line through the kicker, jump held over it and let go at its lip
+		static void OffTheKicker()
+		{
+			PickUpSpeed();
+			RideStraight();
+			float kicker = GameObject.Find("Kicker").transform.position.z;
+			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker - 2f, 300));
+			Host.Program.Run("hold Space");
+			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker + 2f, 60));
+			Host.Program.Run("release Space");
+		}
+
+		// Keys held in the air for the frames given, let go, landed
+		static void Hold(int aFrames, string aKey)
+		{
+			Host.Program.Run("hold " + aKey);
+			PlayerLoop.Frames(aFrames);
+			Host.Program.Run("release " + aKey);
+			Land();
 		}
 
 		[Fact]
