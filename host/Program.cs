@@ -173,7 +173,7 @@ namespace Host
 				else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text))
 					Console.WriteLine("  text " + path + ": " + mesh.text);
 				else if (c is UIStateToggleBtn toggle && !toggle.IsHidden())
-					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)") + (c.transform.position != Vector3.zero ? " at " + c.transform.position : ""));
+					Console.WriteLine("  toggle " + path + " [" + toggle.CurrentState() + "]" + (toggle.controlIsEnabled ? "" : " (disabled)") + (toggle.GetCenterPoint() != Vector3.zero ? " at " + toggle.GetCenterPoint() : ""));
 				else if (c is AutoSpriteControlBase control && !control.IsHidden())
 					Console.WriteLine("  button " + path + (control.controlIsEnabled ? "" : " (disabled)") + (control.GetCenterPoint() != Vector3.zero ? " at " + control.GetCenterPoint() : ""));
 			}

@@ -69,7 +69,7 @@ namespace Program.Tests
 		}
 
 		// Crouched on the kicker and popped at its lip: the highest air of the level
-		static void OllieOffTheKicker()
+		internal static void OllieOffTheKicker()
 		{
 			float kicker = GameObject.Find("Kicker").transform.position.z;
 			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker - 2f, 300));

@@ -91,6 +91,16 @@ namespace Program.Tests
 			RideStraight();
 		}
 
+		// Once he is on the snow and may jump (within the frames given), jump held down that many frames and let go: he is off
+		internal static void Jump(int aHeld, int aFrames = 120)
+		{
+			Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, aFrames));
+			Host.Program.Run("hold Space");
+			PlayerLoop.Frames(aHeld);
+			Host.Program.Run("release Space");
+			Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+		}
+
 		// The hop lands him across his way, so he rides off at an angle to the fall line (a player steers him back): he is
 		// carried onto the line down the slope at that x (by default through the start), turned down it, and looks down it
 		internal static void RideStraight(float aX = 0f)
@@ -171,11 +181,7 @@ namespace Program.Tests
 			float[] heights = new float[2];
 			for (int i = 0; i < 2; i++)
 			{
-				Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 120));
-				Host.Program.Run("hold Space");
-				PlayerLoop.Frames(i == 0 ? 2 : 40);
-				Host.Program.Run("release Space");
-				Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+				Jump(i == 0 ? 2 : 40);
 				Assert.True(RunUntil(() => (heights[i] = Mathf.Max(heights[i], Pawn.GroundDistance - Pawn.PhysicsComponent.LegLength)) > 0f && Pawn.PawnMode != eSnowboardPawnMode.InAir, 300));
 			}
 			Assert.True(heights[1] > 1.5f * heights[0], heights[0] + " m tapped, " + heights[1] + " m held");

@@ -101,11 +101,7 @@ namespace Program.Tests
 			RideStraight(10f);
 			for (int i = 0; i < 2; i++)
 			{
-				Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 120));
-				Host.Program.Run("hold Space");
-				PlayerLoop.Frames(40);
-				Host.Program.Run("release Space");
-				Assert.True(RunUntil(() => Pawn.PawnMode == eSnowboardPawnMode.InAir, 10));
+				Jump(40);
 				Land();
 			}
 			Succeed();
@@ -119,10 +115,7 @@ namespace Program.Tests
 			StartTask(SnowboardTutorialController.TutorialState.Task4Grabs);
 			OffTheKicker();
 			Hold(40, "Z");
-			Assert.True(RunUntil(() => !Pawn.JumpDisabled && Pawn.PawnMode == eSnowboardPawnMode.OnGround, 300));
-			Host.Program.Run("hold Space");
-			PlayerLoop.Frames(40);
-			Host.Program.Run("release Space");
+			Jump(40, 300);
 			Hold(40, "C");
 			Succeed();
 
@@ -168,11 +161,7 @@ namespace Program.Tests
 		{
 			PickUpSpeed();
 			RideStraight();
-			float kicker = GameObject.Find("Kicker").transform.position.z;
-			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker - 2f, 300));
-			Host.Program.Run("hold Space");
-			Assert.True(RunUntil(() => Pawn.transform.position.z > kicker + 2f, 60));
-			Host.Program.Run("release Space");
+			ScoringTests.OllieOffTheKicker();
 		}
 
 		// Keys held in the air for the frames given, let go, landed
