@@ -189,10 +189,12 @@ namespace UnityEngine
 			}
 		}
 
-		// No mesh is kept, so the world bounds are a point at the object's position.
+		// No mesh is kept, so the world bounds are a point at the object's position unless they were set.
+		Bounds? m_bounds;
 		public Bounds bounds
 		{
-			get { return new Bounds(transform.position, Vector3.zero); }
+			get { return m_bounds ?? new Bounds(transform.position, Vector3.zero); }
+			set { m_bounds = value; }
 		}
 	}
 
