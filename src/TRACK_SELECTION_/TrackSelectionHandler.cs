@@ -1217,6 +1217,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch && RRPlugins.GetInstance().MediationController != null)
             {
+                m_wantedToWatch = false;
                 UISoundController.GetInstance().StopUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0f);
                 RRPlugins.GetInstance().MediationController.ShowVideoAd();
@@ -1227,6 +1228,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch)
             {
+                m_wantedToWatch = false;
                 ClearVideoInputLock();
                 UISoundController.GetInstance().PlayUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0f);

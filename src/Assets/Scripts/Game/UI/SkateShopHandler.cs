@@ -431,6 +431,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch && RRPlugins.GetInstance().MediationController != null)
             {
+                m_wantedToWatch = false;
                 UISoundController.GetInstance().StopUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0);
 
@@ -442,6 +443,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch)
             {
+                m_wantedToWatch = false;
                 ClearVideoInputLock();
                 UISoundController.GetInstance().PlayUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0);
