@@ -579,6 +579,7 @@ namespace EldaDor.UI
 			if(prevScene == SnowboardConst.CONGRATS)
 			{
 				prevScene = SnowboardMenuHelper.Instance.CongratsHandlerHelper.PREV_SCENE;
+				StartCoroutine(LoadLevelByName(prevScene, true));
 			}
 			else
 			{
