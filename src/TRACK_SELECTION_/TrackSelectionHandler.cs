@@ -880,7 +880,7 @@ namespace EldaDor.UI
                 {
                     Touch touch = Input.GetTouch(i);
                     inputPos = touch.position;
-                    if (touch.tapCount == 2)
+                    if (touch.tapCount == 2 && touch.phase == TouchPhase.Began)
                     {
                         isDoubleTapped = true;
                     }
