@@ -157,8 +157,8 @@ namespace EldaDor.UI
             m_currentTrack = SnowboardGameDatabase.Instance.GetOrderedLevelDefinition(0, eSnowboardGameMode.Freestyle, false).ID;
             SetConnectionType((int)CachedHelper.LAST_CONNECTION_TYPE);
             UpdatePlayerInfo();
-            m_connectGOdefaultPos = m_connectGO.transform.position;
-            m_settingsPanelGOdefaultPos = m_settingsPanelGO.transform.position;
+            m_connectGOdefaultPos = m_connectGO.transform.localPosition;
+            m_settingsPanelGOdefaultPos = m_settingsPanelGO.transform.localPosition;
             string previousScene = SnowboardMenuHelper.Instance.KEY_PREV_SCENE;
             if (previousScene == SnowboardConst.CHARA_MOD || previousScene == SnowboardConst.SESSION_RESULT)
             {
