@@ -252,6 +252,9 @@ namespace Program.Tests
 			Assert.True(RunUntil(() => Unlocked("DATABASE_OBJECTIVE_SECRETAREA"), 60));
 			Assert.True(RunUntil(() => Shows(Language.Get("ingame_msg_Achievement")), 300));
 			Assert.Contains("DATABASE_OBJECTIVE_SECRETAREA", Saved().unlockedObjectives);
+			// a second loop in the same run earns the loop objective nothing more
+			Cross("LoopTheLoop");
+			Assert.Equal(loops + 2, Profile.TotalLoopsCompleted);
 
 			Assert.True(RunUntil(() => Game.GameState.GameOver, 60 * 181));
 			Assert.True(RunUntil(() => Game != null && Game.IsReplay, 600));
