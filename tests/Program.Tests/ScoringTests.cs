@@ -109,6 +109,21 @@ namespace Program.Tests
 			return (long)((Definition.GrabPoints1 + Mathf.RoundToInt(aGrab.TimeSum * Definition.GrabPointsPerSecond1)) * (1f - aPenalty));
 		}
 
+		// Over five messages waiting behind the one on show: the queue drops its least important, and the objective
+		// waiting among them is the next shown
+		[Fact]
+		public void AFullMessageQueueDropsItsLeastImportantMessage()
+		{
+			StartRun(eSnowboardGameMode.Freestyle);
+			SkipIntroAndCountDown();
+			SnowboardScoringMessageManager messages = ((SnowboardHUD)Controller.HUD).ScoringHUD.MessageManager;
+			messages.QueueMessage(new SnowboardScoringMessage("gate", SnowboardScoringMessage.eMessageType.timegate_passed));
+			messages.QueueMessage(new SnowboardScoringMessage("objective", SnowboardScoringMessage.eMessageType.objective));
+			for (int i = 0; i < 6; i++)
+				messages.QueueMessage(new SnowboardScoringMessage("pickup", SnowboardScoringMessage.eMessageType.pickup));
+			Assert.True(RunUntil(() => Message == "objective", 600));
+		}
+
 		[Fact]
 		public void BailedRiderGetsBackUpAndRidesOn()
 		{
