@@ -880,7 +880,7 @@ namespace EldaDor.UI
                 {
                     Touch touch = Input.GetTouch(i);
                     inputPos = touch.position;
-                    if (touch.tapCount == 2)
+                    if (touch.tapCount == 2 && touch.phase == TouchPhase.Began)
                     {
                         isDoubleTapped = true;
                     }
@@ -1217,6 +1217,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch && RRPlugins.GetInstance().MediationController != null)
             {
+                m_wantedToWatch = false;
                 UISoundController.GetInstance().StopUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0f);
                 RRPlugins.GetInstance().MediationController.ShowVideoAd();
@@ -1227,6 +1228,7 @@ namespace EldaDor.UI
         {
             if (m_wantedToWatch)
             {
+                m_wantedToWatch = false;
                 ClearVideoInputLock();
                 UISoundController.GetInstance().PlayUIMusic(false);
                 RRPlugins.GetInstance().ActivityView.SetActivityViewEnabled(false, 0f);
