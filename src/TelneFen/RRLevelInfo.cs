@@ -69,7 +69,7 @@ namespace TelneFen
 			UpdateShaders();
 
 			//make sure the world info is there to make the game of this level
-			DraroVia worldInfo = WorldInfo;
+			RRWorldInfo worldInfo = WorldInfo;
 		}
 
 		//The level's lighting for the shaders

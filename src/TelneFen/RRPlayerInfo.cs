@@ -31,9 +31,9 @@ namespace TelneFen
 			isReplay = aIsReplay;
 			savedProfile = aProfile;
 
-			if (DraroVia.Instance != null)
+			if (RRWorldInfo.Instance != null)
 			{
-				DraroVia.Instance.AddPlayer(this);
+				RRWorldInfo.Instance.AddPlayer(this);
 			}
 		}
 

@@ -78,7 +78,7 @@ namespace Program.Tests
 			PlayerLoop.LoadScene(Scenes.First);
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.INTRO_LOADING));
 			Assert.NotNull(PopUpController.GetInstance());
-			Assert.NotNull(DraroVia.Instance.GetMainPlayer().SavedProfile);
+			Assert.NotNull(RRWorldInfo.Instance.GetMainPlayer().SavedProfile);
 			PlayerLoop.Frame();
 			Assert.True(Shown("INTROLOADING_1280(Clone)"));
 
@@ -110,7 +110,7 @@ namespace Program.Tests
 			Host.Program.Run("tap BUTTONS/BTN_CONFIRM");
 
 			Assert.Equal("ANNALEE", Profile.GetPlayerName());
-			Assert.Equal("ANNALEE", DraroVia.Instance.GetMainPlayer().GetName());
+			Assert.Equal("ANNALEE", RRWorldInfo.Instance.GetMainPlayer().GetName());
 			PlayerPrefs.Reload();
 			string xml = PlayerPrefs.GetString(PlayerPrefs.GetString(SnowboardConst.encryptKey));
 			Assert.Equal("ANNALEE", RRXMLSerialization.FromXML<SnowboardPlayerProfile>(xml).GetPlayerName());
@@ -224,7 +224,7 @@ namespace Program.Tests
 		public void TheLogoTappedTheSetNumberOfTimesTogglesBigHeadMode()
 		{
 			BootToMenu();
-			SnowboardPlayerInfo player = (SnowboardPlayerInfo)DraroVia.Instance.GetMainPlayer();
+			SnowboardPlayerInfo player = (SnowboardPlayerInfo)RRWorldInfo.Instance.GetMainPlayer();
 			int taps = SnowboardGameDatabase.Instance.ModifierDefinition.BigHeadLogoTapCount;
 			for (int i = 1; i < taps; i++)
 				Host.Program.Run("tap LOGO");
@@ -271,7 +271,7 @@ namespace Program.Tests
 
 			SoltaTroStartInfo startInfo = new SoltaTroStartInfo();
 			startInfo.GameModePrefab = Profile.GetCurrentLevelDefinition().GameModePrefab;
-			DraroVia.Instance.SetPendingGame(startInfo);
+			RRWorldInfo.Instance.SetPendingGame(startInfo);
 			Host.Program.Run("scene " + Profile.GetCurrentLevelDefinition().SceneName);
 			Assert.Equal("ingame_theme", sound.UIMusic.clip.name);
 			Assert.True(sound.UIMusic.isPlaying);

@@ -127,7 +127,7 @@ namespace Program.Tests
 				dispatcher.FixedUpdate();
 				Assert.Equal(new[] { "NetUpdate_Rider@1", "NetUpdate_Rider@1" }, m_received);
 
-				// skipping the replay (DraroVia.StopReplay) ends it at once, and only once
+				// skipping the replay (RRWorldInfo.StopReplay) ends it at once, and only once
 				dispatcher.NetworkHashPlayer.Stop();
 				dispatcher.NetworkHashPlayer.Stop();
 				dispatcher.FixedUpdate();

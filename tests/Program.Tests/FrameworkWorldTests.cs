@@ -39,15 +39,15 @@ namespace Program.Tests
 			// a freestyle run as the track selection starts it: its player state is the local owner
 			FreshGame.Start("world");
 			Scenes.Register();
-			if (DraroVia.Instance.GetMainPlayer() == null)
+			if (RRWorldInfo.Instance.GetMainPlayer() == null)
 				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_WORLD"));
 			SnowboardConst.GAME_MODE = eSnowboardGameMode.Freestyle;
 			SnowboardConst.GAME_TYPE = eGameType.Singleplayer;
-			SnowboardLevelDefinition level = ((SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile).GetCurrentLevelDefinition();
-			DraroVia.Instance.SetPendingGame(new SoltaTroStartInfo(level.GameModePrefab, SnowboardConst.SESSION_RESULT, Application.loadedLevelName));
+			SnowboardLevelDefinition level = ((SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile).GetCurrentLevelDefinition();
+			RRWorldInfo.Instance.SetPendingGame(new SoltaTroStartInfo(level.GameModePrefab, SnowboardConst.SESSION_RESULT, Application.loadedLevelName));
 			PlayerLoop.LoadScene(level.SceneName);
 			PlayerLoop.Frames(60);
-			SnowboardPlayerState owner = (SnowboardPlayerState)DraroVia.Instance.ActiveGame.GameState.PlayerStates[0];
+			SnowboardPlayerState owner = (SnowboardPlayerState)RRWorldInfo.Instance.ActiveGame.GameState.PlayerStates[0];
 			Assert.Equal(RRReplicatedBehaviour.eNetworkAuthority.Owner, owner.NetAuthority);
 			owner.HighestPosition = 2;
 			PlayerLoop.Wait(0.5f);
@@ -58,9 +58,9 @@ namespace Program.Tests
 			RRNetworkHashDispatcherInterface.EventHashtableReceived += listener;
 			try
 			{
-				DraroVia.Instance.StartReplay();
+				RRWorldInfo.Instance.StartReplay();
 				PlayerLoop.Frames(60);
-				SnowboardPlayerState proxy = (SnowboardPlayerState)DraroVia.Instance.ActiveGame.GameState.PlayerStates[0];
+				SnowboardPlayerState proxy = (SnowboardPlayerState)RRWorldInfo.Instance.ActiveGame.GameState.PlayerStates[0];
 				Assert.NotSame(owner, proxy);
 				Assert.Equal(RRReplicatedBehaviour.eNetworkAuthority.SimulatedProxy, proxy.NetAuthority);
 				for (int i = 0; i < 600 && proxy.HighestPosition != 2; i++)

@@ -15,7 +15,7 @@ namespace Program.Tests
 		public static void Start(string dataTag)
 		{
 			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(RRWorldInfo).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Path.GetTempPath(), dataTag + "-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.Reload();
 		}
@@ -36,7 +36,7 @@ namespace Program.Tests
 
 		public static SnowboardPlayerProfile Profile
 		{
-			get { return (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile; }
+			get { return (SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile; }
 		}
 
 		public static string Text(string path)

@@ -49,10 +49,10 @@ namespace Program.Tests
 				other.Disconnect();
 				other.ShutDown();
 			}
-			if (DraroVia.Instance != null && DraroVia.Instance.HasNetworkInterface)
+			if (RRWorldInfo.Instance != null && RRWorldInfo.Instance.HasNetworkInterface)
 			{
-				DraroVia.Instance.MultiplayerInterface.Disconnect();
-				DraroVia.Instance.ClearNetworkInterface();
+				RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
+				RRWorldInfo.Instance.ClearNetworkInterface();
 			}
 			Console.SetOut(m_console);
 			m_server.Dispose();
@@ -65,7 +65,7 @@ namespace Program.Tests
 			m_readyToLoad.Add(mode + ":" + level);
 		}
 
-		// Runs frames (the lobby's own interface is updated by DraroVia), the other device's updates in each, until the
+		// Runs frames (the lobby's own interface is updated by RRWorldInfo), the other device's updates in each, until the
 		// condition holds or ten seconds of real time have passed.
 		bool RunUntil(Func<bool> condition)
 		{
@@ -147,7 +147,7 @@ namespace Program.Tests
 			Assert.Contains("popup_connecting_wait_text", PopupBody());
 
 			// A friend joins the private game by the host's name (any case).
-			string hostName = DraroVia.Instance.GetMainPlayer().GetName().ToLower();
+			string hostName = RRWorldInfo.Instance.GetMainPlayer().GetName().ToLower();
 			OtherDevice().MatchmakeJoinGame("x", (int)eSnowboardGameMode.Any, true, hostName);
 			Assert.True(RunUntil(() => m_readyToLoad.Count == 2));
 			Assert.Contains("Server:BigAir1", m_readyToLoad);

@@ -177,7 +177,7 @@ namespace Program.Tests
 			Tap("POPUP_1280(Clone)/BUTTONS/BTN_CONFIRM");
 			Assert.False(Shown("POPUP_SINGLE_INPUT"));
 			Assert.Equal("SNOWQUEEN", Text("DETAILS/1_NAME"));
-			Assert.Equal("SNOWQUEEN", DraroVia.Instance.GetMainPlayer().GetName());
+			Assert.Equal("SNOWQUEEN", RRWorldInfo.Instance.GetMainPlayer().GetName());
 
 			TapAndLoad("BUTTONS/BTN_BACK", SnowboardConst.MAIN_MENU);
 			Assert.Equal("SNOWQUEEN", SavedProfile().GetPlayerName());
@@ -262,7 +262,7 @@ namespace Program.Tests
 			Tap("BUTTONS/BTN_YES");
 			Assert.Equal(eSnowboardGameMode.Tutorial, SnowboardConst.GAME_MODE);
 			Assert.Equal(eGameType.Singleplayer, SnowboardConst.GAME_TYPE);
-			SoltaTroStartInfo pending = DraroVia.Instance.GetPendingGame();
+			SoltaTroStartInfo pending = RRWorldInfo.Instance.GetPendingGame();
 			Assert.Equal("SnowboardTutorialGame", pending.GameModePrefab);
 			Assert.Equal(SnowboardConst.MAIN_MENU, pending.GameOverScene);
 			Assert.True(RunUntil(() => SnowboardMenuHelper.Instance.KEY_CURRENT_SCENE == "tutorial"));

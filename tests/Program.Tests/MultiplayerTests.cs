@@ -51,7 +51,7 @@ namespace Program.Tests
 			// statics as at launch: the heartbeat's last time (a game of an earlier test must not hold it back) and the
 			// player type the network reads players back as (a level of an earlier test sets the game's own)
 			RRSmartfoxInterface.lastHeartbeatTime = 0f;
-			typeof(DraroVia).GetField("defaultPlayerInfoType", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, typeof(RRPlayerInfo));
+			typeof(RRWorldInfo).GetField("defaultPlayerInfoType", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, typeof(RRPlayerInfo));
 		}
 
 		public void Dispose()
@@ -70,10 +70,10 @@ namespace Program.Tests
 				client.Disconnect();
 				client.ShutDown();
 			}
-			if (DraroVia.Instance != null && DraroVia.Instance.HasNetworkInterface)
+			if (RRWorldInfo.Instance != null && RRWorldInfo.Instance.HasNetworkInterface)
 			{
-				DraroVia.Instance.MultiplayerInterface.Disconnect();
-				DraroVia.Instance.ClearNetworkInterface();
+				RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
+				RRWorldInfo.Instance.ClearNetworkInterface();
 			}
 			Console.SetOut(m_console);
 			m_server.Dispose();
@@ -122,9 +122,9 @@ namespace Program.Tests
 		{
 			RRSmartfoxInterface client = new RRSmartfoxInterface("203.0.113.10", 9933, "Snowboarding_2");
 			m_clients.Add(client);
-			if (!DraroVia.Instance.HasNetworkInterface)
+			if (!RRWorldInfo.Instance.HasNetworkInterface)
 			{
-				DraroVia.Instance.SetNetworkInterface(client);
+				RRWorldInfo.Instance.SetNetworkInterface(client);
 			}
 			return client;
 		}
@@ -149,7 +149,7 @@ namespace Program.Tests
 			start.GameOverScene = "session_results";
 			start.GameQuitScene = Application.loadedLevelName;
 			start.IsMultiplayer = true;
-			DraroVia.Instance.SetPendingGame(start);
+			RRWorldInfo.Instance.SetPendingGame(start);
 			return level.SceneName + (RRQualitySettings.UseLowResScene ? "_LOWRES" : "");
 		}
 
@@ -196,7 +196,7 @@ namespace Program.Tests
 			Assert.Equal(eNetworkMode.Server, host.Mode);
 			Assert.Equal(eNetworkMode.Client, guest.Mode);
 			// The joiner got the host's start info with the level.
-			Assert.True(DraroVia.Instance.GetPendingGame().IsMultiplayer);
+			Assert.True(RRWorldInfo.Instance.GetPendingGame().IsMultiplayer);
 			Assert.Equal(0, m_server.UserCount(SmartFoxServer.Server.LobbyName));
 		}
 
@@ -257,7 +257,7 @@ namespace Program.Tests
 
 		static SnowboardGame Game
 		{
-			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
+			get { return RRWorldInfo.Instance.ActiveGame as SnowboardGame; }
 		}
 
 		// The controller of this device's rider, or of the other one's
@@ -431,7 +431,7 @@ namespace Program.Tests
 			Assert.Equal("BERT:", GameObject.Find("MM_TEXT_GROUP/TEXT_OPPONENT_NAME_LABEL").GetComponent<SpriteText>().Text);
 			List<string> otherScreen = m_other.Run("frames 60", "show");
 			Assert.Contains("  text SESSION_RESULT_1280(Clone)/MM_RESULT/RESULT_TEXT_BC: result_you_lost_text", otherScreen);
-			Assert.Contains("  text SESSION_RESULT_1280(Clone)/STAT/MM_TEXT_GROUP/TEXT_OPPONENT_NAME_LABEL: " + DraroVia.Instance.GetMainPlayer().GetName() + ":", otherScreen);
+			Assert.Contains("  text SESSION_RESULT_1280(Clone)/STAT/MM_TEXT_GROUP/TEXT_OPPONENT_NAME_LABEL: " + RRWorldInfo.Instance.GetMainPlayer().GetName() + ":", otherScreen);
 		}
 
 		// The other device drops out mid-race: with nothing from it for the game's timeout this game disconnects, the
@@ -450,7 +450,7 @@ namespace Program.Tests
 			PlayerLoop.Frame();
 			Assert.Equal("\nmm_peer_disconnected_eng", LobbyTests.PopupBody());
 			Assert.True(FreshGame.RunUntil(() => Application.loadedLevelName == SnowboardConst.SESSION_RESULT, 600));
-			Assert.True(((SnowboardPlayerResults)DraroVia.Instance.previousGameResults.PlayerStateList.Find(r => !r.isRemote)).hasDisconnectedFromMultiplayerGame);
+			Assert.True(((SnowboardPlayerResults)RRWorldInfo.Instance.previousGameResults.PlayerStateList.Find(r => !r.isRemote)).hasDisconnectedFromMultiplayerGame);
 		}
 
 		// The other device of a match: the game's host program (host/) in a process of its own against the same server

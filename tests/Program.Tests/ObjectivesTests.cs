@@ -262,7 +262,7 @@ namespace Program.Tests
 			Host.Program.Run("key Return");
 			Assert.True(RunUntil(() => Application.loadedLevelName == SnowboardConst.SESSION_RESULT, 600));
 			// the results list the objectives of the run; the results screen finds each in the level for its EXP
-			SnowboardPlayerResults results = DraroVia.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote);
+			SnowboardPlayerResults results = RRWorldInfo.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote);
 			SnowboardLevelDefinition level = Profile.GetCurrentLevelDefinition();
 			Assert.Equal(200 + 200 + 200 + 200, results.unlockedObjectives.Sum(name => level.GetAchievementByName(name).EXPValue));
 		}

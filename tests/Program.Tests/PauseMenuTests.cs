@@ -41,7 +41,7 @@ namespace Program.Tests
 
 		static SnowboardGame Game
 		{
-			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
+			get { return RRWorldInfo.Instance.ActiveGame as SnowboardGame; }
 		}
 
 		static SkatingInGameOption Menu
@@ -109,7 +109,7 @@ namespace Program.Tests
 			startInfo.GameModePrefab = level.GameModePrefab;
 			startInfo.GameOverScene = SnowboardConst.SESSION_RESULT;
 			startInfo.GameQuitScene = Application.loadedLevelName;
-			DraroVia.Instance.SetPendingGame(startInfo);
+			RRWorldInfo.Instance.SetPendingGame(startInfo);
 			PlayerLoop.LoadScene(level.SceneName);
 			PlayerLoop.Frames(60);
 			Host.Program.Run("touch 640 360");

@@ -35,7 +35,7 @@ namespace Program.Tests
 		static void Start()
 		{
 			PlayerLoop.Reset();
-			typeof(DraroVia).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(RRWorldInfo).GetField("OnUnitySceneChangeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			PlayerPrefs.Reload();
 			Scenes.Register();
 			PlayerLoop.LoadScene(Scenes.First);

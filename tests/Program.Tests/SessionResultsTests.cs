@@ -47,7 +47,7 @@ namespace Program.Tests
 
 		static SnowboardPlayerResults Results
 		{
-			get { return DraroVia.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote); }
+			get { return RRWorldInfo.Instance.previousGameResults.PlayerStateList.OfType<SnowboardPlayerResults>().First(r => !r.isRemote); }
 		}
 
 		static string Number(long n)
@@ -158,7 +158,7 @@ namespace Program.Tests
 		static long RunExp(long score)
 		{
 			long reward = SnowboardGameDatabase.Instance.ScoringDefinition.DailyRewardsPoints[0];
-			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(score));
+			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(score));
 			long objectives = SnowboardEXPGenerator.GetEXPReward(Profile, Results.unlockedObjectives.Sum(name => Level.GetAchievementByName(name).EXPValue));
 			long achievements = SnowboardEXPGenerator.GetEXPReward(Profile, Profile.unlockedAchievements.Sum(name => SnowboardGameDatabase.Instance.AchievementDefinitions.Find(a => a.name == name).GetComponent<RRAchievement>().EXPValue));
 			return reward + gain + objectives + achievements;
@@ -186,7 +186,7 @@ namespace Program.Tests
 			Assert.Equal(new[] { "popup_tips_title|popup_session_info_text_twitter", "text_reward|100 EXP" }, popups.Take(2));
 			Assert.DoesNotContain(Language.Get("congrats_title") + "|" + Language.Get("session_high_score_popup"), popups);
 			Host.Program.Run("wait " + (SnowboardConst.SESSION_TIME_ROLLING_TIME + 4f));
-			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(score));
+			long gain = SnowboardEXPGenerator.GetEXPReward(Profile, ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(score));
 			Assert.True(gain > 0);
 			Assert.Equal(exp + RunExp(score), Profile.profileEXP);
 			Assert.Equal(career + score, Profile.GetCareerPoints());

@@ -36,7 +36,7 @@ namespace Program.Tests
 
 		internal static SnowboardGame Game
 		{
-			get { return DraroVia.Instance.ActiveGame as SnowboardGame; }
+			get { return RRWorldInfo.Instance.ActiveGame as SnowboardGame; }
 		}
 
 		internal static SnowboardPlayerController Controller
@@ -52,16 +52,16 @@ namespace Program.Tests
 		// What TrackSelectionHandler does on "play": the mode, the pending game of the current level, then its scene.
 		internal static SnowboardLevelDefinition StartRun(eSnowboardGameMode aMode)
 		{
-			if (DraroVia.Instance.GetMainPlayer() == null)
+			if (RRWorldInfo.Instance.GetMainPlayer() == null)
 				new SnowboardPlayerInfo(RRPlayerInfo.DEFAULT_PLAYERNAME, false, false, false, new SnowboardPlayerProfile("PROFILE_SESSION"));
 			SnowboardConst.GAME_MODE = aMode;
 			SnowboardConst.GAME_TYPE = eGameType.Singleplayer;
-			SnowboardLevelDefinition level = ((SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile).GetCurrentLevelDefinition();
+			SnowboardLevelDefinition level = ((SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile).GetCurrentLevelDefinition();
 			SoltaTroStartInfo startInfo = new SoltaTroStartInfo();
 			startInfo.GameModePrefab = level.GameModePrefab;
 			startInfo.GameOverScene = SnowboardConst.SESSION_RESULT;
 			startInfo.GameQuitScene = Application.loadedLevelName;
-			DraroVia.Instance.SetPendingGame(startInfo);
+			RRWorldInfo.Instance.SetPendingGame(startInfo);
 			PlayerLoop.LoadScene(level.SceneName);
 			PlayerLoop.Frames(60);
 			return level;

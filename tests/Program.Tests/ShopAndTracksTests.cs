@@ -151,7 +151,7 @@ namespace Program.Tests
 			OpenFreestyleTracks();
 			Tap("BUTTONS/BTN_NO");
 			Tap("TRACK_SELECTION_1280(Clone)/BUTTONS/BTN_CONTINUE");
-			SoltaTroStartInfo pending = DraroVia.Instance.GetPendingGame();
+			SoltaTroStartInfo pending = RRWorldInfo.Instance.GetPendingGame();
 			Assert.NotNull(pending);
 			Assert.Equal(Profile.GetCurrentLevelDefinition().GameModePrefab, pending.GameModePrefab);
 			// The lite product ends the session on the upgrade screen.

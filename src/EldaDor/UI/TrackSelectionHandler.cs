@@ -123,9 +123,9 @@ namespace EldaDor.UI
 			prefabName = "TRACK_SELECTION_";
 			base.Awake();
 			SnowboardConst.GAME_TYPE = eGameType.Singleplayer;
-			DraroVia.Instance.ClearNetworkInterface();
-			DraroVia.Instance.SetPendingGame(null);
-			DraroVia.Instance.RemoveRemotePlayers();
+			RRWorldInfo.Instance.ClearNetworkInterface();
+			RRWorldInfo.Instance.SetPendingGame(null);
+			RRWorldInfo.Instance.RemoveRemotePlayers();
 		}
 
 		private TrackSelectionHandlerHelper CachedHelper
@@ -139,7 +139,7 @@ namespace EldaDor.UI
         public override void Start()
         {
             base.Start();
-            currentProfile = DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
+            currentProfile = RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
             SnowboardConst.NextLevelUnlock(currentProfile, SnowboardConst.GAME_MODE);
             if (CachedHelper.SESSION_HAS_NEW_TRACK)
             {
@@ -244,7 +244,7 @@ namespace EldaDor.UI
             soltaTroStartInfo.GameModePrefab = "SnowboardTutorialGame";
             soltaTroStartInfo.GameOverScene = "main_menu";
             soltaTroStartInfo.GameQuitScene = "main_menu";
-            DraroVia.Instance.SetPendingGame(soltaTroStartInfo);
+            RRWorldInfo.Instance.SetPendingGame(soltaTroStartInfo);
             if (RRQualitySettings.UseLowResScene)
             {
                 base.StartCoroutine(LoadLevelByName("tutorial_LOWRES", true));
@@ -617,7 +617,7 @@ namespace EldaDor.UI
                 soltaTroStartInfo.GameOverScene = "session_results";
                 soltaTroStartInfo.GameQuitScene = Application.loadedLevelName;
             }
-            DraroVia.Instance.SetPendingGame(soltaTroStartInfo);
+            RRWorldInfo.Instance.SetPendingGame(soltaTroStartInfo);
             LoadingScreenHandler.LevelToLoad = currentProfile.GetCurrentLevelDefinition().SceneName;
             if (RRQualitySettings.UseLowResScene)
             {
@@ -1088,7 +1088,7 @@ namespace EldaDor.UI
 
         protected override void OnDisableImpl()
         {
-            if (!DraroVia.ApplicationQuitting)
+            if (!RRWorldInfo.ApplicationQuitting)
             {
                 DallaLia_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(OnChangeNavigation));
                 DallaLia_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(OnItemSelect));
@@ -1115,7 +1115,7 @@ namespace EldaDor.UI
         protected override void HandleUserReward(int reward)
         {
             UISoundController.GetInstance().PlayUIMusic(false);
-            SnowboardPlayerProfile snowboardPlayerProfile = DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
+            SnowboardPlayerProfile snowboardPlayerProfile = RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
             reward = (int)SnowboardEXPGenerator.GetEXPReward(snowboardPlayerProfile, (long)reward);
             Debug.Log("Received reward of " + reward);
             SnowboardAnalyticsHelper.LogResourceEvent((long)reward, SnowboardAnalyticsHelper.eResourceEventItemType.Reward, "VideoAd");

@@ -502,11 +502,11 @@ namespace EldaDor
 		// the other rider the network interface reads back in the lobby too (a level info only says so once a level is on).
 		static void LoadMainPlayer()
 		{
-			if (DraroVia.Instance == null || DraroVia.Instance.GetMainPlayer() != null)
+			if (RRWorldInfo.Instance == null || RRWorldInfo.Instance.GetMainPlayer() != null)
 			{
 				return;
 			}
-			DraroVia.SetDetfaultPlayerType(typeof(SnowboardPlayerInfo));
+			RRWorldInfo.SetDetfaultPlayerType(typeof(SnowboardPlayerInfo));
 			string key = PlayerPrefs.GetString(encryptKey);
 			if (key == string.Empty)
 			{
@@ -521,7 +521,7 @@ namespace EldaDor
 		// The main player's sensitivity, steering and sound settings into the globals the controls and sounds read.
 		static void ApplyProfileSettings()
 		{
-			RRPlayerInfo player = DraroVia.Instance != null ? DraroVia.Instance.GetMainPlayer() : null;
+			RRPlayerInfo player = RRWorldInfo.Instance != null ? RRWorldInfo.Instance.GetMainPlayer() : null;
 			SnowboardPlayerProfile profile = player != null ? player.SavedProfile as SnowboardPlayerProfile : null;
 			if (profile == null)
 			{

@@ -128,16 +128,16 @@ namespace EldaDor.UI
             base.Awake();
             CachedHelper.HOST_CONNECTION_MODE = eConnectionMode.Public;
             CachedHelper.GUEST_CONNECTION_MODE = eConnectionMode.Public;
-            DraroVia.Instance.ClearNetworkInterface();
-            DraroVia.Instance.SetPendingGame(null);
-            DraroVia.Instance.RemoveRemotePlayers();
+            RRWorldInfo.Instance.ClearNetworkInterface();
+            RRWorldInfo.Instance.SetPendingGame(null);
+            RRWorldInfo.Instance.RemoveRemotePlayers();
             SnowboardConst.GAME_TYPE = eGameType.Multiplayer;
         }
 
         public override void Start()
         {
             base.Start();
-            currentProfile = (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile;
+            currentProfile = (SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
             if (SnowboardMenuHelper.Instance != null && SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper != null)
             {
                 SnowboardMenuHelper.Instance.TrackSelectionHandlerHelper.SESSION_HAS_NEW_TRACK = false;
@@ -231,14 +231,14 @@ namespace EldaDor.UI
         private void OnBack()
         {
             PlaySoundById(UISound.BACK_SOUND);
-            if (DraroVia.Instance.HasNetworkInterface)
+            if (RRWorldInfo.Instance.HasNetworkInterface)
             {
-                DraroVia.Instance.MultiplayerInterface.Disconnect();
+                RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
             }
             StartCoroutine(LoadLevelByName(SnowboardConst.CHARA_MOD, true));
-            DraroVia.Instance.ClearNetworkInterface();
-            DraroVia.Instance.SetPendingGame(null);
-            DraroVia.Instance.RemoveRemotePlayers();
+            RRWorldInfo.Instance.ClearNetworkInterface();
+            RRWorldInfo.Instance.SetPendingGame(null);
+            RRWorldInfo.Instance.RemoveRemotePlayers();
         }
 
         private void OnContinue()
@@ -269,11 +269,11 @@ namespace EldaDor.UI
             }
 
             CachedHelper.LAST_SESSION_TYPE = m_currentState;
-            if (!DraroVia.Instance.HasNetworkInterface)
+            if (!RRWorldInfo.Instance.HasNetworkInterface)
             {
-                DraroVia.Instance.SetNetworkInterface(new RRSmartfoxInterface("203.0.113.10", 9933, "Snowboarding_2"));
+                RRWorldInfo.Instance.SetNetworkInterface(new RRSmartfoxInterface("203.0.113.10", 9933, "Snowboarding_2"));
             }
-            if (DraroVia.Instance.HasNetworkInterface)
+            if (RRWorldInfo.Instance.HasNetworkInterface)
             {
                 string sceneName = string.Empty;
                 int gameMode = 0;
@@ -281,13 +281,13 @@ namespace EldaDor.UI
                 {
                     sceneName = CurrentLevelDefinition.SceneName;
                     gameMode = (int)CurrentGameMode;
-                    DraroVia.Instance.MultiplayerInterface.isWaitingMode = false;
+                    RRWorldInfo.Instance.MultiplayerInterface.isWaitingMode = false;
                     SoltaTroStartInfo hostStartInfo = new SoltaTroStartInfo();
                     hostStartInfo.GameModePrefab = currentProfile.GetCurrentLevelDefinition().GameModePrefab;
                     hostStartInfo.GameOverScene = "session_results";
                     hostStartInfo.GameQuitScene = Application.loadedLevelName;
                     hostStartInfo.IsMultiplayer = true;
-                    DraroVia.Instance.SetPendingGame(hostStartInfo);
+                    RRWorldInfo.Instance.SetPendingGame(hostStartInfo);
                 }
                 else
                 {
@@ -326,13 +326,13 @@ namespace EldaDor.UI
                     }
                     int pick = UnityEngine.Random.Range(0, candidates.Count);
                     sceneName = candidates[pick].SceneName;
-                    DraroVia.Instance.MultiplayerInterface.isWaitingMode = false;
+                    RRWorldInfo.Instance.MultiplayerInterface.isWaitingMode = false;
                     SoltaTroStartInfo joinStartInfo = new SoltaTroStartInfo();
                     joinStartInfo.GameModePrefab = candidates[pick].GameModePrefab;
                     joinStartInfo.GameOverScene = "session_results";
                     joinStartInfo.GameQuitScene = Application.loadedLevelName;
                     joinStartInfo.IsMultiplayer = true;
-                    DraroVia.Instance.SetPendingGame(joinStartInfo);
+                    RRWorldInfo.Instance.SetPendingGame(joinStartInfo);
                 }
                 LoadingScreenHandler.LevelToLoad = sceneName;
                 if (RRQualitySettings.UseLowResScene)
@@ -341,15 +341,15 @@ namespace EldaDor.UI
                 }
                 if (m_currentState == eMMState.host)
                 {
-                    DraroVia.Instance.MultiplayerInterface.HostGame(sceneName, gameMode, CachedHelper.HOST_CONNECTION_MODE == eConnectionMode.Private);
+                    RRWorldInfo.Instance.MultiplayerInterface.HostGame(sceneName, gameMode, CachedHelper.HOST_CONNECTION_MODE == eConnectionMode.Private);
                 }
                 else if (CurrentGameMode == eSnowboardGameMode.Any)
                 {
-                    DraroVia.Instance.MultiplayerInterface.MatchmakeJoinGame(sceneName, (int)CurrentGameMode, CachedHelper.GUEST_CONNECTION_MODE == eConnectionMode.Private, CachedHelper.HOST_NAME);
+                    RRWorldInfo.Instance.MultiplayerInterface.MatchmakeJoinGame(sceneName, (int)CurrentGameMode, CachedHelper.GUEST_CONNECTION_MODE == eConnectionMode.Private, CachedHelper.HOST_NAME);
                 }
                 else
                 {
-                    DraroVia.Instance.MultiplayerInterface.MatchmakeJoinGame(sceneName, gameMode, CachedHelper.GUEST_CONNECTION_MODE == eConnectionMode.Private, CachedHelper.HOST_NAME);
+                    RRWorldInfo.Instance.MultiplayerInterface.MatchmakeJoinGame(sceneName, gameMode, CachedHelper.GUEST_CONNECTION_MODE == eConnectionMode.Private, CachedHelper.HOST_NAME);
                 }
             }
             m_countDown = 20;
@@ -391,17 +391,17 @@ namespace EldaDor.UI
 
         private void ForceClose()
         {
-            if (DraroVia.Instance.HasNetworkInterface)
+            if (RRWorldInfo.Instance.HasNetworkInterface)
             {
-                DraroVia.Instance.MultiplayerInterface.Disconnect();
+                RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
             }
         }
 
         private void InitiateDelayedConnection()
         {
-            if (DraroVia.Instance.HasNetworkInterface)
+            if (RRWorldInfo.Instance.HasNetworkInterface)
             {
-                DraroVia.Instance.MultiplayerInterface.Disconnect();
+                RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
             }
             Invoke("StartDelayedConnect", 0.2f);
         }
@@ -754,9 +754,9 @@ namespace EldaDor.UI
         {
             if (m_currentState == eMMState.join && CachedHelper.GUEST_CONNECTION_MODE == eConnectionMode.Public)
             {
-                if (DraroVia.Instance.HasNetworkInterface)
+                if (RRWorldInfo.Instance.HasNetworkInterface)
                 {
-                    int userCount = DraroVia.Instance.MultiplayerInterface.UserCount();
+                    int userCount = RRWorldInfo.Instance.MultiplayerInterface.UserCount();
                     if (userCount > 0)
                     {
                         m_playerCountInfo.Hide(false);
@@ -821,7 +821,7 @@ namespace EldaDor.UI
             }
             else
             {
-                DraroVia.Instance.GetMainPlayer().SetName(textInput);
+                RRWorldInfo.Instance.GetMainPlayer().SetName(textInput);
                 ChangeNameText(textInput);
             }
         }
@@ -1047,7 +1047,7 @@ namespace EldaDor.UI
 
         protected override void OnDisableImpl()
         {
-            if (!DraroVia.ApplicationQuitting)
+            if (!RRWorldInfo.ApplicationQuitting)
             {
                 DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
                 DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
@@ -1095,9 +1095,9 @@ namespace EldaDor.UI
         private void onDisconnected()
         {
             Debug.Log("onDisconnected");
-            DraroVia.Instance.ClearNetworkInterface();
-            DraroVia.Instance.SetPendingGame(null);
-            DraroVia.Instance.RemoveRemotePlayers();
+            RRWorldInfo.Instance.ClearNetworkInterface();
+            RRWorldInfo.Instance.SetPendingGame(null);
+            RRWorldInfo.Instance.RemoveRemotePlayers();
         }
 
         private void onLevelLoad()

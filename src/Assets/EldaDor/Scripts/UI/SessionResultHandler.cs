@@ -114,7 +114,7 @@ namespace EldaDor.UI
         {
             get
             {
-                foreach (var state in DraroVia.Instance.previousGameResults.PlayerStateList)
+                foreach (var state in RRWorldInfo.Instance.previousGameResults.PlayerStateList)
                 {
                     if (false == state.isRemote)
                     {
@@ -130,7 +130,7 @@ namespace EldaDor.UI
         {
             get
             {
-                foreach (var state in DraroVia.Instance.previousGameResults.PlayerStateList)
+                foreach (var state in RRWorldInfo.Instance.previousGameResults.PlayerStateList)
                 {
                     if (true == state.isRemote)
                     {
@@ -156,14 +156,14 @@ namespace EldaDor.UI
         {
             base.Start();
 
-            if (DraroVia.Instance.HasNetworkConnected)
+            if (RRWorldInfo.Instance.HasNetworkConnected)
             {
-                DraroVia.Instance.MultiplayerInterface.Disconnect();
+                RRWorldInfo.Instance.MultiplayerInterface.Disconnect();
                 Invoke("DelayedCleanup", (float)1);
             }
 
-            currentProfile = (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile;
-            lbLevel = SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName(DraroVia.Instance.previousGameResults.levelName);
+            currentProfile = (SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
+            lbLevel = SnowboardGameDatabase.Instance.GetLevelDefinationBySceneName(RRWorldInfo.Instance.previousGameResults.levelName);
 
             profileGO = Utils.FindChildByName(prefabGO, "PROFILE_INFO");
             buttonsGO = Utils.FindChildByName(prefabGO, "BUTTONS");
@@ -264,9 +264,9 @@ namespace EldaDor.UI
 
         private void DelayedCleanup()
         {
-            DraroVia.Instance.ClearNetworkInterface();
-            DraroVia.Instance.SetPendingGame(null);
-            DraroVia.Instance.RemoveRemotePlayers();
+            RRWorldInfo.Instance.ClearNetworkInterface();
+            RRWorldInfo.Instance.SetPendingGame(null);
+            RRWorldInfo.Instance.RemoveRemotePlayers();
         }
         
         
@@ -412,7 +412,7 @@ namespace EldaDor.UI
         {
             RRDebug.Log("Successfully posted to Twitter", null);
 
-            if (!m_userSharedTwitter && DraroVia.Instance.previousGameResults.isMatchComplete && !currentProfile.HasTwitterPosted)
+            if (!m_userSharedTwitter && RRWorldInfo.Instance.previousGameResults.isMatchComplete && !currentProfile.HasTwitterPosted)
             {
                 long twitterReward = 1000;
                 m_userSharedTwitter = true;
@@ -443,7 +443,7 @@ namespace EldaDor.UI
 
         protected override void OnDisableImpl()
         {
-            if (!DraroVia.ApplicationQuitting)
+            if (!RRWorldInfo.ApplicationQuitting)
             {
                 DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
                 DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
@@ -487,7 +487,7 @@ namespace EldaDor.UI
         protected override void HandleUserReward(int reward)
         {
             UISoundController.GetInstance().PlayUIMusic(false);
-            SnowboardPlayerProfile profile = (SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile;
+            SnowboardPlayerProfile profile = (SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
             reward = (int)SnowboardEXPGenerator.GetEXPReward(profile, reward);
             Debug.Log("Received reward of " + reward);
 
@@ -961,9 +961,9 @@ namespace EldaDor.UI
 
             mmResultGO.BroadcastMessage("Hide", true, SendMessageOptions.DontRequireReceiver);
 
-            mmTextGO = Utils.FindChildByName(mmResultGO, DraroVia.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross ? "RESULT_TEXT_BC" : "RESULT_TEXT");
+            mmTextGO = Utils.FindChildByName(mmResultGO, RRWorldInfo.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross ? "RESULT_TEXT_BC" : "RESULT_TEXT");
             spriteText = mmTextGO.GetComponent<SpriteText>();
-            GameObject mmTextChildGO = Utils.FindChildByName(mmResultGO, DraroVia.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross ? "RESULT_TEXT" : "RESULT_TEXT_BC");
+            GameObject mmTextChildGO = Utils.FindChildByName(mmResultGO, RRWorldInfo.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross ? "RESULT_TEXT" : "RESULT_TEXT_BC");
             mmTextChildGO.SetActive(false);
             if (SnowboardConst.GAME_TYPE == eGameType.Multiplayer)
             {
@@ -991,7 +991,7 @@ namespace EldaDor.UI
         {
             GameObject statChildGO = null;
 
-            if (DraroVia.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
+            if (RRWorldInfo.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
             {
                 statOtherGO.SetActive(false);
 
@@ -1153,13 +1153,13 @@ namespace EldaDor.UI
 
             long totalCashGain = 0L;
 
-            if (DraroVia.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
+            if (RRWorldInfo.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
             {
                 recordOtherGO.SetActive(false);
                 expGlowOther.SetActive(false);
                 if (LocalPlayerResults.hasCompletedTrack)
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
                 else if (!LocalPlayerResults.hasDisconnectedFromMultiplayerGame)
@@ -1168,7 +1168,7 @@ namespace EldaDor.UI
                 }
                 else
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
 
@@ -1217,7 +1217,7 @@ namespace EldaDor.UI
                 expGlowBoardercross.SetActive(false);
                 if (LocalPlayerResults.hasCompletedTrack)
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
                 else if (!LocalPlayerResults.hasDisconnectedFromMultiplayerGame)
@@ -1226,7 +1226,7 @@ namespace EldaDor.UI
                 }
                 else
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
 
@@ -1265,7 +1265,7 @@ namespace EldaDor.UI
 
                 if (LocalPlayerResults.hasCompletedTrack)
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
                 else if (!LocalPlayerResults.hasDisconnectedFromMultiplayerGame)
@@ -1274,7 +1274,7 @@ namespace EldaDor.UI
                 }
                 else
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
 
@@ -1347,7 +1347,7 @@ namespace EldaDor.UI
         {
             if (LocalPlayerResults.expWasConsumed)
             {
-                if (DraroVia.Instance.previousGameResults.isMultiplayerGame && DraroVia.Instance.previousGameResults.isPrivateMatch)
+                if (RRWorldInfo.Instance.previousGameResults.isMultiplayerGame && RRWorldInfo.Instance.previousGameResults.isPrivateMatch)
                 {
                     isPrivateMatchComplete = true;
                 }
@@ -1357,7 +1357,7 @@ namespace EldaDor.UI
 
                 if (LocalPlayerResults.hasCompletedTrack)
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
                 else if (!LocalPlayerResults.hasDisconnectedFromMultiplayerGame)
@@ -1366,7 +1366,7 @@ namespace EldaDor.UI
                 }
                 else
                 {
-                    totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
+                    totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
                     totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
                 }
 
@@ -1439,28 +1439,28 @@ namespace EldaDor.UI
                     currentProfile.AddCareerPoints(LocalPlayerResults.Score);
                     currentProfile.TotalMetersGrinded += LocalPlayerResults.longestSlide / 2;
 
-                    if (DraroVia.Instance.previousGameResults.didTimeRunOut)
+                    if (RRWorldInfo.Instance.previousGameResults.didTimeRunOut)
                     {
-                        string name = SnowboardConst.GetLocalyticNameForScene(DraroVia.Instance.previousGameResults.levelName);
+                        string name = SnowboardConst.GetLocalyticNameForScene(RRWorldInfo.Instance.previousGameResults.levelName);
                         Dictionary<string, string> data = new Dictionary<string, string>();
                         data.Add("GameTimeRunOut", name);
                         RRPlugin.RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Game_TimeRunOut.ToString(), data);
                     }
 
 
-                    if (DraroVia.Instance.previousGameResults.isMultiplayerGame && DraroVia.Instance.previousGameResults.isPrivateMatch)
+                    if (RRWorldInfo.Instance.previousGameResults.isMultiplayerGame && RRWorldInfo.Instance.previousGameResults.isPrivateMatch)
                     {
                         isPrivateMatchComplete = true;
                     }
 
-                    if (DraroVia.Instance.previousGameResults.isMatchComplete)
+                    if (RRWorldInfo.Instance.previousGameResults.isMatchComplete)
                     {
-                        if (DraroVia.Instance.previousGameResults.isMultiplayerGame)
+                        if (RRWorldInfo.Instance.previousGameResults.isMultiplayerGame)
                         {
                             currentProfile.CompletedMultiplayerSessions++;
                         }
 
-                        switch (DraroVia.Instance.previousGameResults.gameMode)
+                        switch (RRWorldInfo.Instance.previousGameResults.gameMode)
                         {
                             case eSnowboardGameMode.BigAir:
                                 currentProfile.CompletedBigairSessions++;
@@ -1480,7 +1480,7 @@ namespace EldaDor.UI
                         }
                     }
 
-                    SnowboardConst.NextLevelUnlock(currentProfile, DraroVia.Instance.previousGameResults.gameMode);
+                    SnowboardConst.NextLevelUnlock(currentProfile, RRWorldInfo.Instance.previousGameResults.gameMode);
 
                     foreach (GameObject objectiveGO in SnowboardGameDatabase.Instance.AchievementDefinitions)
                     {
@@ -1516,7 +1516,7 @@ namespace EldaDor.UI
 					PopUpController.GetInstance().TakeUserName(string.Empty, this, "OnKeyboardDone", "OnKeyboardCancel", false, false, "popup_title_profile_name", "popup_new_profile_text", true);
 					return;
                 }
-                DraroVia.Instance.GetMainPlayer().SetName(str);
+                RRWorldInfo.Instance.GetMainPlayer().SetName(str);
 
                 ConfigProfile();
                 StartSimulation();
@@ -1664,21 +1664,21 @@ namespace EldaDor.UI
 
             if (LocalPlayerResults.hasCompletedTrack)
             {
-                totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
+                totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGain(LocalPlayerResults.Score);
                 totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
             }
             else if (!LocalPlayerResults.hasDisconnectedFromMultiplayerGame)
             {
                 totalCashGain = 0L;
             }
-            else if (DraroVia.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
+            else if (RRWorldInfo.Instance.previousGameResults.gameMode == eSnowboardGameMode.Boardercross)
             {
                 totalCashGain = SnowboardConst.BOARDERCROSS_MULTIPLAYER_BASE_EXP;
                 totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
             }
             else
             {
-                totalCashGain = ((SnowboardGame)DraroVia.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
+                totalCashGain = ((SnowboardGame)RRWorldInfo.Instance.ActiveGamePrefab).GetLevelGainWithoutBase(LocalPlayerResults.Score);
                 totalCashGain = SnowboardEXPGenerator.GetEXPReward(currentProfile, totalCashGain);
             }
 
@@ -1698,19 +1698,19 @@ namespace EldaDor.UI
 
             UpdateCashGain(CurrentExpGain);
 
-           switch (DraroVia.Instance.previousGameResults.gameMode)
+           switch (RRWorldInfo.Instance.previousGameResults.gameMode)
             {
                 case eSnowboardGameMode.Freestyle:
-                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.FreeStyle ,DraroVia.Instance.previousGameResults.levelID);
+                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.FreeStyle ,RRWorldInfo.Instance.previousGameResults.levelID);
                     break;
                 case eSnowboardGameMode.BigAir:
-                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.BigAir, DraroVia.Instance.previousGameResults.levelID);
+                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.BigAir, RRWorldInfo.Instance.previousGameResults.levelID);
                     break;
                 case eSnowboardGameMode.Halfpipe:
-                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.HalfPipe, DraroVia.Instance.previousGameResults.levelID);
+                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.HalfPipe, RRWorldInfo.Instance.previousGameResults.levelID);
                     break;
                 case eSnowboardGameMode.Boardercross:
-                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.Boardercross, DraroVia.Instance.previousGameResults.levelID);
+                    SnowboardAnalyticsHelper.LogResourceEvent(CurrentExpGain, SnowboardAnalyticsHelper.eResourceEventItemType.Boardercross, RRWorldInfo.Instance.previousGameResults.levelID);
                     break;
             }
             currentProfile.AddEXP(CurrentExpGain);

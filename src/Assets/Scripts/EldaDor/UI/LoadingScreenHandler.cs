@@ -54,14 +54,14 @@ namespace EldaDor.UI
                TryRemoveEXPMessage();
             }
            
-            int loadingScreenId = ((SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile).GetLastLoadingScreenIndex();
+            int loadingScreenId = ((SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile).GetLastLoadingScreenIndex();
             loadingScreenId = (loadingScreenId + 1) % NB_LOADING_SCREENS;
             GameObject loadingGO =
                 Instantiate(Resources.Load(SnowboardConst.UI_PREFAB_BASE_PATH +
                           "LOADING_0" + (loadingScreenId + 1) + "_" + SnowboardConst.GetResolutionText() + SnowboardConst.PrefabLanguageSuffix))
                     as GameObject;
             loadingGO.transform.parent = transform;
-            ((SnowboardPlayerProfile)DraroVia.Instance.GetMainPlayer().SavedProfile).SetLastLoadingScreenIndex(loadingScreenId);
+            ((SnowboardPlayerProfile)RRWorldInfo.Instance.GetMainPlayer().SavedProfile).SetLastLoadingScreenIndex(loadingScreenId);
         }
 
         protected override void OnEnable()
@@ -106,7 +106,7 @@ namespace EldaDor.UI
 
             levelText = loadingLevelMapGO.GetComponent<EZGUILocalizeText>();
             modeText = loadingLevelGameGO.GetComponent<EZGUILocalizeText>();
-            if (DraroVia.Instance.GetPendingGame() != null && DraroVia.Instance.GetPendingGame().GameModePrefab != "SnowboardTutorialGame")
+            if (RRWorldInfo.Instance.GetPendingGame() != null && RRWorldInfo.Instance.GetPendingGame().GameModePrefab != "SnowboardTutorialGame")
             {
                 loadingRegularGO.SetActive(false);
                 loadingLevelGO.SetActive(true);

@@ -64,7 +64,7 @@ namespace EldaDor.UI
         {
             base.Start();
 
-            currentProfile = DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
+            currentProfile = RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
             profileGO = Utils.FindChildByName(prefabGO, "PROFILE_INFO", false);
             buttonsGO = Utils.FindChildByName(prefabGO, "BUTTONS", false);
             iapPageGO = Utils.FindChildByName(prefabGO, "PAGE_EXP", false);
@@ -166,7 +166,7 @@ namespace EldaDor.UI
 
         protected override void OnDisableImpl()
         {
-            if (!DraroVia.ApplicationQuitting)
+            if (!RRWorldInfo.ApplicationQuitting)
             {
                 DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
                 DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
@@ -459,7 +459,7 @@ namespace EldaDor.UI
         {
             UISoundController.GetInstance().PlayUIMusic(false);
 
-            SnowboardPlayerProfile profile = DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
+            SnowboardPlayerProfile profile = RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
             reward = (int)SnowboardEXPGenerator.GetEXPReward(profile, reward);
             Debug.Log("Received reward of " + reward);
 

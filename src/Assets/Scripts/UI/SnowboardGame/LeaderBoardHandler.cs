@@ -111,7 +111,7 @@ namespace EldaDor.UI
 		{
 			base.Start ();
 			
-			currentProfile = (SnowboardPlayerProfile)TelneFen.DraroVia.Instance.GetMainPlayer().SavedProfile;
+			currentProfile = (SnowboardPlayerProfile)TelneFen.RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
 			
 			profileGO = Utils.FindChildByName(prefabGO, "PROFILE_INFO");
 			
@@ -132,9 +132,9 @@ namespace EldaDor.UI
 			
 			if(prevScene == SnowboardConst.SESSION_RESULT)
 			{
-				if(TelneFen.DraroVia.Instance.previousGameResults.isMultiplayerGame)
+				if(TelneFen.RRWorldInfo.Instance.previousGameResults.isMultiplayerGame)
 				{
-					currentIndex = m_arLeaderboardIdList.IndexOf(TelneFen.DraroVia.Instance.previousGameResults.levelID);
+					currentIndex = m_arLeaderboardIdList.IndexOf(TelneFen.RRWorldInfo.Instance.previousGameResults.levelID);
 					CachedHelper.LastIndex = currentIndex;
 				}
 				else
@@ -987,7 +987,7 @@ namespace EldaDor.UI
 		
 		protected override void OnDisableImpl ()
 		{
-			if(!TelneFen.DraroVia.ApplicationQuitting)
+			if(!TelneFen.RRWorldInfo.ApplicationQuitting)
 			{
 				#region CONTROLLERS EVENTS
 				

@@ -90,7 +90,7 @@ namespace EldaDor.UI
         public override void Start()
         {
             base.Start();
-            currentProfile = TelneFen.DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
+            currentProfile = TelneFen.RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile;
             buttonsGO = Utils.FindChildByName(this.prefabGO, "BUTTONS");
             langGO = Utils.FindChildByName(this.prefabGO, "LANGUAGES");
             gameOptionsGO = Utils.FindChildByName(this.prefabGO, "SETTINGS");
@@ -195,7 +195,7 @@ namespace EldaDor.UI
 
             SnowboardPluginHandler.productPurchasedDone -= productPurchased;
             SnowboardCheat.RemoveCheat("Show Internet Error Popup");
-            if (!DraroVia.ApplicationQuitting)
+            if (!RRWorldInfo.ApplicationQuitting)
             {
                 DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
                 DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
@@ -1115,7 +1115,7 @@ namespace EldaDor.UI
                 else
                 {
                     m_localPopupOpend = false;
-                    DraroVia.Instance.GetMainPlayer().SetName(textInput);
+                    RRWorldInfo.Instance.GetMainPlayer().SetName(textInput);
                     Debug.Log(textInput);
                     this.DisplayProfileDetail();
                 }
@@ -1162,8 +1162,8 @@ namespace EldaDor.UI
             {
                 currentPlayerName = RRPlayerInfo.DEFAULT_PLAYERNAME;
             }
-            DraroVia.Instance.GetMainPlayer().SetName(currentPlayerName);
-            DraroVia.Instance.previousGameResults = null;
+            RRWorldInfo.Instance.GetMainPlayer().SetName(currentPlayerName);
+            RRWorldInfo.Instance.previousGameResults = null;
             SnowboardAchievementController.instance.ClearAchievementQueue();
             if (showContentUpdate)
             {
@@ -1719,7 +1719,7 @@ namespace EldaDor.UI
             info.GameOverScene = "main_menu";
             info.GameQuitScene = "main_menu";
 
-            DraroVia.Instance.SetPendingGame(info);
+            RRWorldInfo.Instance.SetPendingGame(info);
             if (RRQualitySettings.UseLowResScene)
                 base.StartCoroutine(this.LoadLevelByName("tutorial_LOWRES", true));
             else

@@ -63,7 +63,7 @@ namespace EldaDor.UI
 
 		public void Update()
 		{
-			if (!DraroVia.ApplicationQuitting)
+			if (!RRWorldInfo.ApplicationQuitting)
 			{
 				UpdateAllowExit();
 			}
@@ -106,7 +106,7 @@ namespace EldaDor.UI
 		{
 			base.Start();
 			this.logoTapCount = 0;
-			this.currentProfile = (DraroVia.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile);
+			this.currentProfile = (RRWorldInfo.Instance.GetMainPlayer().SavedProfile as SnowboardPlayerProfile);
 			this.m_audioAnimation = base.gameObject.AddComponent<AudioAnimation>();
 			this.m_audioAnimation.RefAudio = UISoundController.GetInstance().UIMusic;
 			GameObject gameObject = null;
@@ -581,7 +581,7 @@ namespace EldaDor.UI
 					}
 					else
 					{
-						DraroVia.Instance.GetMainPlayer().SetName(this.currentProfile.GetPlayerName());
+						RRWorldInfo.Instance.GetMainPlayer().SetName(this.currentProfile.GetPlayerName());
 						this.NextPopup();
 					}
 				}
@@ -627,12 +627,12 @@ namespace EldaDor.UI
 				PopUpController.GetInstance().TakeUserName(string.Empty, this, "OnConfirmNameChange", "NextPopup", false, false, "popup_create_profile_name_title", "popup_create_profile_name", false);
 				return;
 			}
-			DraroVia.Instance.GetMainPlayer().SetName(textInput);
+			RRWorldInfo.Instance.GetMainPlayer().SetName(textInput);
 			this.ChangeNameText(textInput);
-			if (DraroVia.Instance.GetMainPlayer().SavedProfile != null)
+			if (RRWorldInfo.Instance.GetMainPlayer().SavedProfile != null)
 			{
 				string text = PlayerPrefs.GetString(SnowboardConst.encryptKey);
-				DraroVia.Instance.GetMainPlayer().SavedProfile.Save(text);
+				RRWorldInfo.Instance.GetMainPlayer().SavedProfile.Save(text);
 				PlayerPrefs.Save();
 			}
 			this.NextPopup();
@@ -777,8 +777,8 @@ namespace EldaDor.UI
 		{
 			if ((this.logoTapCount += 1) % SnowboardGameDatabase.Instance.ModifierDefinition.BigHeadLogoTapCount == 0)
 			{
-				bool flag = !((SnowboardPlayerInfo)DraroVia.Instance.GetMainPlayer()).IsModifierActive(eModifiers.BigHead);
-				((SnowboardPlayerInfo)DraroVia.Instance.GetMainPlayer()).SetModifierActive(eModifiers.BigHead, flag);
+				bool flag = !((SnowboardPlayerInfo)RRWorldInfo.Instance.GetMainPlayer()).IsModifierActive(eModifiers.BigHead);
+				((SnowboardPlayerInfo)RRWorldInfo.Instance.GetMainPlayer()).SetModifierActive(eModifiers.BigHead, flag);
 				Dictionary<string, string> dictionary = new Dictionary<string, string>();
 				if (flag)
 				{
@@ -938,7 +938,7 @@ namespace EldaDor.UI
 
 		protected override void OnDisableImpl()
 		{
-			if (!DraroVia.ApplicationQuitting)
+			if (!RRWorldInfo.ApplicationQuitting)
 			{
 				DallaLia_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(this.OnChangeNavigation));
 				DallaLia_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(this.OnItemSelect));

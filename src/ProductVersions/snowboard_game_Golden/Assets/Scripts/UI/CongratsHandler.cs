@@ -27,7 +27,7 @@ namespace EldaDor.UI
             sc.touchScaleFactor = SnowboardConst.BACK_CONTINUE_BUTTON_SCALE;
             AddNavButton(go, null, null, null, null, "OnContinue", NavigationAction.HighLightItem, NavigationAction.HighLightItem);
 
-            SnowboardPlayerProfile profile = (SnowboardPlayerProfile)(object)DraroVia.Instance.GetMainPlayer().SavedProfile;
+            SnowboardPlayerProfile profile = (SnowboardPlayerProfile)(object)RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
             profile.SetSawCongratsScreen();
 
             if (EldaDor.LegacyInput.DallaLia_Old.AnyActiveController())
@@ -74,7 +74,7 @@ namespace EldaDor.UI
 
         protected override void OnDisableImpl()
         {
-            if (DraroVia.ApplicationQuitting == false)
+            if (RRWorldInfo.ApplicationQuitting == false)
             {
                 EldaDor.LegacyInput.DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
                 EldaDor.LegacyInput.DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
