@@ -198,7 +198,7 @@ namespace EldaDor.UI
 
         protected override void OnQueueComplete()
         {
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 FindNextNav();
             }
@@ -1066,10 +1066,10 @@ namespace EldaDor.UI
 
         protected override void OnEnableImpl()
         {
-            DallaLia_Old.Instance.BindNavigateEvent(new RRControllerBase.RRControllerNavEvent(OnChangeNavigation));
-            DallaLia_Old.Instance.BindOkEvent(new RRControllerBase.RRControllerEvent(OnItemSelect));
-            DallaLia_Old.Instance.BindCancelEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
-            DallaLia_Old.Instance.BindDeviceBackEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
+            RRInput_Old.Instance.BindNavigateEvent(new RRControllerBase.RRControllerNavEvent(OnChangeNavigation));
+            RRInput_Old.Instance.BindOkEvent(new RRControllerBase.RRControllerEvent(OnItemSelect));
+            RRInput_Old.Instance.BindCancelEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
+            RRInput_Old.Instance.BindDeviceBackEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
             PopUpController.onPopupOpen += new PopUpController.PopupEventHandler(OnPopupOpen);
             PopUpController.onPopupDone += new PopUpController.PopupEventHandler(OnPopupDone);
             TutorialHandler.onTutorialDone += new TutorialHandler.TutorialEventHandler(OnPopupDone);
@@ -1090,10 +1090,10 @@ namespace EldaDor.UI
         {
             if (!RRWorldInfo.ApplicationQuitting)
             {
-                DallaLia_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(OnChangeNavigation));
-                DallaLia_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(OnItemSelect));
-                DallaLia_Old.Instance.UnbindCancelEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
-                DallaLia_Old.Instance.UnbindDeviceBackEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
+                RRInput_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(OnChangeNavigation));
+                RRInput_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(OnItemSelect));
+                RRInput_Old.Instance.UnbindCancelEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
+                RRInput_Old.Instance.UnbindDeviceBackEvent(new RRControllerBase.RRControllerEvent(OnControllerBack));
             }
             PopUpController.onPopupOpen -= new PopUpController.PopupEventHandler(OnPopupOpen);
             PopUpController.onPopupDone -= new PopUpController.PopupEventHandler(OnPopupDone);
@@ -1298,7 +1298,7 @@ namespace EldaDor.UI
 
         private void OnPopupDone()
         {
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 if (m_lastNav != null && m_lastNav.owner != null && m_lastNav.owner.activeInHierarchy)
                 {
@@ -1319,7 +1319,7 @@ namespace EldaDor.UI
             }
         }
 
-        private void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        private void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
             if (CanUseCaurrentNav && CanBeActiveNav() && navButtonList.Count > 0 && IsApplicationFocused)
             {

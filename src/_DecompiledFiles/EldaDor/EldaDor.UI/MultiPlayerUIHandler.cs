@@ -169,7 +169,7 @@ namespace EldaDor.UI
                 MultiplayerSlideIn();
             }
             SyncHostMode();
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 Invoke("FindNextNav", 0.3f);
             }
@@ -1034,11 +1034,11 @@ namespace EldaDor.UI
 
         protected override void OnEnableImpl()
         {
-            DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-            DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
-            DallaLia_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
-            DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-            DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+            RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+            RRInput_Old.Instance.BindOkEvent(OnItemSelect);
+            RRInput_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
+            RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+            RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
             RRMultiplayerInterface.mmReadyToLoadEvent += OnMMReadyToLoad;
             RRMultiplayerInterface.EventNetworkConnected += onConnected;
             RRMultiplayerInterface.EventNetworkDisconnected += onDisconnected;
@@ -1049,11 +1049,11 @@ namespace EldaDor.UI
         {
             if (!RRWorldInfo.ApplicationQuitting)
             {
-                DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-                DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
-                DallaLia_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
-                DallaLia_Old.Instance.UnbindCancelEvent(OnControllerBack);
-                DallaLia_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+                RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
+                RRInput_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
+                RRInput_Old.Instance.UnbindCancelEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
             }
             RRMultiplayerInterface.mmReadyToLoadEvent -= OnMMReadyToLoad;
             RRMultiplayerInterface.EventNetworkConnected -= onConnected;
@@ -1149,7 +1149,7 @@ namespace EldaDor.UI
             }
         }
 
-        private void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        private void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
             if (CanUseCaurrentNav && CanBeActiveNav() && navButtonList.Count > 0)
             {

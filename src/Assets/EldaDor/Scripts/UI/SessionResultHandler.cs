@@ -344,10 +344,10 @@ namespace EldaDor.UI
 
         protected override void OnEnableImpl()
         {
-            DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-            DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
-            DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-            DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+            RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+            RRInput_Old.Instance.BindOkEvent(OnItemSelect);
+            RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+            RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
 
             PopUpController.onPopupOpen += OnPopupOpen;
             PopUpController.onPopupDone += OnPopupDone;
@@ -445,10 +445,10 @@ namespace EldaDor.UI
         {
             if (!RRWorldInfo.ApplicationQuitting)
             {
-                DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-                DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
-                DallaLia_Old.Instance.UnbindCancelEvent(OnControllerBack);
-                DallaLia_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+                RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
+                RRInput_Old.Instance.UnbindCancelEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
             }
 
             PopUpController.onPopupOpen -= OnPopupOpen;
@@ -1384,7 +1384,7 @@ namespace EldaDor.UI
                 }
                 
                 careerText.Text = currentProfile.GetCareerPoints().ToString("N0", Language.GetCultureForCurrentLanguage());
-                if (DallaLia_Old.AnyActiveController())
+                if (RRInput_Old.AnyActiveController())
                 {
                     FindNextNav();
                 }
@@ -1536,7 +1536,7 @@ namespace EldaDor.UI
 
         void StartSimulation()
         {
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 FindNextNav();
             }
@@ -1850,7 +1850,7 @@ namespace EldaDor.UI
         {
             isLocalPopupOpen = false;
 
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
 
                 if (m_lastNav != null && m_lastNav.owner != null && m_lastNav.owner.activeInHierarchy)
@@ -1906,7 +1906,7 @@ namespace EldaDor.UI
 
         }
 
-        private void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        private void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
 
             if (!UIManager.instance.blockInput && CanUseCaurrentNav && CanBeActiveNav() && navButtonList.Count > 0)

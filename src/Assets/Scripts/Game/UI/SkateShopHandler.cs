@@ -119,7 +119,7 @@ namespace EldaDor.UI
 
         protected override void OnQueueComplete()
         {
-            if (LegacyInput.DallaLia_Old.AnyActiveController())
+            if (LegacyInput.RRInput_Old.AnyActiveController())
             {
                 Invoke("FindNextNav", 0.3f);
             }
@@ -136,10 +136,10 @@ namespace EldaDor.UI
 
         protected override void OnEnableImpl()
         {
-            DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-            DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
-            DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-            DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+            RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+            RRInput_Old.Instance.BindOkEvent(OnItemSelect);
+            RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+            RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
 
             PopUpController.onPopupOpen += OnPopupOpen;
             PopUpController.onPopupDone += OnPopupDone;
@@ -168,10 +168,10 @@ namespace EldaDor.UI
         {
             if (!RRWorldInfo.ApplicationQuitting)
             {
-                DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-                DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
-                DallaLia_Old.Instance.UnbindCancelEvent(OnControllerBack);
-                DallaLia_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+                RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
+                RRInput_Old.Instance.UnbindCancelEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
             }
 
             PopUpController.onPopupOpen -= OnPopupOpen;
@@ -986,7 +986,7 @@ namespace EldaDor.UI
             }
         }
 
-        void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
 
             if (CanUseCaurrentNav && CanBeActiveNav() && navButtonList.Count > 0)
@@ -1056,7 +1056,7 @@ namespace EldaDor.UI
 
         void OnPopupDone()
         {
-            if (LegacyInput.DallaLia_Old.AnyActiveController())
+            if (LegacyInput.RRInput_Old.AnyActiveController())
             {
                 if (m_lastNav != null)
                     SetNavBy(m_lastNav.owner);

@@ -180,7 +180,7 @@ namespace EldaDor.UI
 			
 			LeaderboardSlideIn();
 			
-			if (DallaLia_Old.AnyActiveController())
+			if (RRInput_Old.AnyActiveController())
 			{
 				Invoke("FindNextNav", 0.3f);
 			}
@@ -973,11 +973,11 @@ namespace EldaDor.UI
 		{
 			#region CONTROLLERS EVENTS
 			
-			DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-			DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
-			DallaLia_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
-			DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-			DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+			RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+			RRInput_Old.Instance.BindOkEvent(OnItemSelect);
+			RRInput_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
+			RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+			RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
 
 			#endregion
 			
@@ -991,11 +991,11 @@ namespace EldaDor.UI
 			{
 				#region CONTROLLERS EVENTS
 				
-				DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-				DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
-				DallaLia_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
-				DallaLia_Old.Instance.UnbindCancelEvent(OnControllerBack);
-				DallaLia_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
+				RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+				RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
+				RRInput_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
+				RRInput_Old.Instance.UnbindCancelEvent(OnControllerBack);
+				RRInput_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
 
 				#endregion
 			}
@@ -1089,7 +1089,7 @@ namespace EldaDor.UI
 			}
 		}
 		
-		void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+		void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
 		{
 			if(CanUseCaurrentNav && CanBeActiveNav() && 
 				navButtonList.Count > 0 && IsApplicationFocused == true)
@@ -1097,7 +1097,7 @@ namespace EldaDor.UI
 				// Specific behaviour for toggle and arrow because in the XML
 				// setup, this icons would not return to the state buttons
 				if((currentNav.CallBack == "OnPrevStage" || currentNav.CallBack == "OnNextStage") &&
-					direction == DallaLia_Old.eInputNavigation.Left)
+					direction == RRInput_Old.eInputNavigation.Left)
 				{
 					SetUIControlState(currentNav.owner, false);
 					

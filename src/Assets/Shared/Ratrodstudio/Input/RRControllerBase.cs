@@ -1,6 +1,6 @@
 namespace EldaDor.LegacyInput
 {
-	// An input device that DallaLia_Old reads each frame (a keyboard, a game pad, a TV remote): its keys and axes, whether it
+	// An input device that RRInput_Old reads each frame (a keyboard, a game pad, a TV remote): its keys and axes, whether it
 	// has been used, and the menu events it raises for every listener (start, select, navigation, OK, cancel, the device's
 	// own back and menu keys, the device coming and going, focus).
 	public abstract class RRControllerBase
@@ -9,7 +9,7 @@ namespace EldaDor.LegacyInput
 		public delegate void RRControllerBoolEvent(bool aState);
 		public delegate void RRControllerInputEvent(eTouchType aTouchType);
 		public delegate void RRControllerEvent(ref eInputEvent aEvent);
-		public delegate void RRControllerNavEvent(DallaLia_Old.eInputNavigation aDirection, ref eInputEvent aEvent);
+		public delegate void RRControllerNavEvent(RRInput_Old.eInputNavigation aDirection, ref eInputEvent aEvent);
 
 		public static event RRControllerEvent onStart;
 		public static event RRControllerEvent onSelect;
@@ -58,11 +58,11 @@ namespace EldaDor.LegacyInput
 
 		public abstract bool IsAvailable();
 
-		public abstract bool GetKey(DallaLia_Old.eKey aKey);
+		public abstract bool GetKey(RRInput_Old.eKey aKey);
 
-		public abstract bool GetKeyUp(DallaLia_Old.eKey aKey);
+		public abstract bool GetKeyUp(RRInput_Old.eKey aKey);
 
-		public abstract float GetAxis(DallaLia_Old.eAxis aAxis);
+		public abstract float GetAxis(RRInput_Old.eAxis aAxis);
 
 		// Whether the device has been used since the player last touched the screen.
 		public bool HadActivity()
@@ -76,7 +76,7 @@ namespace EldaDor.LegacyInput
 		}
 
 		// Called when the game switches between menus and riding; a device that reads differently in each overrides it.
-		public virtual void OnGameInputModeChanged(DallaLia_Old.eGameInputMode aPrevious, DallaLia_Old.eGameInputMode aCurrent)
+		public virtual void OnGameInputModeChanged(RRInput_Old.eGameInputMode aPrevious, RRInput_Old.eGameInputMode aCurrent)
 		{
 		}
 
@@ -96,7 +96,7 @@ namespace EldaDor.LegacyInput
 			Send(onSelect);
 		}
 
-		protected void SendNavigation(DallaLia_Old.eInputNavigation aDirection)
+		protected void SendNavigation(RRInput_Old.eInputNavigation aDirection)
 		{
 			RRControllerNavEvent handlers = onNavigation;
 			if (handlers != null)

@@ -20,7 +20,7 @@ namespace EldaDor.LegacyInput
 		private static readonly KeyCode[] START_KEYS = { KeyCode.JoystickButton10 };
 		private static readonly KeyCode[] SELECT_KEYS = { KeyCode.JoystickButton11 };
 
-		private static readonly KeyCode[][] ACTION_KEYS = new KeyCode[(int)DallaLia_Old.eKey.Qty][]
+		private static readonly KeyCode[][] ACTION_KEYS = new KeyCode[(int)RRInput_Old.eKey.Qty][]
 		{
 			new KeyCode[] { KeyCode.LeftArrow },
 			new KeyCode[] { KeyCode.UpArrow },
@@ -66,24 +66,24 @@ namespace EldaDor.LegacyInput
 			{
 				if (Input.GetKeyDown(NAVIGATION_KEYS[i]))
 				{
-					SendNavigation((DallaLia_Old.eInputNavigation)i);
+					SendNavigation((RRInput_Old.eInputNavigation)i);
 				}
 			}
 			if (m_stick.y >= AXIS_NAVIGATION_THRESHOLD && m_lastStick.y < AXIS_NAVIGATION_THRESHOLD)
 			{
-				SendNavigation(DallaLia_Old.eInputNavigation.Up);
+				SendNavigation(RRInput_Old.eInputNavigation.Up);
 			}
 			if (m_stick.y <= -AXIS_NAVIGATION_THRESHOLD && m_lastStick.y > -AXIS_NAVIGATION_THRESHOLD)
 			{
-				SendNavigation(DallaLia_Old.eInputNavigation.Down);
+				SendNavigation(RRInput_Old.eInputNavigation.Down);
 			}
 			if (m_stick.x <= -AXIS_NAVIGATION_THRESHOLD && m_lastStick.x > -AXIS_NAVIGATION_THRESHOLD)
 			{
-				SendNavigation(DallaLia_Old.eInputNavigation.Left);
+				SendNavigation(RRInput_Old.eInputNavigation.Left);
 			}
 			if (m_stick.x >= AXIS_NAVIGATION_THRESHOLD && m_lastStick.x < AXIS_NAVIGATION_THRESHOLD)
 			{
-				SendNavigation(DallaLia_Old.eInputNavigation.Right);
+				SendNavigation(RRInput_Old.eInputNavigation.Right);
 			}
 
 			if (AnyDown(OK_KEYS))
@@ -122,7 +122,7 @@ namespace EldaDor.LegacyInput
 			return m_keyActivity;
 		}
 
-		public override bool GetKey(DallaLia_Old.eKey aKey)
+		public override bool GetKey(RRInput_Old.eKey aKey)
 		{
 			foreach (KeyCode key in ACTION_KEYS[(int)aKey])
 			{
@@ -134,7 +134,7 @@ namespace EldaDor.LegacyInput
 			return false;
 		}
 
-		public override bool GetKeyUp(DallaLia_Old.eKey aKey)
+		public override bool GetKeyUp(RRInput_Old.eKey aKey)
 		{
 			foreach (KeyCode key in ACTION_KEYS[(int)aKey])
 			{
@@ -146,14 +146,14 @@ namespace EldaDor.LegacyInput
 			return false;
 		}
 
-		public override float GetAxis(DallaLia_Old.eAxis aAxis)
+		public override float GetAxis(RRInput_Old.eAxis aAxis)
 		{
 			float value = 0f;
-			if (aAxis == DallaLia_Old.eAxis.Axis0)
+			if (aAxis == RRInput_Old.eAxis.Axis0)
 			{
 				value = m_stick.x;
 			}
-			else if (aAxis == DallaLia_Old.eAxis.Axis1)
+			else if (aAxis == RRInput_Old.eAxis.Axis1)
 			{
 				value = m_stick.y;
 			}

@@ -1,6 +1,6 @@
 namespace EldaDor.LegacyInput
 {
-	// The kinds of input device; a device's Name() is its type's name, so DallaLia_Old can find one by either.
+	// The kinds of input device; a device's Name() is its type's name, so RRInput_Old can find one by either.
 	public enum eControllerType
 	{
 		HIDJoystick,

@@ -1,6 +1,6 @@
 namespace EldaDor.LegacyInput
 {
-	// What touched the screen when DallaLia_Old reports a touch: the mouse button or a finger.
+	// What touched the screen when RRInput_Old reports a touch: the mouse button or a finger.
 	public enum eTouchType
 	{
 		Mouse,

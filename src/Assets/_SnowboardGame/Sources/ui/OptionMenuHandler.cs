@@ -158,7 +158,7 @@ namespace EldaDor.UI
 
         protected override void OnQueueComplete()
         {
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 base.Invoke("FindNextNav", 0.3f);
             }
@@ -173,11 +173,11 @@ namespace EldaDor.UI
             RRTwitter.OnLoginSucceededEvent += twitterLogin;
             RRFacebook.OnFacebookLoginSuccessfulEvent += facebookLogin;
             RRFacebook.OnFacebookRetrieveEmailSuccessfulEvent += facebookEmailRetrieved;
-            DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-            DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
-            DallaLia_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
-            DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-            DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+            RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+            RRInput_Old.Instance.BindOkEvent(OnItemSelect);
+            RRInput_Old.Instance.BindUpdateEvent(OnXperiaUpdate);
+            RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+            RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
             
             PopUpController.onPopupOpen += this.OnPopupOpen;
             PopUpController.onPopupDone += this.OnPopupDone;
@@ -197,11 +197,11 @@ namespace EldaDor.UI
             SnowboardCheat.RemoveCheat("Show Internet Error Popup");
             if (!RRWorldInfo.ApplicationQuitting)
             {
-                DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-                DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
-                DallaLia_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
-                DallaLia_Old.Instance.UnbindCancelEvent(OnControllerBack);
-                DallaLia_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+                RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
+                RRInput_Old.Instance.UnbindUpdateEvent(OnXperiaUpdate);
+                RRInput_Old.Instance.UnbindCancelEvent(OnControllerBack);
+                RRInput_Old.Instance.UnbindDeviceBackEvent(OnControllerBack);
             }
             PopUpController.onPopupOpen -= this.OnPopupOpen;
             PopUpController.onPopupDone -= this.OnPopupDone;
@@ -2162,7 +2162,7 @@ namespace EldaDor.UI
         private void OnPopupDone()
         {
             m_localPopupOpend = false;
-            if (DallaLia_Old.AnyActiveController())
+            if (RRInput_Old.AnyActiveController())
             {
                 if (m_lastNav != null)
                 {
@@ -2221,7 +2221,7 @@ namespace EldaDor.UI
                 base.SendMessage(this.currentNav.CallBack);
             }
         }
-        private void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        private void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
             if (CanUseCaurrentNav && CanBeActiveNav() && navButtonList.Count > 0)
             {

@@ -37,9 +37,9 @@ namespace EldaDor.UI
 			SetButton("BTN_PREV", "OnPrevPage");
 			SetButton("BTN_CLOSE", "OnClose");
 
-			DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-			DallaLia_Old.Instance.BindCancelEvent(OnControllerBack);
-			DallaLia_Old.Instance.BindDeviceBackEvent(OnControllerBack);
+			RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+			RRInput_Old.Instance.BindCancelEvent(OnControllerBack);
+			RRInput_Old.Instance.BindDeviceBackEvent(OnControllerBack);
 
 			if (PageCount <= 0)
 			{
@@ -147,16 +147,16 @@ namespace EldaDor.UI
 			}
 		}
 
-		private void OnChangeNavigation(DallaLia_Old.eInputNavigation aDirection, ref eInputEvent evt)
+		private void OnChangeNavigation(RRInput_Old.eInputNavigation aDirection, ref eInputEvent evt)
 		{
 			if (!evt.isDirty && m_isOpen)
 			{
-				if (aDirection == DallaLia_Old.eInputNavigation.Right)
+				if (aDirection == RRInput_Old.eInputNavigation.Right)
 				{
 					evt.isDirty = true;
 					OnNextPage();
 				}
-				else if (aDirection == DallaLia_Old.eInputNavigation.Left)
+				else if (aDirection == RRInput_Old.eInputNavigation.Left)
 				{
 					evt.isDirty = true;
 					OnPrevPage();

@@ -541,7 +541,7 @@ namespace EldaDor.UI
 		{
 			SnowboardAchievementController.instance.GetAchievement();
 
-			if (DallaLia_Old.AnyActiveController() == true)
+			if (RRInput_Old.AnyActiveController() == true)
 				FindNextNav();
 		}
 
@@ -917,11 +917,11 @@ namespace EldaDor.UI
 
 		protected override void OnEnableImpl()
 		{
-			DallaLia_Old.Instance.BindNavigateEvent(new RRControllerBase.RRControllerNavEvent(this.OnChangeNavigation));
-			DallaLia_Old.Instance.BindOkEvent(new RRControllerBase.RRControllerEvent(this.OnItemSelect));
-			DallaLia_Old.Instance.BindUpdateEvent(new RRControllerBase.RRControllerBasicEvent(this.OnXperiaUpdate));
-			DallaLia_Old.Instance.BindCancelEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
-			DallaLia_Old.Instance.BindDeviceBackEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
+			RRInput_Old.Instance.BindNavigateEvent(new RRControllerBase.RRControllerNavEvent(this.OnChangeNavigation));
+			RRInput_Old.Instance.BindOkEvent(new RRControllerBase.RRControllerEvent(this.OnItemSelect));
+			RRInput_Old.Instance.BindUpdateEvent(new RRControllerBase.RRControllerBasicEvent(this.OnXperiaUpdate));
+			RRInput_Old.Instance.BindCancelEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
+			RRInput_Old.Instance.BindDeviceBackEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
 			PopUpController.onPopupOpen += new PopUpController.PopupEventHandler(this.OnPopupOpen);
 			PopUpController.onPopupDone += new PopUpController.PopupEventHandler(this.OnPopupDone);
 			SnowboardAchievementController.OnAchievementQueueComplete += new SnowboardAchievementController.AchievementQueueEventHandler(this.OnAchievementQueueComplete);
@@ -940,11 +940,11 @@ namespace EldaDor.UI
 		{
 			if (!RRWorldInfo.ApplicationQuitting)
 			{
-				DallaLia_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(this.OnChangeNavigation));
-				DallaLia_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(this.OnItemSelect));
-				DallaLia_Old.Instance.UnbindUpdateEvent(new RRControllerBase.RRControllerBasicEvent(this.OnXperiaUpdate));
-				DallaLia_Old.Instance.UnbindCancelEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
-				DallaLia_Old.Instance.UnbindDeviceBackEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
+				RRInput_Old.Instance.UnbindNavigateEvent(new RRControllerBase.RRControllerNavEvent(this.OnChangeNavigation));
+				RRInput_Old.Instance.UnbindOkEvent(new RRControllerBase.RRControllerEvent(this.OnItemSelect));
+				RRInput_Old.Instance.UnbindUpdateEvent(new RRControllerBase.RRControllerBasicEvent(this.OnXperiaUpdate));
+				RRInput_Old.Instance.UnbindCancelEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
+				RRInput_Old.Instance.UnbindDeviceBackEvent(new RRControllerBase.RRControllerEvent(this.OnControllerBack));
 			}
 			PopUpController.onPopupOpen -= new PopUpController.PopupEventHandler(this.OnPopupOpen);
 			PopUpController.onPopupDone -= new PopUpController.PopupEventHandler(this.OnPopupDone);
@@ -989,7 +989,7 @@ namespace EldaDor.UI
 
 		}
 
-		private void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+		private void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
 		{
 			if(CanUseCaurrentNav && CanBeActiveNav())
 			{
@@ -1027,7 +1027,7 @@ namespace EldaDor.UI
 		private void OnPopupDone()
 		{
 			// If we still have a controller.
-			if (DallaLia_Old.AnyActiveController() == true)
+			if (RRInput_Old.AnyActiveController() == true)
 			{
 				// If I have valid last nav go to it.
 				if (m_lastNav != null)

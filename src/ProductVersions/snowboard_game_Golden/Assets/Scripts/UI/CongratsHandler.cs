@@ -30,7 +30,7 @@ namespace EldaDor.UI
             SnowboardPlayerProfile profile = (SnowboardPlayerProfile)(object)RRWorldInfo.Instance.GetMainPlayer().SavedProfile;
             profile.SetSawCongratsScreen();
 
-            if (EldaDor.LegacyInput.DallaLia_Old.AnyActiveController())
+            if (EldaDor.LegacyInput.RRInput_Old.AnyActiveController())
                 Invoke("FindNextNav", 0.3f);
 
             Dictionary<string, string> attributes = new Dictionary<string, string>();
@@ -68,16 +68,16 @@ namespace EldaDor.UI
 
         protected override void OnEnableImpl()
         {
-            EldaDor.LegacyInput.DallaLia_Old.Instance.BindNavigateEvent(OnChangeNavigation);
-            EldaDor.LegacyInput.DallaLia_Old.Instance.BindOkEvent(OnItemSelect);
+            EldaDor.LegacyInput.RRInput_Old.Instance.BindNavigateEvent(OnChangeNavigation);
+            EldaDor.LegacyInput.RRInput_Old.Instance.BindOkEvent(OnItemSelect);
         }
 
         protected override void OnDisableImpl()
         {
             if (RRWorldInfo.ApplicationQuitting == false)
             {
-                EldaDor.LegacyInput.DallaLia_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
-                EldaDor.LegacyInput.DallaLia_Old.Instance.UnbindOkEvent(OnItemSelect);
+                EldaDor.LegacyInput.RRInput_Old.Instance.UnbindNavigateEvent(OnChangeNavigation);
+                EldaDor.LegacyInput.RRInput_Old.Instance.UnbindOkEvent(OnItemSelect);
             }
 
         }
@@ -93,7 +93,7 @@ namespace EldaDor.UI
             }
         }
 
-        void OnChangeNavigation(DallaLia_Old.eInputNavigation direction, ref eInputEvent evt)
+        void OnChangeNavigation(RRInput_Old.eInputNavigation direction, ref eInputEvent evt)
         {
             if (CanUseCaurrentNav && CanBeActiveNav())
             {
