@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TelneFen.Support
 {
-	// A renderer VelnoTor resizes to fit the overscan area, with the centre it had when taken, so that it can be put back
+	// A renderer RROverscanUtils resizes to fit the overscan area, with the centre it had when taken, so that it can be put back
 	// there once it has been scaled.
 	public class RROverscanContainer
 	{

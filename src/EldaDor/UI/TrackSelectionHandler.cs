@@ -210,10 +210,10 @@ namespace EldaDor.UI
             GameObject gameObject = GameObject.Find("BUTTONS/BTN_LEFT_ARROW");
             if (gameObject != null)
             {
-                VelnoTor.MoveRendererInsideOverscan(cameraFromRefName, gameObject.GetComponent<Renderer>(), eOverscanAxis.X);
+                RROverscanUtils.MoveRendererInsideOverscan(cameraFromRefName, gameObject.GetComponent<Renderer>(), eOverscanAxis.X);
             }
             string path = "BUTTONS/BTN_HIGH_SCORE_GOOGLE";
-            VelnoTor.MoveRendererGroupInsideOverscan(cameraFromRefName, new string[]
+            RROverscanUtils.MoveRendererGroupInsideOverscan(cameraFromRefName, new string[]
             {
                 "BUTTONS/BTN_GAME_CENTER",
                 path,

@@ -238,7 +238,7 @@ namespace EldaDor.UI
                     googleBTN
                 };
                 
-                VelnoTor.MoveRendererGroupInsideOverscan(leftCamera, moveUp, moveRight,eOverscanAxis.XY);
+                RROverscanUtils.MoveRendererGroupInsideOverscan(leftCamera, moveUp, moveRight,eOverscanAxis.XY);
 
                 AdaptTitleForTV();
                 AdaptBottomBarForTV();

@@ -261,7 +261,7 @@ namespace EldaDor.UI
             if (RRDeviceDatabase.Instance.CurrentDefinition.HasOverscan())
             {
                 Camera cam = GameObject.Find("LOADING_CAM").GetComponent<Camera>();
-                VelnoTor.MoveRendererGroupInsideOverscan(cam, new string[] 
+                RROverscanUtils.MoveRendererGroupInsideOverscan(cam, new string[] 
                     { 
                         "LOADING_BAR_BOTTOM", 
                         "LOADING_BAR_RIGHT", 
@@ -296,7 +296,7 @@ namespace EldaDor.UI
                     List<GameObject> goList = new List<GameObject>();
                     goList.Add(loadingLevelMapGO);
                     goList.Add(loadingLevelGameGO);
-                    VelnoTor.ResizeOutOfBoundsGroup<MeshRenderer>(cam, goList, eOverscanAxis.None);
+                    RROverscanUtils.ResizeOutOfBoundsGroup<MeshRenderer>(cam, goList, eOverscanAxis.None);
                 }
             }
 

@@ -190,7 +190,7 @@ namespace EldaDor.UI
 				Camera ui = GameObject.Find("UI_Camera").GetComponent<Camera>();
 				
 				// Move the buttons into the overscan, because they are placed at the edge of the screen.
-				TelneFen.Support.VelnoTor.MoveRendererGroupInsideOverscan(ui, 
+				TelneFen.Support.RROverscanUtils.MoveRendererGroupInsideOverscan(ui, 
 				                                                                               new string[]{
 																								 "BUTTONS/TOGGLE_LOCAL", 
 																								 "BUTTONS/TOGGLE_ONLINE", 

@@ -141,7 +141,7 @@ namespace EldaDor.UI
             if (RRPlugin.RRDeviceDatabase.Instance.CurrentDefinition.HasOverscan())
             {
                 Camera uICamera = GameObject.Find("UI_Camera").GetComponent<Camera>();
-                TelneFen.Support.VelnoTor.MoveRendererGroupInsideOverscan(uICamera, new string[] { "BUTTONS/SETTINGS_BTN", "BUTTONS/PROFILES_BTN", "BUTTONS/LANGUAGES_BTN" }, new string[] { "BUTTONS/LANGUAGES_BTN" }, TelneFen.Support.eOverscanAxis.XY);
+                TelneFen.Support.RROverscanUtils.MoveRendererGroupInsideOverscan(uICamera, new string[] { "BUTTONS/SETTINGS_BTN", "BUTTONS/PROFILES_BTN", "BUTTONS/LANGUAGES_BTN" }, new string[] { "BUTTONS/LANGUAGES_BTN" }, TelneFen.Support.eOverscanAxis.XY);
                 AdaptTitleForTV();
                 AdaptBottomBarForTV();
             }

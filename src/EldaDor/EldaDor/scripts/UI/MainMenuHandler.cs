@@ -73,7 +73,7 @@ namespace EldaDor.UI
 		private void AdaptElementsForTV()
 		{
 			Camera component = GameObject.Find("UI_Camera").GetComponent<Camera>();
-			VelnoTor.MoveRendererGroupInsideOverscan(component, new string[]
+			RROverscanUtils.MoveRendererGroupInsideOverscan(component, new string[]
 			{
 				"LOGO_PARENT/LOGO"
 			}, new string[]
@@ -81,7 +81,7 @@ namespace EldaDor.UI
 				"LOGO_PARENT/LOGO"
 			}, eOverscanAxis.XY);
 			string text = "BUTTONS/HIGH_SCORE_GOOGLE";
-			VelnoTor.MoveRendererGroupInsideOverscan(component, new string[]
+			RROverscanUtils.MoveRendererGroupInsideOverscan(component, new string[]
 			{
 				"OPTIONS",
 				"EXTRAS",
@@ -99,7 +99,7 @@ namespace EldaDor.UI
 			list.Add(Utils.FindChildByName(this.prefabGO, "HALFPIPE", false));
 			list.Add(Utils.FindChildByName(this.prefabGO, "BIGAIR", false));
 			list.Add(Utils.FindChildByName(this.prefabGO, "BOARDERCROSS", false));
-			VelnoTor.ResizeOutOfBoundsGroup<TextMesh>(GameObject.Find("UI_Camera").GetComponent<Camera>(), list, eOverscanAxis.Y);
+			RROverscanUtils.ResizeOutOfBoundsGroup<TextMesh>(GameObject.Find("UI_Camera").GetComponent<Camera>(), list, eOverscanAxis.Y);
 		}
 
 		public override void Start()
