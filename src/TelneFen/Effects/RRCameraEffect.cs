@@ -5,7 +5,7 @@ namespace TelneFen.Effects
 {
 	// A camera effect a level can switch on: ApplyEffect puts it on the camera.
 	[Serializable]
-	public abstract class ZalvaBex
+	public abstract class RRCameraEffect
 	{
 		public bool IsEnabled = true;
 
