@@ -234,8 +234,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionGoToTutorial", "Yes");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GoToTutorial.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GoToTutorial.ToString(), dictionary);
             PlaySoundById(UISound.CLICK_SOUND);
             SnowboardConst.PRE_TUTORIAL_GAME_MODE = SnowboardConst.GAME_MODE;
             SnowboardConst.GAME_MODE = eSnowboardGameMode.Tutorial;
@@ -259,8 +258,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionGoToTutorial", "No");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GoToTutorial.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GoToTutorial.ToString(), dictionary);
         }
 
         private void ConfigProfile()
@@ -572,34 +570,27 @@ namespace EldaDor.UI
             dictionary.Add("CharacterUsed", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).LocalyticName);
             dictionary.Add("OutfitUsed", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).Outfits[currentProfile.GetCharacterProgress(currentProfile.GetCurrentCharacterID()).outfitIndex].LocalyticName);
             dictionary.Add("BoardUsed", SnowboardGameDatabase.Instance.GetBoardDefinition(currentProfile.GetCurrentBoardID()).LocalyticName);
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_UserSelections.ToString() + "_" + currentProfile.GetCurrentLevelDefinition().LocalyticName, attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_UserSelections.ToString() + "_" + currentProfile.GetCurrentLevelDefinition().LocalyticName, dictionary);
             Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
             dictionary2.Add("CharacterUsed", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).LocalyticName);
             dictionary2.Add("OutfitUsed", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).Outfits[currentProfile.GetCharacterProgress(currentProfile.GetCurrentCharacterID()).outfitIndex].LocalyticName);
             dictionary2.Add("BoardUsed", SnowboardGameDatabase.Instance.GetBoardDefinition(currentProfile.GetCurrentBoardID()).LocalyticName);
-            Dictionary<string, string> attributes2 = dictionary2;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_UserSelections.ToString() + "_AllTracks", attributes2);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_UserSelections.ToString() + "_AllTracks", dictionary2);
             Dictionary<string, string> dictionary3 = new Dictionary<string, string>();
             dictionary3.Add("FavouriteTrack", currentProfile.GetCurrentLevelDefinition().LocalyticName);
-            Dictionary<string, string> attributes3 = dictionary3;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_FavouriteTrack.ToString(), attributes3);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.Tracks_FavouriteTrack.ToString(), dictionary3);
             Dictionary<string, string> dictionary4 = new Dictionary<string, string>();
             dictionary4.Add("FavoriteRiders", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).LocalyticName);
-            Dictionary<string, string> attributes4 = dictionary4;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteRiders.ToString(), attributes4);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteRiders.ToString(), dictionary4);
             Dictionary<string, string> dictionary5 = new Dictionary<string, string>();
             dictionary5.Add("FavoriteBoards", SnowboardGameDatabase.Instance.GetBoardDefinition(currentProfile.GetCurrentBoardID()).LocalyticName);
-            Dictionary<string, string> attributes5 = dictionary5;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteBoards.ToString(), attributes5);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteBoards.ToString(), dictionary5);
             Dictionary<string, string> dictionary6 = new Dictionary<string, string>();
             dictionary6.Add("FavoriteOutfits", SnowboardGameDatabase.Instance.GetCharacterDefinition(currentProfile.GetCurrentCharacterID()).Outfits[currentProfile.GetCharacterProgress(currentProfile.GetCurrentCharacterID()).outfitIndex].LocalyticName);
-            Dictionary<string, string> attributes6 = dictionary6;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteOutfits.ToString(), attributes6);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.CharacterSelection_FavoriteOutfits.ToString(), dictionary6);
             Dictionary<string, string> dictionary7 = new Dictionary<string, string>();
             dictionary7.Add("FavoriteGameMode", SnowboardConst.GAME_MODE.ToString());
-            Dictionary<string, string> attributes7 = dictionary7;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.MainMenu_FavoriteGameMode.ToString(), attributes7);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.MainMenu_FavoriteGameMode.ToString(), dictionary7);
             if (!currentProfile.HasPurchasedFirstBundle)
             {
                 currentProfile.TotalSessionsBeforeIAP++;
@@ -633,8 +624,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionButtonsClicked", "Leaderboard");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_ButtonClicked.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_ButtonClicked.ToString(), dictionary);
             PlaySoundById(UISound.CLICK_SOUND);
             if (RRPlugins.GetInstance().GameNetwork.IsAuthenticated())
             {
@@ -840,8 +830,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionGoToShopWhenOutOfMoney", "Yes");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GotToShopWhenOutOfMoney.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GotToShopWhenOutOfMoney.ToString(), dictionary);
             OnBuyPts();
         }
 
@@ -849,8 +838,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionGoToShopWhenOutOfMoney", "No");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GotToShopWhenOutOfMoney.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_GotToShopWhenOutOfMoney.ToString(), dictionary);
             if (RRApplication.internetReachability != NetworkReachability.NotReachable && RRMediationController.INSTANCE != null && !isTV)
             {
                 PopUpController.GetInstance().ShowLargeYesNoPopup(string.Format(Language.Get("reward_popup_sessionresults_desc"), RRMediationController.INSTANCE.RewardAmount), Language.Get("reward_popup_sessionresults_title"), this, "OnWatchVideo", null, false, 0L);
@@ -931,8 +919,7 @@ namespace EldaDor.UI
             currentProfile.AddNewLevelPurchase(currentProfile.GetCurrentTrack());
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionTrackPurchased", SnowboardGameDatabase.Instance.GetLevelDefinition(currentProfile.GetCurrentTrack()).LocalyticName);
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_TrackPurchased.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_TrackPurchased.ToString(), dictionary);
             ShowPTSDeduction(currentProfile.GetCurrentLevelDefinition().Price);
             base.Invoke("ConfigProfile", 1.5f);
             ShowLevel(currentProfile.GetCurrentTrack());
@@ -1019,8 +1006,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("TrackSelectionButtonsClicked", "BuyPoints");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_ButtonClicked.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.TrackSelection_ButtonClicked.ToString(), dictionary);
             PlaySoundById(UISound.CLICK_SOUND);
             CachedHelper.lastTrackID = currentProfile.GetCurrentTrack();
             CachedHelper.HasSelection = true;
@@ -1181,8 +1167,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("GetExpBy", "WatchVideo");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.GetExpClicked.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.GetExpClicked.ToString(), dictionary);
             if (RRMediationController.INSTANCE != null)
             {
                 m_wantedToWatch = true;
@@ -1204,8 +1189,7 @@ namespace EldaDor.UI
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary.Add("GetExpBy", "OfferWall");
-            Dictionary<string, string> attributes = dictionary;
-            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.GetExpClicked.ToString(), attributes);
+            RRPlugins.GetInstance().Analytics.LogEventWithParameters(KEYS.LocalyticsEventTags.GetExpClicked.ToString(), dictionary);
             UISoundController.GetInstance().StopUIMusic(false);
             if (RRMediationController.INSTANCE != null)
             {
