@@ -440,7 +440,7 @@ namespace EldaDor.UI
 			worldRankText.Hide(true);
 			
 			
-			lbinfoGOdefaultPos = lbinfoGO.transform.position;
+			lbinfoGOdefaultPos = lbinfoGO.transform.localPosition;
 		}
 		
 		void ConfigScores()
@@ -448,7 +448,7 @@ namespace EldaDor.UI
 			listGO = Utils.FindChildByName(scoresGO, "TOP_LIST");
 			listGO.BroadcastMessage("Hide", true, SendMessageOptions.DontRequireReceiver);
 
-			scoresGOdefaultPos = scoresGO.transform.position;
+			scoresGOdefaultPos = scoresGO.transform.localPosition;
 		}
 		
 		void PopulateLB(ArrayList list)
