@@ -243,9 +243,9 @@ namespace Program.Tests
 
 			RRSmartfoxInterface client = NewClient();
 			client.MatchmakeJoinGame("x", (int)eSnowboardGameMode.Freestyle, false, string.Empty);
-			Assert.True(RunUntil(() => m_connectedEvents > 0));
-			// The connection callback reports the failure and nothing logs in; the lobby's own 20 s wait then offers a retry.
-			Assert.Contains("On Connection callback got: False", m_log.ToString());
+			Assert.True(RunUntil(() => m_log.ToString().Contains("On Connection callback got: False")));
+			// The connection callback reports the failure: no connected event, nothing logs in; the lobby's own 20 s wait then offers a retry.
+			Assert.Equal(0, m_connectedEvents);
 			Assert.DoesNotContain("Logged in as", m_log.ToString());
 			Assert.Equal(0, client.UserCount());
 			Assert.Empty(m_readyToLoad);
