@@ -319,10 +319,11 @@ namespace Program.Tests
 			{
 				m_other.Run("tap UIConnectionPanel/TOGGLE_HOST", "frames 5", "tap POPUP_LARGE/BTN_CLOSE", "frames 5", "tap HOSTMODE/BTN_GAMEMODE_ARROW_RIGHT",
 					"tap HOSTMODE/BTN_GAMEMODE_ARROW_RIGHT", "tap HOSTMODE/BTN_GAMEMODE_ARROW_RIGHT", "tap BUTTONS/BTN_CONTINUE");
-				Assert.True(RunBoth(() => OtherPrinted("Mode: Server room: Guest#"), 300));
+				// its room is made over the network in real time: each batch gives the exchange a moment
+				Assert.True(RunBoth(() => OtherPrinted("Mode: Server room: Guest#"), () => { PlayerLoop.Frames(Batch); m_other.Run("frames " + Batch); Thread.Sleep(50); }, 600));
 				LobbyTests.Tap("BUTTONS/BTN_CONTINUE");
 			}
-			Assert.True(RunBoth(() => Application.loadedLevelName == "Boardercross01" && Game != null && Game.GameState.PlayerStates.Count == 2
+			Assert.True(RunBoth(() => Application.loadedLevelName == "Boardercross01" && Game != null && Game.GameState != null && Game.GameState.PlayerStates.Count == 2
 				&& OtherPrinted("Game: Game has started"), 1200));
 			Host.Program.Run("key Return");
 			m_other.Run("key Return");
