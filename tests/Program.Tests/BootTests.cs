@@ -255,6 +255,32 @@ namespace Program.Tests
 			Assert.False(PlayerLoop.QuitRequested);
 		}
 
+		class LogInReceiver : MonoBehaviour
+		{
+			public string logIn;
+
+			void OnLogIn(string userAndPassword)
+			{
+				logIn = userAndPassword;
+			}
+		}
+
+		[Fact]
+		public void TheTwitterLogInPopupShowsTheSavedNameSendsItOnConfirmAndLeavesTheNextPopup()
+		{
+			BootToMenu();
+			LogInReceiver receiver = new GameObject("LogIn").AddComponent<LogInReceiver>();
+			PopUpController.GetInstance().ShowTwitterLogIn(receiver, "OnLogIn", "OnLogInCancel");
+			Assert.True(Shown("POPUP_TWITTER"));
+			Assert.Equal("NAME", Text("POPUP_TWITTER/NAME_INPUT_TEXT"));
+			Host.Program.Run("tap BUTTONS/BTN_CONFIRM");
+			Assert.Equal("NAME,PASSWORD", receiver.logIn);
+
+			Host.Program.Run("tap BUTTONS/EXIT");
+			Assert.True(Shown("POPUP_LARGE"));
+			Assert.False(Shown("POPUP_TWITTER"));
+		}
+
 		[Fact]
 		public void TheMenuMusicPlaysClicksPlayTheirClipAndALevelSwitchesToTheInGameMusic()
 		{
