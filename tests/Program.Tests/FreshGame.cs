@@ -28,6 +28,13 @@ namespace Program.Tests
 			return condition();
 		}
 
+		// The log so far, read under the console's own lock: the servers' and sockets' threads write to it too
+		public static string Logged(StringWriter log)
+		{
+			lock (Console.Out)
+				return log.ToString();
+		}
+
 		public static bool Shown(string name)
 		{
 			GameObject go = GameObject.Find(name);

@@ -212,9 +212,9 @@ namespace Program.Tests
 			Assert.StartsWith("403", answer.Value.m_requestedWWW.error);
 
 			PlayerLoop.LoadScene("leaderboard");
-			Assert.True(RunUntil(() => m_log.ToString().Contains("getdata career")));
+			Assert.True(RunUntil(() => Logged(m_log).Contains("getdata career")));
 			Host.Program.Run("tap BUTTONS/BTN_RIGHT_ARROW");
-			Assert.True(RunUntil(() => m_log.ToString().Contains("getdata score:" + FirstTrackKey + " for " + Profile.GetPlayerName() + " -> 200 {\"rank\": \"0\", \"payload\": []}")));
+			Assert.True(RunUntil(() => Logged(m_log).Contains("getdata score:" + FirstTrackKey + " for " + Profile.GetPlayerName() + " -> 200 {\"rank\": \"0\", \"payload\": []}")));
 			Host.Program.Run("frames 30");
 			Assert.Null(Shown("SCORES/TOP_LIST/1/2_NAME"));
 		}
@@ -230,7 +230,7 @@ namespace Program.Tests
 			closed.Stop();
 
 			PlayerLoop.LoadScene("leaderboard");
-			Assert.True(RunUntil(() => m_log.ToString().Contains("ERROR:\n------------------\n")));
+			Assert.True(RunUntil(() => Logged(m_log).Contains("ERROR:\n------------------\n")));
 			Assert.Null(Shown("SCORES/TOP_LIST/1/2_NAME"));
 			Assert.Equal("0", Shown("LB_INFO/TEXT_RANK"));
 		}
@@ -261,7 +261,7 @@ namespace Program.Tests
 			Host.Program.Run("text rider@example.com");
 			Host.Program.Run("frames 1");
 			Host.Program.Run("tap BUTTONS/BTN_CONFIRM");
-			Assert.True(RunUntil(() => m_log.ToString().Contains("OK: email rider@example.com saved")));
+			Assert.True(RunUntil(() => Logged(m_log).Contains("OK: email rider@example.com saved")));
 			string[] fields = m_server.Received.Last().Split('#');
 			Assert.Equal(new[] { GameUtil.GetUUID(), "rider@example.com", "", Encription.Md5Sum(GameUtil.GetUUID() + KEYS.SERVER_HASH_KEY) }, fields.Take(4));
 			Assert.Equal("rider@example.com", Profile.GetPlayerEmail());

@@ -143,7 +143,7 @@ namespace Program.Tests
 			Tap("AVAILABILITY/BTN_AVAIL_RIGHT");
 			Assert.Equal("mm_host_private", Text("UIGameSettingsPanel/HOSTMODE/AVAILABILITY/AVAIL_TEXT"));
 			Tap("BUTTONS/BTN_CONTINUE");
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Mode: Server room: Guest#")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Mode: Server room: Guest#")));
 			Assert.Contains("popup_connecting_wait_text", PopupBody());
 
 			// A friend joins the private game by the host's name (any case).
@@ -164,12 +164,12 @@ namespace Program.Tests
 			Assert.Equal("mm_allavailable_text", Text("UIGameSettingsPanel/JOINMODE/ONLINE_JOIN/UIGameModeType"));
 			Tap("BUTTONS/BTN_CONTINUE");
 			// No game is open: the join fails and the player waits in the lobby, alone.
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Join Room Failure")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Join Room Failure")));
 			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "1 PLAYER ONLINE"));
 			RRSmartfoxInterface other = OtherDevice();
 			other.isWaitingMode = true;
 			other.Connect();
-			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "2 PLAYERS ONLINE"), m_log.ToString());
+			Assert.True(RunUntil(() => Text("UIGameSettingsPanel/JOINMODE/UIUserCount") == "2 PLAYERS ONLINE"), FreshGame.Logged(m_log));
 			Assert.Empty(m_readyToLoad);
 		}
 
@@ -184,11 +184,11 @@ namespace Program.Tests
 			OpenLobby();
 			Tap("BUTTONS/BTN_CONTINUE");
 			PlayerLoop.Wait(10f);
-			Assert.True(PopupBody().Contains("popup_connecting_wait_text"), PopupBody() + "\n" + m_log);
-			Assert.Contains("On Connection callback got: False", m_log.ToString());
+			Assert.True(PopupBody().Contains("popup_connecting_wait_text"), PopupBody() + "\n" + FreshGame.Logged(m_log));
+			Assert.Contains("On Connection callback got: False", FreshGame.Logged(m_log));
 			PlayerLoop.Wait(11f);
 			Assert.Contains("popup_unable_to_connect_text", PopupBody());
-			Assert.Contains("Multiplayer_WaitTimeout", m_log.ToString());
+			Assert.Contains("Multiplayer_WaitTimeout", FreshGame.Logged(m_log));
 			Assert.Empty(m_readyToLoad);
 		}
 
@@ -203,7 +203,7 @@ namespace Program.Tests
 			Tap("BUTTONS/BTN_CONTINUE");
 			PlayerLoop.Frames(30);
 			Assert.Contains(Language.Get(EN_LANG.LOCKED_INFO), PopupBody());
-			Assert.DoesNotContain("Instantiating SmartFox!", m_log.ToString());
+			Assert.DoesNotContain("Instantiating SmartFox!", FreshGame.Logged(m_log));
 		}
 
 		// A public join of any mode starts out with a level of one of the four playable modes (the host's loadLevel names the
@@ -213,7 +213,8 @@ namespace Program.Tests
 		{
 			SmartFox.ServerAddress = null;
 			OpenLobby();
-			m_log.GetStringBuilder().Clear();
+			lock (Console.Out)
+				m_log.GetStringBuilder().Clear();
 			HashSet<string> picked = new HashSet<string>();
 			for (int seed = 0; seed < 12; seed++)
 			{
@@ -223,7 +224,7 @@ namespace Program.Tests
 				picked.Add(LoadingScreenHandler.LevelToLoad);
 				PopUpController.GetInstance().HidePopup();
 			}
-			Assert.DoesNotContain("Exception", m_log.ToString());
+			Assert.DoesNotContain("Exception", FreshGame.Logged(m_log));
 			Assert.Subset(new HashSet<string> { "Level1", "Level2", "BigAir1", "Halfpipe1", "Boardercross01" }, picked);
 			Assert.True(picked.Count > 2);
 		}

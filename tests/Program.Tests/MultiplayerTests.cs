@@ -157,7 +157,7 @@ namespace Program.Tests
 		void HostAndJoin(RRSmartfoxInterface host, RRSmartfoxInterface guest, string level)
 		{
 			host.HostGame(level, (int)eSnowboardGameMode.Freestyle, false);
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Mode: Server room: Guest#")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Mode: Server room: Guest#")));
 			guest.MatchmakeJoinGame("some_other_level", (int)eSnowboardGameMode.Freestyle, false, string.Empty);
 			Assert.True(RunUntil(() => m_readyToLoad.Count == 2));
 		}
@@ -169,7 +169,7 @@ namespace Program.Tests
 			RRSmartfoxInterface first = NewClient();
 			first.isWaitingMode = true;
 			first.Connect();
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Joined to The Lobby as Client room: The Lobby")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Joined to The Lobby as Client room: The Lobby")));
 			Assert.Equal(1, first.UserCount());
 
 			RRSmartfoxInterface second = NewClient();
@@ -223,11 +223,11 @@ namespace Program.Tests
 			BootToMenu();
 			RRSmartfoxInterface host = NewClient();
 			host.HostGame(HostLevel(), (int)eSnowboardGameMode.BigAir, false);
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Mode: Server room: Guest#")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Mode: Server room: Guest#")));
 
 			RRSmartfoxInterface guest = NewClient();
 			guest.MatchmakeJoinGame("x", (int)eSnowboardGameMode.Freestyle, false, string.Empty);
-			Assert.True(RunUntil(() => m_log.ToString().Contains("Join Room Failure: No open game of mode " + (int)eSnowboardGameMode.Freestyle)));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Join Room Failure: No open game of mode " + (int)eSnowboardGameMode.Freestyle)));
 			Assert.Empty(m_readyToLoad);
 		}
 
@@ -243,10 +243,10 @@ namespace Program.Tests
 
 			RRSmartfoxInterface client = NewClient();
 			client.MatchmakeJoinGame("x", (int)eSnowboardGameMode.Freestyle, false, string.Empty);
-			Assert.True(RunUntil(() => m_log.ToString().Contains("On Connection callback got: False")));
+			Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("On Connection callback got: False")));
 			// The connection callback reports the failure: no connected event, nothing logs in; the lobby's own 20 s wait then offers a retry.
 			Assert.Equal(0, m_connectedEvents);
-			Assert.DoesNotContain("Logged in as", m_log.ToString());
+			Assert.DoesNotContain("Logged in as", FreshGame.Logged(m_log));
 			Assert.Equal(0, client.UserCount());
 			Assert.Empty(m_readyToLoad);
 		}
@@ -312,7 +312,7 @@ namespace Program.Tests
 					LobbyTests.Tap("HOSTMODE/BTN_GAMEMODE_ARROW_RIGHT");
 				}
 				LobbyTests.Tap("BUTTONS/BTN_CONTINUE");
-				Assert.True(RunUntil(() => m_log.ToString().Contains("Mode: Server room: Guest#")));
+				Assert.True(RunUntil(() => FreshGame.Logged(m_log).Contains("Mode: Server room: Guest#")));
 				m_other.Run("tap BUTTONS/BTN_CONTINUE");
 			}
 			else
@@ -405,7 +405,7 @@ namespace Program.Tests
 			}
 			Assert.True(other.Pawn.transform.position.z > start + 100f, "the other rider went " + (other.Pawn.transform.position.z - start) + " m");
 			Assert.NotNull(other.Pawn.transform.Find("CharacterMeshContainer/brad_rig(Clone)"));
-			Assert.DoesNotContain("at EldaDor.SnowboardAnimationComponent", m_log.ToString());
+			Assert.DoesNotContain("at EldaDor.SnowboardAnimationComponent", FreshGame.Logged(m_log));
 		}
 
 		// Both ride to the finish, this one first: the host's game ends with every player finished and the joiner's with
@@ -446,7 +446,7 @@ namespace Program.Tests
 			m_other.Drop();
 			Assert.True(FreshGame.RunUntil(() => m_disconnectReason != null, 1200));
 			Assert.True(Time.time - RRSmartfoxInterface.timeSinceLastNetworkUpdate >= 10f);
-			Assert.Contains("Multiplayer_OpponentDisconnected", m_log.ToString());
+			Assert.Contains("Multiplayer_OpponentDisconnected", FreshGame.Logged(m_log));
 			Assert.Equal("manual", m_disconnectReason);
 			PlayerLoop.Frame();
 			Assert.Equal("\nmm_peer_disconnected_eng", LobbyTests.PopupBody());
